@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class PauseButton : MonoBehaviour {
+
+    /// <summary>
+    /// A release counts only if the press also started on this button.
+    /// </summary>
+    bool buttonHasTouch;
+
+    void Awake() {
+        TouchManager.AddListener(TouchType.Tap, this);
+    }
+
+    public bool OnTap(Vector2 vecPosition) {
+        if (gameObject.active) {
+            if (gameObject.guiTexture.HitTest(vecPosition)) {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public bool OnFingerDown(int fingerIndex, Vector2 fingerPos) {
+
+        if (gameObject.active) {
+            if (gameObject.guiTexture.HitTest(fingerPos)) {
+                buttonHasTouch = true;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public bool OnFingerUp(int fingerIndex, Vector2 fingerPos, float timeHeldDown) {
+        if (gameObject.active && buttonHasTouch) {
+            if (gameObject.guiTexture.HitTest(fingerPos)) {
+                buttonHasTouch = false;
+                OnButtonPressed();            
+                return true;
+            }
+        }
+        return false;
+    }
+
+    void OnButtonPressed()
+    {
+        // The same message toggles between pause and resume.
+        Messenger.postMessage(MessageType.PauseGame);
+    }
+}
