@@ -1,0 +1,9 @@
+// The train program's scenes, as its scene files would hold them: placeholders with just what the scripts look up.
+public static class TrainScenes
+{
+	// registers the scenes and returns the name of the first one; null while the program has none
+	public static string Register()
+	{
+		return null;
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine's AndroidJavaClass: a Java class whose static calls are logged (see AndroidJavaObject).
+namespace UnityEngine
+{
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className, true)
+		{
+			Debug.Log("AndroidJavaClass: " + className);
+		}
+	}
+}

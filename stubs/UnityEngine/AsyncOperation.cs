@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine's AsyncOperation: done once the scene load (or unload) it stands for has happened.
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool finished;
+		public bool isDone { get { return finished; } }
+		public float progress { get { return finished ? 1f : 0f; } }
+		internal override bool keepWaiting { get { return !finished; } }
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine's Behaviour: a component that can be enabled and disabled.
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		internal bool isEnabled = true;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set
+			{
+				if (isEnabled == value) return;
+				isEnabled = value;
+				if (owner != null && owner.activeInHierarchy && !owner.isAsset) Engine.EnabledChanged(this, value);
+			}
+		}
+	}
+}

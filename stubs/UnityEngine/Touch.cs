@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine's Touch: one finger on the screen, as the Driver feeds it.
+namespace UnityEngine
+{
+	public struct Touch
+	{
+		internal int id;
+		internal Vector2 pos, delta;
+		internal TouchPhase touchPhase;
+		internal int taps;
+
+		public int fingerId { get { return id; } }
+		public Vector2 position { get { return pos; } }
+		public Vector2 deltaPosition { get { return delta; } }
+		public float deltaTime { get { return Time.deltaTime; } }
+		public int tapCount { get { return taps; } }
+		public TouchPhase phase { get { return touchPhase; } }
+	}
+}
