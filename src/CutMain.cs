@@ -285,10 +285,8 @@ public class CutMain : MonoBehaviour {
 		if (!crossingPoint.Equals (-Vector4.one)) 
 		{
 			Vector2 crossingPosition = new Vector2 (crossingPoint.x, crossingPoint.y);
-			// Crossings whose squared distance from the origin differs by less than 1 from the
-			// last crossing count as the same crossing, e.g. 100.0 and 100.6 are skipped. Points
-			// at equal distance on opposite sides also match.
-			if (Mathf.Abs (lastCrossingPoint.sqrMagnitude - crossingPosition.sqrMagnitude)<1f)
+			// A crossing less than 1 unit from the last crossing counts as the same crossing.
+			if ((lastCrossingPoint - crossingPosition).sqrMagnitude<1f)
 				return;
 			lastCrossingPoint = crossingPosition;
 			if (crossedEdgeOnce)

@@ -254,7 +254,7 @@ public class CutModeSliderStickerScript : MonoBehaviour
 			Camera.main.gameObject.GetComponent<CustomStickerHandler>().PlaceAllExistingCustomStickers();
 		}
 
-		myTransform.parent.gameObject.GetComponent<StickerGroup>().Slide(Input.mousePosition);
+		myTransform.parent.gameObject.GetComponent<StickerGroup>().Slide(Vector2.zero);
 		myGameObject.renderer.material.renderQueue = originalRenderQueue;
 	}
 

@@ -30,14 +30,15 @@ public class EditingTools : MonoBehaviour {
         originalScale = _transform.localScale;
         originalRotation = _transform.rotation;
 
-        // Each of the three tools must be a child, or its lookup returns null and the next call
-        // throws.
+        // The rotation and scale tools must be children, or their lookup returns null and the next
+        // call throws; cut-out stickers get no flip tool (MultiTouch removes it).
         RotationTool r = _gameObject.GetComponentInChildren<RotationTool>();
         r.SetEditingTools(this);
         ScaleTool s = _gameObject.GetComponentInChildren<ScaleTool>();
         s.SetEditingTools(this);
         FlipTool f = _gameObject.GetComponentInChildren<FlipTool>();
-        f.SetEditingTools(this);
+        if (f != null)
+            f.SetEditingTools(this);
 
     }
 

@@ -306,7 +306,7 @@ public class MultiTouch : MonoBehaviour
             if (gameObject.name.Contains("aaa"))
             {
                 FlipTool flipt = editingTools.GetComponentInChildren<FlipTool>();
-                Destroy(flipt.gameObject);
+                DestroyImmediate(flipt.gameObject);
             }
         }
     }

@@ -37,6 +37,8 @@ public class RotationTool : MonoBehaviour {
         // Reads the sticker, so EditingTools must have set et before this Start runs.
         lastRotation = et.stickerTransform.rotation;
         originalRotation = et.stickerTransform.rotation;
+
+        et.buttonComponents.Add(_gameObject);
     }
 	
 	void Update () {

@@ -458,8 +458,8 @@ public class StickerHandler : MonoBehaviour
         }
         else
         {
-            // Turned back on only when a StrokeRenderer exists on the camera.
-            if(Camera.main.GetComponent<StrokeRenderer>() != null)
+            // Turned back on when the camera has a StrokeRendererMain (none in the cutter).
+            if(Camera.main.GetComponent<StrokeRendererMain>() != null)
             {
                 Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>().enabled = true;
             }
