@@ -80,7 +80,7 @@ public class BackButton : MonoBehaviour {
 	// touch detection through custom MouseClick()
 	void MouseLogic(GameObject triggeringObject, MouseEventType eventType, ButtonType buttonType, RaycastHit hit)
 	{
-		if (triggeringObject==myGameObject && eventType == MouseEventType.ButtonDown && !Camera.main.gameObject.GetComponent<CanvasChooser>().canvasChoosingLock)
+		if (triggeringObject==myGameObject && eventType == MouseEventType.IsClicked && !Camera.main.gameObject.GetComponent<CanvasChooser>().canvasChoosingLock)
 		{
 		}
 	}

@@ -944,7 +944,7 @@ public class Main : MonoBehaviour
 		
 		if (triggeringObject!=null)
 		{
-			if (eventType==MouseEventType.MouseDown)
+			if (eventType==MouseEventType.IsClicked)
 			{
 			}
 		}
@@ -956,7 +956,7 @@ public class Main : MonoBehaviour
 		
 		if (triggeringObject!=null)
 		{
-			if (eventType==MouseEventType.MouseDown)
+			if (eventType==MouseEventType.IsClicked)
 			{
 				if (triggeringObject.name.Equals("CutterButton") && !isInTransitionFromCutterState)
 				{
@@ -1665,7 +1665,7 @@ public class Main : MonoBehaviour
 		
 		if (triggeringObject!=null)
 		{
-			if (eventType==MouseEventType.MouseDown)
+			if (eventType==MouseEventType.IsClicked)
 			{
 				
 				// Switching back to the painter is ignored while the camera is still moving toward

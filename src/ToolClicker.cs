@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// One tool or colour of the paint GUI. A selected one is shown 20 % larger than its prefab size.
+/// </summary>
+public class ToolClicker : MonoBehaviour {
+	
+	private float large = 1.2f;
+	
+	private Vector3 originalScale;
+	
+	public bool selected;
+	
+	void Awake()
+	{
+		originalScale = transform.localScale;
+	}
+	
+	public void Click()
+	{
+		selected = true;
+		
+		iTween.ScaleTo(
+			gameObject,
+			iTween.Hash(
+				"x",		originalScale.x*large,
+				"y",		originalScale.y*large,
+				"z",		originalScale.z*large,
+				"time",		0.15f,
+				"easetype", iTween.EaseType.easeOutSine
+				)
+		);
+	}
+	
+	public void ScaleToOriginal()
+	{
+		selected = false;
+		
+		iTween.ScaleTo(
+			gameObject,
+			iTween.Hash(
+				"x",		originalScale.x,
+				"y",		originalScale.y,
+				"z",		originalScale.z,
+				"time",		0.15f,
+				"easetype", iTween.EaseType.easeOutSine
+				)
+		);
+	}
+	
+	// Without a tween, for the photo.
+	public void SetToOriginalScale()
+	{
+		selected = false;
+		
+		iTween.Stop(gameObject);
+		transform.localScale = originalScale;
+	}
+}
