@@ -38,15 +38,15 @@ public class BeltalixPhotoAlbumHeaderLocalizer : MonoBehaviour {
         }
         else if (lang.ToString().Contains("es"))
         {           
-            newText = "Atención: solo las últimas 12 fotos se guardan en el álbum.\nDespués la más antigua de borrará";
+            newText = "Atención: solo las últimas 12 fotos se guardan en el álbum.\nDespués la más antigua se borrará";
         }
         else if (lang.ToString().Contains("it"))
         {
-            newText = "Notare prego: solamente le ultime 12 foto sono salvate nell' album.\nDopo di quella la più' vecchia verrà cancellata.";
+            newText = "Notare prego: solamente le ultime 12 foto sono salvate nell' album.\nDopo di quella la più vecchia verrà cancellata.";
         }
         else if (lang.ToString().Contains("fr"))
         {
-            newText = "NB: seulement les douze dernières photos sont incluses dans l'album.\nAprès cela, les plus ancienne seront supprimées.";
+            newText = "NB: seulement les douze dernières photos sont incluses dans l'album.\nAprès cela, la plus ancienne sera supprimée.";
         }
         else if (lang.ToString().Contains("de"))
         {
@@ -56,18 +56,22 @@ public class BeltalixPhotoAlbumHeaderLocalizer : MonoBehaviour {
         else if (lang.ToString().Contains("kr"))
         {
             // Korean takes text, font and material from assets, and its material must follow the
-            // font or glyphs render wrongly. The font is never switched back when another language
-            // is chosen later.
+            // font or glyphs render wrongly.
             newText = "korean";
             newText = koreanText.text;
             _f = koreanFont;
-            gameObject.GetComponent<TextMesh>().font = _f;
-            gameObject.GetComponent<TextMesh>().renderer.material = _f.material;
-            gameObject.GetComponent<TextMesh>().anchor = _t;
         }
         else
         {
             newText = "Please note: only the last 12 pictures are stored in the album.\nAfter that the oldest will be deleted.";
+        }
+
+        // Every language sets its font, so the European font comes back after Korean.
+        if (_f != null)
+        {
+            gameObject.GetComponent<TextMesh>().font = _f;
+            gameObject.GetComponent<TextMesh>().renderer.material = _f.material;
+            gameObject.GetComponent<TextMesh>().anchor = _t;
         }
 
         gameObject.GetComponent<TextMesh>().text = newText;

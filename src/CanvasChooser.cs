@@ -149,6 +149,8 @@ public class CanvasChooser : MonoBehaviour {
 
 	//create canvaschooser if its not camera mode, otherwise take the images from the camera images and create thay with new background and no standardstencils.
 	public IEnumerator CreateSurfaces(){
+		// Cleared for each visit, so the back button waits for this load.
+		isDoneLoadingImagesFromDisc = false;
 		yield return new WaitForEndOfFrame();
 		if(mode.Equals("camera")){
 			photoAlbumBackground = (GameObject)Instantiate(Resources.Load("PhotoAlbumBG"));
