@@ -70,15 +70,28 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMessage(Type type, string name, object value)
 		{
-			MethodInfo m = Lookup(type, name, value != null ? 1 : 0);
-			return m ?? Lookup(type, name, -1);
+			MethodInfo m = Lookup(type, name, value != null ? 1 : 0) ?? Lookup(type, name, -1);
+			if (m != null && value != null && m.GetParameters().Length == 1 && !Fits(value, m.GetParameters()[0].ParameterType))
+			{
+				// as Unity, a message whose argument does not fit the method's parameter is not delivered
+				Debug.LogError("Failed to call function " + name + " of class " + type.Name + ": the argument is a " + value.GetType().Name);
+				return null;
+			}
+			return m;
+		}
+
+		// the argument fits as it is, or widens as C# widens numbers (int to float, float to double)
+		static bool Fits(object value, Type type)
+		{
+			if (type.IsInstanceOfType(value)) return true;
+			bool whole = value is int || value is short || value is long || value is byte;
+			return (type == typeof(float) || type == typeof(double)) && (whole || (value is float && type == typeof(double)));
 		}
 
 		internal static object ConvertArgument(object value, Type type)
 		{
 			if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
-			if (type.IsInstanceOfType(value)) return value;
-			if (value is IConvertible && (type.IsPrimitive || type.IsEnum)) return type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type);
+			if (!type.IsInstanceOfType(value) && Fits(value, type)) return Convert.ChangeType(value, type);
 			return value;
 		}
 
