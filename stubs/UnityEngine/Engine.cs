@@ -415,19 +415,11 @@ namespace UnityEngine
 			GameObject copy = CloneTree(sourceGo, map, made);
 			copy.name = sourceGo.name + "(Clone)";
 			Transform t = copy.transform;
-			if (position.HasValue)
-			{
-				t.localPositionValue = position.Value;
-				t.localRotationValue = rotation.Value;
-			}
-			else
-			{
-				t.localPositionValue = sourceGo.transform.position;
-				t.localRotationValue = sourceGo.transform.rotation;
-			}
 			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 				if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
 			t.parentTransform = null;
+			t.localPositionValue = position.HasValue ? position.Value : sourceGo.transform.position;
+			t.localRotationValue = rotation.HasValue ? rotation.Value : sourceGo.transform.rotation;
 			foreach (KeyValuePair<object, object> pair in map) if (pair.Value is Component) ((Component)pair.Value).AfterClone();
 			if (deferredAwake != null) deferredAwake.AddRange(made);
 			else foreach (Component c in made) if (c.gameObject.activeInHierarchy) Wake(c);
