@@ -148,6 +148,10 @@ public class iTween : MonoBehaviour
 	{
 		begun = true;
 		string kind = Kind(method);
+		// as iTween's conflict check: a tween the same as one already running on the object is dropped, so one
+		// launched again each frame runs on to its end
+		foreach (iTween other in Live())
+			if (other != this && other.begun && other.gameObject == gameObject && other.method == method && SameArgs(other.args, args)) { TweenStop(); return; }
 		if (kind != null)
 			foreach (iTween other in Live())
 				if (other != this && other.begun && other.gameObject == gameObject && Kind(other.method) == kind) other.TweenStop();
@@ -205,6 +209,14 @@ public class iTween : MonoBehaviour
 			if (speed > 0f) duration = (to - from).magnitude / speed;
 		}
 		TweenCallback("onstart", null);
+	}
+
+	static bool SameArgs(Hashtable a, Hashtable b)
+	{
+		if (a.Count != b.Count) return false;
+		foreach (DictionaryEntry e in a)
+			if (!b.ContainsKey(e.Key) || !Equals(e.Value, b[e.Key])) return false;
+		return true;
 	}
 
 	void TweenApply(float p)

@@ -78,7 +78,10 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType(c) && !IsNull(c)) found.Add(c);
 			}
-			return found.ToArray();
+			// as Unity, the array is made of the type asked for, so a cast to e.g. GameObject[] holds
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static Object FindObjectOfType(Type type)

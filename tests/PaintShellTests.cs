@@ -1,0 +1,331 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The painting app's shell, driven through the host's scenes as a user would: the menu, the paper chooser, the
+// painter's tools, saving pictures, the album, sharing, the settings and the info scene.
+public class PaintShellTests
+{
+	string data;
+
+	// a fresh world and data folder; the app's statics as a new start has them
+	void Fresh(SystemLanguage language = SystemLanguage.English)
+	{
+		data = Path.Combine(Path.GetTempPath(), "paint-shell-" + Guid.NewGuid().ToString("N"));
+		Driver.Reset(data);
+		Driver.Output = null;
+		Driver.SetSystemLanguage(language);
+		typeof(InputManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Config.COMMUNITY = Config.CROSSPROMOTION = Config.INAPPPURCHASE = Config.PICTURESAVING = false;
+		BaseComponentsSettings.languageUsed = BaseComponentsSettings.Language.none;
+		FacebookBinding.logout();
+	}
+
+	static void Start() { Assert.Equal(BaseComponentsSettings.appStartScene, Program.Start("paint")); }
+
+	// a tap at a world point (the camera at x 0 sees x -133..133, y -100..100 on 1024 x 768 pixels), then seconds pass
+	static void Tap(float x, float y, float wait = 1.5f)
+	{
+		string at = string.Format(CultureInfo.InvariantCulture, "{0} {1}", 512f + x * 3.84f, 384f + y * 3.84f);
+		Program.Command("press " + at);
+		Program.Command("release " + at);
+		Driver.Wait(wait);
+	}
+
+	static Main Main { get { return Camera.main.GetComponent<Main>(); } }
+	static StrokeRendererMain Strokes { get { return Camera.main.GetComponent<StrokeRendererMain>(); } }
+	static GameObject Find(string name) { return GameObject.Find(name); }
+	static Texture Tex(GameObject page, string child) { return page.transform.FindChild(child).renderer.material.mainTexture; }
+	string Pic(int slot) { return Path.Combine(data, "Documents", "CreativeCorner", "pic" + slot + ".png"); }
+
+	// from the menu: the pippi pack, then its first background paper (top left)
+	void OpenPainter()
+	{
+		Tap(-80f, 40f);
+		Tap(-80f, 45f, 2f);
+		Assert.Equal(Main.PAINT, Main.currentState);
+	}
+
+	[Fact]
+	public void StartShowsOwnedPacksAndStoresTheSystemLanguage()
+	{
+		Fresh(SystemLanguage.German);
+		Start();
+		Driver.Wait(0.2f);
+		GameObject menu = Find("IntroScreen(Clone)");
+		string[] shown = menu.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.gameObject.name).ToArray();
+		Assert.Equal(new[] { "pippi", "pettson", "streetart", "standard", "camera", "options", "moreapps" }, shown);
+		Assert.Equal("de", PlayerPrefs.GetString("langSet"));
+		Assert.Equal(Main.MENUE, Main.currentState);
+		Assert.Empty(Driver.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(SystemLanguage.Korean, null, "kr")]
+	[InlineData(SystemLanguage.Spanish, null, "es")]
+	[InlineData(SystemLanguage.Chinese, null, "en")]
+	[InlineData(SystemLanguage.Swedish, "it", "it")]
+	public void LanguageComesFromTheStoreElseFromTheSystem(SystemLanguage system, string stored, string used)
+	{
+		Fresh(system);
+		if (stored != null) PlayerPrefs.SetString("langSet", stored);
+		Start();
+		Assert.Equal(used, BaseComponentsSettings.languageUsed.ToString());
+		Assert.Equal(used, PlayerPrefs.GetString("langSet"));
+	}
+
+	[Fact]
+	public void PickingAPackLaysOutItsPapers()
+	{
+		Fresh();
+		Start();
+		Tap(-80f, 40f);
+		CanvasChooser chooser = Camera.main.GetComponent<CanvasChooser>();
+		Assert.Equal("se.zenvotia.CreativeCorner.pippiUpgrade", chooser.mode);
+		Assert.Null(Find("IntroScreen(Clone)"));
+		Assert.Equal(new[] { "bg1", "bg2", "bg3", "catBg", "dogBg", "paper1" }, chooser.canvases.Select(c => Tex(c, "bg").name).ToArray());
+		Assert.Equal("catStandardStencil", Tex(chooser.canvases[3], "stencil").name);
+		Assert.Equal(new Vector3(-80f, 45f, 100f), chooser.canvases[0].transform.position);
+		Assert.NotNull(Find("BackButton(Clone)"));
+	}
+
+	[Fact]
+	public void PickingAPaperOpensThePainterWithThePencilAndThePacksColours()
+	{
+		Fresh();
+		Start();
+		OpenPainter();
+		GameObject page = Main.GetCurrentPickedCanvas();
+		Assert.Equal("Bg1", page.name);
+		Assert.True(Vector3.Distance(new Vector3(-4f, -4.55f, 100f), page.transform.position) < 0.001f);
+		Assert.Equal(60f * 3.035f, page.transform.FindChild("bg").renderer.bounds.size.x, 2);
+		Assert.Equal(1, Find("ThumbnailPositions(Clone)").transform.GetChildCount());
+		Assert.Same(Main.toolPencil, Strokes.currentBrush);
+		Assert.Equal(2, Strokes.currentRenderQueue);
+		Assert.Equal(1.2f, Find("ToolPencil").transform.localScale.x, 3);
+		Assert.Equal(new Color(1 / 255f, 119 / 255f, 169 / 255f), Find("Color_1").renderer.material.color);
+		Assert.Same(Tex(page, "bg"), Main.toolEraser);
+	}
+
+	[Fact]
+	public void PainterToolsColoursAndMixerSetTheBrush()
+	{
+		Fresh();
+		Start();
+		OpenPainter();
+		Tap(-30f, -88f, 0.5f); // marker
+		Assert.Same(Main.toolMarker, Strokes.currentBrush);
+		Assert.Equal(1, Strokes.currentRenderQueue);
+		Assert.Equal(1.2f, Find("ToolMarker").transform.localScale.x, 3);
+		Assert.Equal(1f, Find("ToolPencil").transform.localScale.x, 3);
+		// the tool tap put the paper in drawing order below the GUI band
+		Assert.Equal(3001, Main.GetCurrentPickedCanvas().transform.FindChild("bg").renderer.material.renderQueue);
+		Tap(0f, -88f, 0.5f); // wide brush 1
+		Assert.Same(Main.toolBrush1, Strokes.currentBrush);
+		Assert.Equal(0, Strokes.currentRenderQueue);
+		Tap(30f, -88f, 0.5f);
+		Assert.Same(Main.toolBrush2, Strokes.currentBrush);
+		Tap(60f, -88f, 0.5f); // eraser: the paper's own texture
+		Assert.True(Strokes.eraserType);
+		Assert.Same(Main.toolEraser, Strokes.currentBrush);
+		Tap(-20f, 85f, 0.5f); // a colour brings back the brush used before the eraser
+		Assert.False(Strokes.eraserType);
+		Assert.Same(Main.toolBrush2, Strokes.currentBrush);
+		Color red = new Color(231 / 255f, 64 / 255f, 32 / 255f);
+		Assert.Equal(red, Strokes.currentColor);
+		Assert.Equal(1.2f, Find("Color_4").transform.localScale.x, 3);
+		Tap(-60f, 85f, 0.5f);
+		Assert.Equal(1f, Find("Color_4").transform.localScale.x, 3);
+		Tap(-118f, 0f, 0.5f); // the mixer: the mean of the last four colours (two of them, two white)
+		Color yellow = new Color(1f, 231 / 255f, 17 / 255f);
+		Color mixed = (red + yellow + Color.white * 2f) * 0.25f;
+		Assert.Equal(mixed.g, Strokes.currentColor.g, 3);
+		Assert.Equal(mixed.b, Strokes.currentColor.b, 3);
+	}
+
+	[Fact]
+	public void CameraButtonSavesThePictureInTheNextSlotAndShowsIt()
+	{
+		Fresh();
+		Start();
+		OpenPainter();
+		Tap(118f, 40f, 1f);
+		Assert.True(File.Exists(Pic(0)));
+		Assert.Equal(1, PlayerPrefs.GetInt("NrofSavedImages"));
+		Assert.Equal(1, Find("CameraButton").GetComponent<CameraButtonClicker>().amountOfClicks);
+		GameObject window = Find("PictureWindow(Clone)");
+		Assert.Equal(1f, window.transform.localScale.x, 3);
+		Texture2D shown = (Texture2D)window.transform.FindChild("PictureFrameCanvas").renderer.material.mainTexture;
+		Texture2D saved = new Texture2D(2, 2);
+		saved.LoadImage(File.ReadAllBytes(Pic(0)));
+		Assert.Equal(shown.width, saved.width);
+		Tap(68f, 50f, 1f); // exit
+		Assert.Null(Find("PictureWindow(Clone)"));
+		Assert.Null(Find("FadePlane"));
+	}
+
+	[Theory]
+	[InlineData(0, 0, 0, 0, 1)] // the very first picture takes slot 0
+	[InlineData(4, 7, 5, 5, 6)] // a new paper takes the next slot
+	[InlineData(11, 7, 12, 0, 12)] // the thirteenth picture reuses the oldest slot
+	public void SaveSlotsRunInARingOfTwelve(int slot, int firstTime, int count, int newSlot, int newCount)
+	{
+		Fresh();
+		PlayerPrefs.SetInt("LegacyOfSavedImages", slot);
+		PlayerPrefs.SetInt("AbsoloutlyFirstTime", firstTime);
+		PlayerPrefs.SetInt("NrofSavedImages", count);
+		Start();
+		OpenPainter();
+		Tap(118f, 40f, 1f);
+		Tap(68f, 50f, 1f);
+		Tap(118f, 40f, 1f); // the same paper again: the same slot
+		Assert.Equal(newSlot, PlayerPrefs.GetInt("LegacyOfSavedImages"));
+		Assert.Equal(newCount, PlayerPrefs.GetInt("NrofSavedImages"));
+		Assert.True(File.Exists(Pic(newSlot)));
+		Assert.Single(Directory.GetFiles(Path.GetDirectoryName(Pic(0))));
+	}
+
+	[Fact]
+	public void BackButtonGoesFromPainterToChooserAndFromChooserToMenu()
+	{
+		Fresh();
+		Start();
+		OpenPainter();
+		Tap(-118f, 85f);
+		Assert.Equal(Main.CHOOSECANVAS, Main.currentState);
+		Assert.Null(Find("paintGui"));
+		Assert.Null(Strokes);
+		Assert.Equal(6, Camera.main.GetComponent<CanvasChooser>().canvases.Length);
+		Tap(-118f, 85f);
+		Assert.Equal(Main.MENUE, Main.currentState);
+		Assert.NotNull(Find("IntroScreen(Clone)"));
+		Assert.Null(Find("ThumbnailPositions(Clone)"));
+	}
+
+	[Fact]
+	public void AlbumShowsTheSavedPicturesAndOpensOne()
+	{
+		Fresh();
+		for (int i = 0; i < 2; i++)
+		{
+			Texture2D t = new Texture2D(3 + i, 2);
+			BeltalixSnappShot.SaveTexture2DToDisc(t, "pic" + i);
+		}
+		PlayerPrefs.SetInt("NrofSavedImages", 2);
+		Start();
+		Tap(80f, -30f);
+		Assert.Equal("My creations", Find("12LatestText").GetComponent<TextMesh>().text);
+		CanvasChooser chooser = Camera.main.GetComponent<CanvasChooser>();
+		Assert.Equal(new[] { 3, 4 }, chooser.canvases.Select(c => Tex(c, "bg").width).ToArray());
+		Assert.True(Find("BackButton(Clone)").renderer.enabled);
+		Tap(-30f, 50f, 1f); // the second picture
+		Texture shown = Find("PictureWindow(Clone)").transform.FindChild("PictureFrameCanvas").renderer.material.mainTexture;
+		Assert.Equal(4, shown.width);
+		Assert.NotSame(Tex(chooser.canvases[1], "bg"), shown);
+	}
+
+	[Fact]
+	public void AlbumWithoutPicturesShowsNoneAndHidesBackUntilEachLoadEnds()
+	{
+		Fresh();
+		Start();
+		Tap(80f, -30f);
+		Assert.Empty(Camera.main.GetComponent<CanvasChooser>().canvases);
+		Assert.Equal(0, Find("ThumbnailPositionsFramed(Clone)").transform.GetChildCount());
+		Tap(-118f, 85f);
+		BeltalixSnappShot.SaveTexture2DToDisc(new Texture2D(3, 2), "pic0");
+		PlayerPrefs.SetInt("NrofSavedImages", 1);
+		// the second visit: the back button stays hidden until this load is done
+		Main.StartCanvasChooserState("camera");
+		Driver.Step();
+		Assert.False(Find("BackButton(Clone)").renderer.enabled);
+		Driver.Wait(0.5f);
+		Assert.True(Find("BackButton(Clone)").renderer.enabled);
+		Assert.Single(Camera.main.GetComponent<CanvasChooser>().canvases);
+	}
+
+	[Fact]
+	public void ShareLogsInFirstThenPostsThePicture()
+	{
+		Fresh();
+		PlayerPrefs.SetString("community", "on");
+		Start();
+		Assert.True(Config.COMMUNITY);
+		OpenPainter();
+		Tap(118f, 40f, 1f);
+		Assert.True(Find("PictureFrameFBlogo").renderer.enabled);
+		Tap(60f, -45f, 1f);
+		Assert.True(FacebookBinding.isSessionValid());
+		string posts = Path.Combine(data, "Documents", "Facebook");
+		Assert.False(Directory.Exists(posts));
+		Tap(68f, 50f, 1f);
+		Tap(118f, 40f, 1f);
+		Tap(60f, -45f, 2.5f);
+		Assert.Single(Directory.GetFiles(posts, "*.png"));
+	}
+
+	[Fact]
+	public void SettingsTogglesAreStoredAndReadAtTheNextStart()
+	{
+		Fresh();
+		Start();
+		Tap(-122f, 85f, 1f); // options
+		Assert.NotNull(Find("SettingsPage(Clone)"));
+		Assert.Equal("Share on Facebook", Find("Commu").GetComponent<TextMesh>().text);
+		float[] rows = { 40f, 15f, -10f, -35f };
+		string[] keys = { "crosspromotion", "community", "inapppurchase", "picturesaving" };
+		foreach (float y in rows) Tap(50f, y, 0.2f);
+		// opening the page took the missing keys as on (community as off); each tap flipped one
+		Assert.Equal(new[] { "off", "on", "off", "off" }, keys.Select(k => PlayerPrefs.GetString(k)).ToArray());
+		Assert.Same(Main.on, Find("CommunityButton").renderer.sharedMaterial);
+		Assert.False(Find("moreapps").renderer.enabled);
+		Tap(65f, 52f, 1f); // exit
+		Assert.Null(Find("SettingsPage(Clone)"));
+		Assert.False(Camera.main.GetComponent<MainMenue>().inOptions);
+		Config.COMMUNITY = false;
+		Config.CROSSPROMOTION = true;
+		Start();
+		Assert.True(Config.COMMUNITY);
+		Assert.False(Config.CROSSPROMOTION || Config.INAPPPURCHASE || Config.PICTURESAVING);
+	}
+
+	[Fact]
+	public void InfoSceneStoresTheLanguageAndExitsBackToTheApp()
+	{
+		Fresh();
+		Start();
+		Tap(-122f, 85f, 1f);
+		Tap(-60f, -52f, 0.5f); // info
+		Assert.Equal(PaintScenes.InfoScene, Driver.LoadedScene);
+		TextMesh note = Find("PhotoAlbumHeader").GetComponent<TextMesh>();
+		Tap(90f, 0f, 0.2f); // Korean: its text and font
+		Assert.Equal("kr", PlayerPrefs.GetString("langSet"));
+		Assert.Equal("Korean", note.font.name);
+		Tap(-60f, 0f, 0.2f); // Swedish: the European font again
+		Assert.Equal("European", note.font.name);
+		Assert.StartsWith("Observera", note.text);
+		Tap(110f, 80f, 1f); // exit
+		Assert.Equal(BaseComponentsSettings.appStartScene, Driver.LoadedScene);
+		Assert.Equal(BaseComponentsSettings.Language.sv, BaseComponentsSettings.languageUsed);
+		Assert.NotNull(Find("IntroScreen(Clone)"));
+		Tap(80f, -30f);
+		Assert.Equal("Mina skapelser", Find("12LatestText").GetComponent<TextMesh>().text);
+	}
+
+	[Fact]
+	public void InputListenerRaisesOnePressAndOneReleaseWithTheObjectUnderThePointer()
+	{
+		Fresh();
+		Start();
+		System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+		InputManager.Instance.ThrowMouseEvent += (g, type, button, hit) => heard.Add(type + " " + (g == null ? "none" : g.name));
+		Program.Command(string.Format(CultureInfo.InvariantCulture, "press {0} {1}", 512f + -80f * 3.84f, 384f + 40f * 3.84f));
+		Driver.Frames(3);
+		Program.Command("release 1000 20");
+		Assert.Equal(new[] { "IsClicked pippi", "IsNotClicked none" }, heard);
+	}
+}
