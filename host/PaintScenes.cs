@@ -63,6 +63,7 @@ public static class PaintScenes
 		chooser.mammamuPapers = new string[0]; chooser.mammamuBgs = new string[0]; chooser.mammamuBgsStencils = new string[0]; chooser.mammamuStencils = new string[0];
 
 		// the drawing, sticker and cutting content (stickers, shelf, cutter GUI and their Resources) goes here, in one call
+		PaintSceneCutter.Build(main);
 	}
 
 	static GameObject MakeCamera()
