@@ -93,6 +93,23 @@ public class PaintShellTests
 		Assert.NotNull(Find("BackButton(Clone)"));
 	}
 
+	// the clip each of the sound system's audio sources is playing
+	static string[] Playing() { return Camera.main.GetComponents<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name).ToArray(); }
+
+	[Fact]
+	public void MenuMusicAndTheSecondTrackAreKeptApartAndFadeInThePainter()
+	{
+		Fresh();
+		Start();
+		Assert.Equal(new[] { "MenueMusic" }, Playing());
+		Tap(-80f, -30f); // streetart
+		Assert.Equal(new[] { "Music2" }, Playing());
+		Tap(-80f, 45f, 2.5f);
+		Assert.Empty(Playing());
+		Tap(-118f, 85f);
+		Assert.Equal(new[] { "Music2" }, Playing());
+	}
+
 	[Fact]
 	public void PickingAPaperOpensThePainterWithThePencilAndThePacksColours()
 	{
