@@ -36,6 +36,7 @@ public class A0029_Fade : MonoBehaviour
 		alpha = 0;
 		fadeDirection = 1;
 		fade = true;
+		enabled = true;
 	}
 
 	public void FadeOut()
@@ -45,5 +46,6 @@ public class A0029_Fade : MonoBehaviour
 		alpha = 1;
 		fadeDirection = 0;
 		fade = true;
+		enabled = true;
 	}
 }

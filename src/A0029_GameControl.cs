@@ -22,13 +22,10 @@ public class A0029_GameControl : MonoBehaviour
 
     private void Start()
 	{
-		// The overlay is instantiated before the duplicate check, so a duplicate still creates one
-		// before it is destroyed.
-		fadeScreen = ((Transform) Instantiate (fade)).GetComponent<A0029_FadeScreen> ();
-		fadeScreen.name = "FadeScreen";
-
 		if (Instance == null) {
 			instance = this;
+			fadeScreen = ((Transform) Instantiate (fade)).GetComponent<A0029_FadeScreen> ();
+			fadeScreen.name = "FadeScreen";
 			DontDestroyOnLoad(gameObject);
 			FadeScreen(0);
 		} else {

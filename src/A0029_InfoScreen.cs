@@ -98,6 +98,10 @@ public class A0029_InfoScreen : MonoBehaviour
 				break;
 			case MouseEventType.IsNotClicked:
 				// Releasing clears the hold flag, which the child-lock routine polls to cancel.
+				if (hit.collider == null){
+					return;
+				}
+
 				if (hit.collider.name == "FaceBookButton"){
 					fbButtonHold = false; 
 				}

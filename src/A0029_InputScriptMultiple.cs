@@ -55,6 +55,8 @@ public class A0029_InputScriptMultiple : MonoBehaviour
 	{
         if (Input.GetMouseButtonDown(0))
         {
+			// A new gesture starts from the press point.
+			lastMousePos = currentMousePos = Input.mousePosition;
             RaycastObjects (0, Input.mousePosition);
 		}
 

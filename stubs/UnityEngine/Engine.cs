@@ -375,10 +375,15 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad && !go.isDestroyed) DestroyNow(go);
 			loadedLevelName = name;
 			Build(builder);
+			// OnLevelWasLoaded(int level) gets the scene's index in the order the host registered them
+			int level = new List<string>(scenes.Keys).IndexOf(name);
 			foreach (GameObject go in LiveObjects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour && !c.isDestroyed) Call(c, "OnLevelWasLoaded");
+					{
+						MethodInfo m = c is MonoBehaviour && !c.isDestroyed ? FindMessage(c.GetType(), "OnLevelWasLoaded", level) : null;
+						if (m != null) Invoke(m, c, m.GetParameters().Length == 1 ? new object[] { level } : null);
+					}
 		}
 
 		internal static void Build(Action builder)
