@@ -208,13 +208,7 @@ namespace UnityEngine
 			}
 			Time.deltaTimeValue = delta;
 			List<MonoBehaviour> running = RunningBehaviours();
-			foreach (MonoBehaviour mb in running)
-			{
-				if (mb.started || !Running(mb)) continue;
-				mb.started = true;
-				object r = Call(mb, "Start");
-				if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r);
-			}
+			StartPending(running);
 			foreach (MonoBehaviour mb in running) if (Running(mb) && mb.started) Call(mb, "Update");
 			RunInvokes();
 			ResumeCoroutines(w => !(w is WaitForEndOfFrame) && !(w is WaitForFixedUpdate));
@@ -222,10 +216,24 @@ namespace UnityEngine
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
 						if (c is Behaviour && !(c is MonoBehaviour) && Running((Behaviour)c)) c.EngineUpdate();
+			running = RunningBehaviours();
+			StartPending(running);
 			foreach (MonoBehaviour mb in running) if (Running(mb) && mb.started) Call(mb, "LateUpdate");
 			ResumeCoroutines(w => w is WaitForEndOfFrame);
 			ProcessDestroys();
 			if (pendingLevel != null) LoadPendingLevel();
+		}
+
+		// Start runs before a behaviour's first Update, and before LateUpdate for one added during Update
+		static void StartPending(List<MonoBehaviour> running)
+		{
+			foreach (MonoBehaviour mb in running)
+			{
+				if (mb.started || !Running(mb)) continue;
+				mb.started = true;
+				object r = Call(mb, "Start");
+				if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r);
+			}
 		}
 
 		// ---- coroutines and invokes ----
