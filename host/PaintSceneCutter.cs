@@ -20,6 +20,10 @@ public static class PaintSceneCutter
 		Quad("ShelfBG", shelf, 0f, 0f, 1f, 28f, 200f, Color.white);
 		Quad("ShelfOutline", shelf, 0f, 0f, 0.5f, 28f, 200f, Color.gray);
 		Driver.MakePrefab(shelf);
+		// the bin for custom stickers, where the cutter sees it too
+		GameObject trash = Quad("TrashButton", gui, 155f, -75f, -815f, 24f, 24f, Color.white);
+		trash.AddComponent<BoxCollider>();
+		Driver.MakePrefab(trash);
 		// the new-pile button, on the cutter's side of the world
 		GameObject pileButton = Quad("NewPaperPileButton", gui, 386f, -75f, -815f, 30f, 30f, Color.white);
 		pileButton.AddComponent<BoxCollider>();

@@ -1,6 +1,6 @@
 // The paint program's scenes, as its scene files would hold them: placeholders with just what the scripts look up.
-// World and screen: the camera is orthographic (size 100) at (0, 0, -20) looking along +z, so on the 1024 x 768 screen
-// one pixel is 0.26 world units and the screen spans x -133..133, y -100..100. The painter's paint GUI lies nearest the
+// World and screen: the camera is orthographic (size 100) at (0, 0, -20) looking along +z, so on the 1136 x 640 screen
+// one pixel is 0.3125 world units and the screen spans x -177.5..177.5, y -100..100. The painter's paint GUI lies nearest the
 // camera (z about -15), the picture window at -9, the papers at 100, the settings page at 200 and the menu at 300.
 using System;
 using System.IO;
@@ -16,6 +16,9 @@ public static class PaintScenes
 	// registers the scenes and returns the name of the first one
 	public static string Register()
 	{
+		// the code's iPhone layout (16:9): the painter (camera x 0) and the cutter (x 275.98) both see x 98.5..177.5,
+		// where the shelf and the buttons the cutter needs lie
+		Driver.SetScreen(1136, 640);
 		RegisterResources();
 		Driver.RegisterScene(BaseComponentsSettings.appStartScene, BuildAppScene);
 		Driver.RegisterScene(InfoScene, BuildInfoScene);
@@ -161,9 +164,9 @@ public static class PaintScenes
 		}
 		Quad("MixerColor", root, -118f, 0f, z, 20f, 20f).AddComponent<ColorBlender>();
 		Quad("MixingCup", root, -118f, -20f, z, 24f, 16f);
-		Quad("CameraButton", root, 118f, 40f, z, 24f, 24f).AddComponent<CameraButtonClicker>();
-		Quad("CutterButton", root, 118f, -40f, z, 24f, 24f);
-		Quad("PainterButton", root, 118f, -40f, z, 24f, 24f);
+		Quad("CameraButton", root, 155f, 40f, z, 24f, 24f).AddComponent<CameraButtonClicker>();
+		Quad("CutterButton", root, 155f, -40f, z, 24f, 24f);
+		Quad("PainterButton", root, 155f, -40f, z, 24f, 24f);
 		foreach (Transform t in root.GetComponentsInChildren<Transform>())
 			if (t.gameObject.name != "MixingCup" && t.gameObject.name != "Spray" && t.gameObject.GetComponent<MeshFilter>() != null)
 				t.gameObject.AddComponent<BoxCollider>();

@@ -27,10 +27,10 @@ public class PaintShellTests
 
 	static void Start() { Assert.Equal(BaseComponentsSettings.appStartScene, Program.Start("paint")); }
 
-	// a tap at a world point (the camera at x 0 sees x -133..133, y -100..100 on 1024 x 768 pixels), then seconds pass
+	// a tap at a world point (the camera at x 0 sees x -177.5..177.5, y -100..100 on 1136 x 640 pixels), then seconds pass
 	static void Tap(float x, float y, float wait = 1.5f)
 	{
-		string at = string.Format(CultureInfo.InvariantCulture, "{0} {1}", 512f + x * 3.84f, 384f + y * 3.84f);
+		string at = string.Format(CultureInfo.InvariantCulture, "{0} {1}", 568f + x * 3.2f, 320f + y * 3.2f);
 		Program.Command("press " + at);
 		Program.Command("release " + at);
 		Driver.Wait(wait);
@@ -106,7 +106,7 @@ public class PaintShellTests
 		Assert.Equal(new[] { "Music2" }, Playing());
 		Tap(-80f, 45f, 2.5f);
 		Assert.Empty(Playing());
-		Tap(-118f, 85f);
+		Tap(-162f, 85f);
 		Assert.Equal(new[] { "Music2" }, Playing());
 	}
 
@@ -170,7 +170,7 @@ public class PaintShellTests
 		Fresh();
 		Start();
 		OpenPainter();
-		Tap(118f, 40f, 1f);
+		Tap(155f, 40f, 1f);
 		Assert.True(File.Exists(Pic(0)));
 		Assert.Equal(1, PlayerPrefs.GetInt("NrofSavedImages"));
 		Assert.Equal(1, Find("CameraButton").GetComponent<CameraButtonClicker>().amountOfClicks);
@@ -197,9 +197,9 @@ public class PaintShellTests
 		PlayerPrefs.SetInt("NrofSavedImages", count);
 		Start();
 		OpenPainter();
-		Tap(118f, 40f, 1f);
+		Tap(155f, 40f, 1f);
 		Tap(68f, 50f, 1f);
-		Tap(118f, 40f, 1f); // the same paper again: the same slot
+		Tap(155f, 40f, 1f); // the same paper again: the same slot
 		Assert.Equal(newSlot, PlayerPrefs.GetInt("LegacyOfSavedImages"));
 		Assert.Equal(newCount, PlayerPrefs.GetInt("NrofSavedImages"));
 		Assert.True(File.Exists(Pic(newSlot)));
@@ -212,12 +212,12 @@ public class PaintShellTests
 		Fresh();
 		Start();
 		OpenPainter();
-		Tap(-118f, 85f);
+		Tap(-162f, 85f);
 		Assert.Equal(Main.CHOOSECANVAS, Main.currentState);
 		Assert.Null(Find("paintGui"));
 		Assert.Null(Strokes);
 		Assert.Equal(6, Camera.main.GetComponent<CanvasChooser>().canvases.Length);
-		Tap(-118f, 85f);
+		Tap(-162f, 85f);
 		Assert.Equal(Main.MENUE, Main.currentState);
 		Assert.NotNull(Find("IntroScreen(Clone)"));
 		Assert.Null(Find("ThumbnailPositions(Clone)"));
@@ -253,7 +253,7 @@ public class PaintShellTests
 		Tap(80f, -30f);
 		Assert.Empty(Camera.main.GetComponent<CanvasChooser>().canvases);
 		Assert.Equal(0, Find("ThumbnailPositionsFramed(Clone)").transform.GetChildCount());
-		Tap(-118f, 85f);
+		Tap(-162f, 85f);
 		BeltalixSnappShot.SaveTexture2DToDisc(new Texture2D(3, 2), "pic0");
 		PlayerPrefs.SetInt("NrofSavedImages", 1);
 		// the second visit: the back button stays hidden until this load is done
@@ -273,14 +273,14 @@ public class PaintShellTests
 		Start();
 		Assert.True(Config.COMMUNITY);
 		OpenPainter();
-		Tap(118f, 40f, 1f);
+		Tap(155f, 40f, 1f);
 		Assert.True(Find("PictureFrameFBlogo").renderer.enabled);
 		Tap(60f, -45f, 1f);
 		Assert.True(FacebookBinding.isSessionValid());
 		string posts = Path.Combine(data, "Documents", "Facebook");
 		Assert.False(Directory.Exists(posts));
 		Tap(68f, 50f, 1f);
-		Tap(118f, 40f, 1f);
+		Tap(155f, 40f, 1f);
 		Tap(60f, -45f, 2.5f);
 		Assert.Single(Directory.GetFiles(posts, "*.png"));
 	}
@@ -290,7 +290,7 @@ public class PaintShellTests
 	{
 		Fresh();
 		Start();
-		Tap(-122f, 85f, 1f); // options
+		Tap(-165f, 85f, 1f); // options
 		Assert.NotNull(Find("SettingsPage(Clone)"));
 		Assert.Equal("Share on Facebook", Find("Commu").GetComponent<TextMesh>().text);
 		float[] rows = { 40f, 15f, -10f, -35f };
@@ -315,7 +315,7 @@ public class PaintShellTests
 	{
 		Fresh();
 		Start();
-		Tap(-122f, 85f, 1f);
+		Tap(-165f, 85f, 1f);
 		Tap(-60f, -52f, 0.5f); // info
 		Assert.Equal(PaintScenes.InfoScene, Driver.LoadedScene);
 		TextMesh note = Find("PhotoAlbumHeader").GetComponent<TextMesh>();
@@ -340,7 +340,7 @@ public class PaintShellTests
 		Start();
 		System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
 		InputManager.Instance.ThrowMouseEvent += (g, type, button, hit) => heard.Add(type + " " + (g == null ? "none" : g.name));
-		Program.Command(string.Format(CultureInfo.InvariantCulture, "press {0} {1}", 512f + -80f * 3.84f, 384f + 40f * 3.84f));
+		Program.Command(string.Format(CultureInfo.InvariantCulture, "press {0} {1}", 568f + -80f * 3.2f, 320f + 40f * 3.2f));
 		Driver.Frames(3);
 		Program.Command("release 1000 20");
 		Assert.Equal(new[] { "IsClicked pippi", "IsNotClicked none" }, heard);
