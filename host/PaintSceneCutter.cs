@@ -56,14 +56,22 @@ public static class PaintSceneCutter
 		return set;
 	}
 
-	// the tools around a sticker: rotate at the top left, flip at the top right, scale at the bottom right
+	// the tools around a sticker: rotate at the top left, flip at the top right, scale at the bottom right; the flip
+	// and scale buttons each sit on a corner anchor, which they go back to after the editor has eased its scale; no name
+	// holds "Tool", which Main takes for a brush
 	static GameObject MakeEditingTools()
 	{
 		GameObject root = new GameObject("EditingTools");
 		root.AddComponent<EditingTools>();
-		Quad("RotationTool", root, -14f, 14f, -0.5f, 8f, 8f, Color.gray).AddComponent<RotationTool>();
-		Quad("FlipTool", root, 14f, 14f, -0.5f, 8f, 8f, Color.gray).AddComponent<FlipTool>();
-		Quad("ScaleTool", root, 14f, -14f, -0.5f, 8f, 8f, Color.gray).AddComponent<ScaleTool>();
+		Quad("Rotate", root, -14f, 14f, -0.5f, 8f, 8f, Color.gray).AddComponent<RotationTool>();
+		GameObject flip = new GameObject("FlipCorner");
+		flip.transform.parent = root.transform;
+		flip.transform.localPosition = new Vector3(14f, 14f, -0.5f);
+		Quad("Flip", flip, 0f, 0f, 0f, 8f, 8f, Color.gray).AddComponent<FlipTool>();
+		GameObject scale = new GameObject("ScaleCorner");
+		scale.transform.parent = root.transform;
+		scale.transform.localPosition = new Vector3(14f, -14f, -0.5f);
+		Quad("Scale", scale, 0f, 0f, 0f, 8f, 8f, Color.gray).AddComponent<ScaleTool>();
 		return root;
 	}
 
