@@ -153,4 +153,205 @@ public class PaintDrawCutTests
 		Assert.InRange(Vertices(LastStroke()).Max(p => p.x), 38f, 45f);
 		Assert.Null(placed.GetComponent<MultiTouch>()); // a tool tap freezes the placed stickers
 	}
+
+	// the paper pieces with a mesh (a failed cut leaves two empty ones behind)
+	static List<GameObject> Pieces() { return Driver.Roots().Where(g => g.GetComponent<CutoutPiece>() != null && g.GetComponent<MeshFilter>().sharedMesh != null && Vertices(g).Length > 0).ToList(); }
+
+	// the area a piece's mesh covers, from its triangles
+	static float Area(GameObject piece)
+	{
+		Mesh m = piece.GetComponent<MeshFilter>().sharedMesh;
+		Vector3[] v = m.vertices;
+		int[] t = m.triangles;
+		float sum = 0;
+		for (int i = 0; i < t.Length; i += 3) sum += Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).z / 2;
+		return Mathf.Abs(sum);
+	}
+
+	// the effect the sound system played last
+	static string LastSound() { return Camera.main.GetComponents<AudioSource>().Where(a => a.lastOneShot != null).Select(a => a.lastOneShot.name).SingleOrDefault(); }
+
+	// a finger's stroke through the given world points, a frame every 3 units, wobbling a little across its way
+	static void Stroke(float wait, params float[] xy)
+	{
+		Program.Command("press " + At(xy[0], xy[1]));
+		int n = 0;
+		for (int i = 2; i < xy.Length; i += 2)
+		{
+			Vector2 a = new Vector2(xy[i - 2], xy[i - 1]), b = new Vector2(xy[i], xy[i + 1]);
+			Vector2 across = new Vector2(a.y - b.y, b.x - a.x).normalized;
+			int steps = Mathf.Max(1, (int)(Vector2.Distance(a, b) / 3f));
+			for (int k = 1; k <= steps; k++)
+			{
+				Vector2 p = Vector2.Lerp(a, b, k / (float)steps) + across * (0.6f * Mathf.Sin(++n));
+				Program.Command("move " + At(p.x, p.y));
+			}
+		}
+		Program.Command("release " + At(xy[xy.Length - 2], xy[xy.Length - 1]));
+		Driver.Wait(wait);
+	}
+
+	// the cutter, and the top paper of the pile taken: it is the sheet to cut, in the middle
+	static GameObject TakeSheet()
+	{
+		OpenCutter();
+		Tap(296f, 5f, 1.5f);
+		return Find("initial");
+	}
+
+	[Fact]
+	public void TheCutterBringsThePileAndATakenSheetMovesToTheMiddle()
+	{
+		OpenCutter();
+		Assert.Equal(275.98f, Camera.main.transform.position.x, 2);
+		GameObject pile = Find("CutPapersPosition(Clone)");
+		Assert.Equal(4, pile.GetComponentsInChildren<PilePiece>().Length);
+		Texture top = pile.transform.GetChild(3).renderer.material.mainTexture;
+		Assert.StartsWith("cutpaper", top.name);
+		Assert.NotNull(Find("paintGui/PainterButton"));
+		Assert.Null(Find("paintGui/CutterButton"));
+		Tap(296f, 5f, 1.5f);
+		Assert.Null(Find("CutPapersPosition(Clone)"));
+		GameObject sheet = Find("initial");
+		Assert.Equal(new Vector2(275.98f, 0f), (Vector2)sheet.transform.position);
+		Assert.Equal(136f, sheet.renderer.bounds.size.x, 1);
+		Assert.Equal(136f * 136f, Area(sheet), 0);
+		Assert.Same(top, sheet.renderer.material.mainTexture);
+		Assert.Equal(30013, sheet.renderer.material.renderQueue);
+		Assert.NotNull(sheet.collider);
+	}
+
+	[Fact]
+	public void CutsSplitTheSheetAHalfIsChosenAndSmallPiecesGoToTheShelf()
+	{
+		GameObject sheet = TakeSheet();
+		// out over the edge and back in: the path holds no paper, so nothing is cut
+		Stroke(0.2f, 326f, 0f, 366f, 0f, 366f, 30f, 326f, 30f);
+		Assert.Same(sheet, Pieces().Single());
+		Assert.Equal("CutFail", LastSound());
+		// across: two halves, above and below the stroke, sliding to each side
+		Stroke(1f, 190f, 3f, 360f, 3f);
+		List<GameObject> halves = Pieces().OrderBy(g => g.transform.position.x).ToList();
+		Assert.Equal(2, halves.Count);
+		Assert.Equal(136f * 136f, Area(halves[0]) + Area(halves[1]), 0);
+		Assert.Equal("SmallCut", LastSound());
+		Assert.Equal(222.73f, halves[0].transform.position.x, 1);
+		Assert.Equal(364.73f, halves[1].transform.position.x, 1);
+		Assert.NotNull(halves[0].GetComponent<CutoutPiece>().GetOutLine().GetComponent<OutlineColorFade>());
+		// a tap chooses one: it comes to the middle, the other leaves
+		Tap(222.73f, 0f, 1f);
+		GameObject chosen = Pieces().Single();
+		Assert.Same(halves[0], chosen);
+		Assert.Equal(new Vector2(275.98f, 0f), (Vector2)chosen.transform.position);
+		Assert.Null(chosen.GetComponent<CutoutPiece>().GetOutLine().GetComponent<OutlineColorFade>());
+		// straight through its middle: the two crossings lie as far from the centre
+		float area = Area(chosen);
+		Stroke(1f, 277f, 60f, 277f, -60f);
+		halves = Pieces();
+		Assert.Equal(2, halves.Count);
+		Assert.Equal(area, Area(halves[0]) + Area(halves[1]), 0);
+		Tap(222.73f, 0f, 1f);
+		// a strip under 25 wide goes to the custom shelf; the rest comes back to the middle to be cut on
+		Stroke(2f, 291f, 60f, 291f, -60f);
+		GameObject kept = Pieces().Single();
+		Assert.Equal(new Vector2(275.98f, 0f), (Vector2)kept.transform.position);
+		GameObject strip = Find("CustomContainer").transform.GetChild(0).gameObject;
+		Assert.Equal("aaa1", strip.name);
+		Assert.InRange(strip.renderer.bounds.size.x, 1f, 25f);
+		Assert.NotNull(strip.GetComponent<CutModeSliderStickerScript>());
+		// both halves small: both go to the shelf, and a new pile comes
+		Stroke(2f, 286f, 60f, 286f, -60f);
+		Stroke(2f, 276f, 60f, 276f, -60f);
+		Assert.Empty(Pieces());
+		Assert.Equal(new[] { "aaa1", "aaa2", "aaa3", "aaa4" }, Find("CustomContainer").GetComponentsInChildren<CutModeSliderStickerScript>().Select(c => c.name).ToArray());
+		Assert.NotNull(Find("CutPapersPosition(Clone)"));
+		Assert.Empty(Driver.Exceptions);
+	}
+
+	[Fact]
+	public void KeptPiecesAreCustomStickersOnBothShelvesAndTheBinDeletesOne()
+	{
+		TakeSheet();
+		Stroke(2f, 190f, 50f, 360f, 50f); // a strip off the top: 18 high
+		Stroke(2f, 190f, 45f, 360f, 45f); // and another off what is left, now in the middle
+		GameObject first = Find("aaa1"), second = Find("aaa2");
+		Assert.Equal(119f, first.transform.position.x, 1);
+		Assert.Equal(60.5f, first.transform.position.y, 1);
+		Assert.True(second.transform.position.y < first.transform.position.y);
+		Assert.Equal(0.8f * 28f, first.renderer.bounds.size.x, 1); // fitted to the shelf's width
+		// lifted off the shelf to the right and dropped on the bin
+		Drag(119f, second.transform.position.y, 155f, -75f, 20, 1f);
+		Assert.Null(Find("aaa2"));
+		Assert.Equal(new object[] { first }, Main.customStickers.ToArray());
+		// back in the painter the kept one is on the sticker shelf, and it is placed without the flip tool
+		Tap(155f, -40f, 2f);
+		Assert.Equal(Main.PAINT, Main.currentState);
+		Assert.Same(Find("PippiStickerSet(Clone)").transform, first.transform.parent);
+		Drag(119f, first.transform.position.y, 0f, 0f, 20, 1f);
+		GameObject placed = Find("aaa1(Clone)");
+		Assert.NotNull(placed.GetComponent<MultiTouch>());
+		Tap(0f, 0f, 0.5f);
+		GameObject tools = Find("EditingTools(Clone)");
+		Assert.NotNull(tools.GetComponentInChildren<RotationTool>());
+		Assert.Null(tools.GetComponentInChildren<FlipTool>());
+		Assert.Empty(Driver.Exceptions);
+	}
+
+	[Fact]
+	public void NewPileAndBackToThePainterWithStrokesAndStickersAsTheyWere()
+	{
+		OpenPainter();
+		Drag(119f, 60.5f, 0f, 40f, 20, 1f); // a sticker
+		Tap(-60f, -88f); // the pencil
+		Drag(-60f, -40f, 40f, -40f);
+		GameObject sticker = Driver.Roots().Single(g => g.name.EndsWith("(Clone)") && g.name.StartsWith("StandardSticker"));
+		GameObject stroke = LastStroke();
+		Vector3[] drawn = Vertices(stroke);
+		Tap(155f, -40f, 2f);
+		Tap(296f, 5f, 1.5f); // a sheet: the pile is gone
+		Assert.Null(Find("CutPapersPosition(Clone)"));
+		Tap(386f, -75f, 1f); // a new pile instead of the sheet
+		Assert.NotNull(Find("CutPapersPosition(Clone)"));
+		Assert.Null(Find("initial"));
+		Tap(155f, -40f, 2f); // back
+		Assert.Equal(Main.PAINT, Main.currentState);
+		Assert.Equal(0f, Camera.main.transform.position.x, 2);
+		Assert.True(Vector2.Distance(new Vector2(0f, 40f), sticker.transform.position) < 0.01f);
+		Assert.Equal(drawn, Vertices(stroke));
+		Assert.Null(Find("CutPapersPosition(Clone)"));
+		Assert.NotNull(Find("PippiStickerSet(Clone)"));
+		Assert.Null(Strokes.currentBrush); // the brushes are put away until a tool is taken
+		Assert.Empty(Driver.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(44f, 1)] // a strip 24 high goes to the shelf
+	[InlineData(42f, 2)] // one 26 high is a half to choose
+	public void PiecesUnder25AcrossAreTooSmallToCutOn(float y, int pieces)
+	{
+		TakeSheet();
+		Stroke(2f, 190f, y, 360f, y);
+		Assert.Equal(pieces, Pieces().Count);
+		Assert.Equal(2 - pieces, Main.customStickers == null ? 0 : Main.customStickers.Count);
+	}
+
+	[Fact]
+	public void CompressingKeepsPaperStrokesStencilAndStickersInTheirOrderBelowTheGui()
+	{
+		OpenPainter();
+		Tap(-60f, -88f);
+		Drag(-60f, -40f, 40f, -40f);
+		GameObject under = LastStroke();
+		Drag(119f, 60.5f, 0f, 40f, 20, 1f);
+		GameObject sticker = Find("StandardSticker0(Clone)");
+		Tap(-60f, -88f);
+		Drag(-60f, -60f, 40f, -60f);
+		GameObject over = LastStroke();
+		Tap(-60f, -88f); // a tool tap compresses
+		Transform page = Main.GetCurrentPickedCanvas().transform;
+		int[] queues = new[] { page.FindChild("bg").gameObject, under, page.FindChild("stencil").gameObject, sticker, over }.Select(g => g.renderer.material.renderQueue).ToArray();
+		for (int i = 1; i < queues.Length; i++) Assert.True(queues[i - 1] < queues[i]);
+		Assert.InRange(queues[0], 3000, queues[4]);
+		Assert.True(queues[4] < 10000);
+	}
 }
