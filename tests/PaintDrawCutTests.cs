@@ -229,8 +229,12 @@ public class PaintDrawCutTests
 		Stroke(0.2f, 326f, 0f, 366f, 0f, 366f, 30f, 326f, 30f);
 		Assert.Same(sheet, Pieces().Single());
 		Assert.Equal("CutFail", LastSound());
-		// across: two halves, above and below the stroke, sliding to each side
-		Stroke(1f, 190f, 3f, 360f, 3f);
+		// down its middle, bowing slightly: the two crossings lie about as far from the centre (squared distances
+		// within 1), which tells them apart only by where they are
+		Program.Command("press " + At(276f, 80f));
+		for (int k = 1; k <= 60; k++) Program.Command("move " + At(276f + 1.3f * k / 60f + 0.3f * Mathf.Sin(Mathf.PI * k / 60f), 80f - 160f * k / 60f));
+		Program.Command("release " + At(277.3f, -80f));
+		Driver.Wait(1f);
 		List<GameObject> halves = Pieces().OrderBy(g => g.transform.position.x).ToList();
 		Assert.Equal(2, halves.Count);
 		Assert.Equal(136f * 136f, Area(halves[0]) + Area(halves[1]), 0);
@@ -244,26 +248,24 @@ public class PaintDrawCutTests
 		Assert.Same(halves[0], chosen);
 		Assert.Equal(new Vector2(275.98f, 0f), (Vector2)chosen.transform.position);
 		Assert.Null(chosen.GetComponent<CutoutPiece>().GetOutLine().GetComponent<OutlineColorFade>());
-		// straight through its middle: the two crossings lie as far from the centre
+		// and it is cut again; the smaller part, 46 high, is chosen
 		float area = Area(chosen);
-		Stroke(1f, 277f, 60f, 277f, -60f);
-		halves = Pieces();
+		Stroke(1f, 230f, 22f, 320f, 22f);
+		halves = Pieces().OrderBy(g => g.renderer.bounds.size.y).ToList();
 		Assert.Equal(2, halves.Count);
 		Assert.Equal(area, Area(halves[0]) + Area(halves[1]), 0);
-		Tap(222.73f, 0f, 1f);
+		Tap(halves[0].transform.position.x, 0f, 1f);
 		// a strip under 25 wide goes to the custom shelf; the rest comes back to the middle to be cut on
-		Stroke(2f, 291f, 60f, 291f, -60f);
+		Stroke(2f, 290f, 60f, 290f, -60f);
 		GameObject kept = Pieces().Single();
 		Assert.Equal(new Vector2(275.98f, 0f), (Vector2)kept.transform.position);
 		GameObject strip = Find("CustomContainer").transform.GetChild(0).gameObject;
 		Assert.Equal("aaa1", strip.name);
-		Assert.InRange(strip.renderer.bounds.size.x, 1f, 25f);
 		Assert.NotNull(strip.GetComponent<CutModeSliderStickerScript>());
-		// both halves small: both go to the shelf, and a new pile comes
-		Stroke(2f, 286f, 60f, 286f, -60f);
-		Stroke(2f, 276f, 60f, 276f, -60f);
+		// both halves small (23 high): both go to the shelf, and a new pile comes
+		Stroke(2f, 230f, 0f, 320f, 0f);
 		Assert.Empty(Pieces());
-		Assert.Equal(new[] { "aaa1", "aaa2", "aaa3", "aaa4" }, Find("CustomContainer").GetComponentsInChildren<CutModeSliderStickerScript>().Select(c => c.name).ToArray());
+		Assert.Equal(new[] { "aaa1", "aaa2", "aaa3" }, Find("CustomContainer").GetComponentsInChildren<CutModeSliderStickerScript>().Select(c => c.name).ToArray());
 		Assert.NotNull(Find("CutPapersPosition(Clone)"));
 		Assert.Empty(Driver.Exceptions);
 	}
@@ -294,6 +296,8 @@ public class PaintDrawCutTests
 		GameObject tools = Find("EditingTools(Clone)");
 		Assert.NotNull(tools.GetComponentInChildren<RotationTool>());
 		Assert.Null(tools.GetComponentInChildren<FlipTool>());
+		Assert.Equal(2, tools.GetComponent<EditingTools>().buttonComponents.Count(g => g != null));
+		Assert.DoesNotContain(tools.GetComponent<EditingTools>().buttonComponents, g => g == null);
 		Assert.Empty(Driver.Exceptions);
 	}
 

@@ -121,13 +121,14 @@ namespace ComplexA5.PolyBoolean.c20
 			}
 		}
 
-		/// <summary>True when Clipper2 succeeds and its triangles cover exactly the polygon's area (grid areas are exact in double).</summary>
+		/// <summary>True when Clipper2 succeeds and its triangles cover the polygon's area (grid areas are exact in double), to a
+		/// millionth: a spike one grid step wide, as a cut along the contour can leave, may overlap by a few grid squares.</summary>
 		private static bool TryTriangulate(Paths64 rings, double area, out Paths64 triangles)
 		{
 			if (Clipper.Triangulate(rings, out triangles) != TriangulateResult.success) return false;
 			double covered = 0;
 			foreach (Path64 triangle in triangles) covered += Math.Abs(Clipper.Area(triangle));
-			return Math.Abs(covered - area) < 0.25;
+			return Math.Abs(covered - area) < 0.25 + area * 1e-6;
 		}
 
 		/// <summary>Walks each hole that touches the outer contour (at a corner or on an edge) into it there, as a keyhole.</summary>
