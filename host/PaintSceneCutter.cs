@@ -72,6 +72,8 @@ public static class PaintSceneCutter
 		scale.transform.parent = root.transform;
 		scale.transform.localPosition = new Vector3(14f, -14f, -0.5f);
 		Quad("Scale", scale, 0f, 0f, 0f, 8f, 8f, Color.gray).AddComponent<ScaleTool>();
+		// drawn over the stickers and the cut pieces (30002 and up)
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>()) r.sharedMaterial.renderQueue = 30020;
 		return root;
 	}
 
