@@ -50,8 +50,8 @@ public class CargoStationController : TrackEventController
         if (signalledToStop && !didStop)
         {
             Messenger<bool>.postMessage(MessageType.ShowCameraButton, true);
-            signalledToStop = didStop = false;
         }
+        signalledToStop = didStop = false;
         Messenger<float>.removeListener(MessageType.StopAtTime, OnStopAtTime);
         if (StationCamera)
         {

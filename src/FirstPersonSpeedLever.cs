@@ -376,7 +376,7 @@ public class FirstPersonSpeedLever : MonoBehaviour {
 		isSignVisible = show;
 		
 		// Hiding with no station type keeps whatever sign is shown.
-		if(show==false && type == TrackEventType.NoType){
+		if(show==false && type == TrackEventType.Undefined){
 			return;
 		}
 		

@@ -260,11 +260,10 @@ public class HornHandleController : MonoBehaviour {
 		
 		Hashtable args = new Hashtable();
 		args.Add("name", "stopHorn");
-		args.Add("ease", "easeInSine");
+		args.Add("easetype", "easeInSine");
 		args.Add("from", 0);
 		args.Add("to", 1);
 		args.Add("time", time+length);
-		args.Add("onupdate", "ud");
 		args.Add("oncomplete", "endHorn");
 		iTween.ValueTo(gameObject, args);
 	}
@@ -278,7 +277,7 @@ public class HornHandleController : MonoBehaviour {
 		
 		Hashtable args = new Hashtable();
 		args.Add("name", "extHorn");
-		args.Add("ease", "easeInSine");
+		args.Add("easetype", "easeInSine");
 		args.Add("from", currentPercentage);
 		args.Add("to", 1);
 		args.Add("time", length);

@@ -358,7 +358,7 @@ public class PassengerGui : MonoBehaviour {
     }
 
     void timeToGo() {
-        if (CameraController.currentCameraType != CameraType.FixedCamera) {
+        if (CameraController.currentCameraType != CameraType.Fixed) {
             // No whistle if the camera is controlled by the user!
             return;
         }

@@ -45,10 +45,8 @@ public class PassengerStationController : TrackEventController {
         //Show the stop button unless the train was asked and did stop
         if (signalledToStop && !didStop) {
             Messenger<bool>.postMessage(MessageType.ShowCameraButton, true);
-            // Reset only on this branch; a station that did stop keeps didStop true for its next
-            // visit.
-            signalledToStop = didStop = false;
         }
+        signalledToStop = didStop = false;
 
         // Removed here so stop signals reach only the station being approached.
         Messenger<float>.removeListener(MessageType.StopAtTime, OnStopAtTime);

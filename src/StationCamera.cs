@@ -117,7 +117,7 @@ public class StationCamera : MonoBehaviour
 		Apply ();
 	}
 	
-	public bool OnDragStart (Vector2 vecPosition)
+	public bool OnFingerDragBegin (int fingerIndex, Vector2 fingerPos, Vector2 startPos)
 	{		
 		isDragging = true;
 		
@@ -127,7 +127,7 @@ public class StationCamera : MonoBehaviour
 		return true;
 	}
 	
-	public bool OnDragMove (Vector2 fingerPos, Vector2 delta)
+	public bool OnFingerDragMove (int fingerIndex, Vector2 fingerPos, Vector2 delta)
 	{							
 		if (cameraObject) {
 			// Not divided by Utils.Scale. Example: delta.x 10 at sensitivity 80 lowers the yaw by
@@ -140,7 +140,7 @@ public class StationCamera : MonoBehaviour
 		return false;
 	}
 	
-	public bool OnDragEnd (Vector2 vecPosition)
+	public bool OnFingerDragEnd (int fingerIndex, Vector2 fingerPos)
 	{		
 		// A drag end without a matching start leaves the pose untouched.
 		if (isDragging) {
@@ -223,9 +223,9 @@ public class StationCamera : MonoBehaviour
 	}
 	
 	private void OnActiveCameraChanged(string cameraType) {
-		// Every StationCamera instance activates on "FixedCamera", whichever fixed camera is
-		// actually showing.
-		IsActive = cameraType == "FixedCamera";
+		// Only the station camera that is showing takes the drags; the camera controller enables it
+		// before this message is posted.
+		IsActive = cameraType == "FixedCamera" && cameraObject.camera.enabled;
 		if(IsActive) {
 			Activate();
 		}

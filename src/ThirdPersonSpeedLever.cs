@@ -319,7 +319,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
         }
     }
 
-    public void OnHandleUpdate(int handleY)
+    public void OnHandleUpdate(float handleY)
     {
         Rect r = speedHandle.guiTexture.pixelInset;
         r.y = handleY;
@@ -374,7 +374,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
         "time", 0.1f));
 	}
 
-    public void OnHandleUpdateX(int handleX)
+    public void OnHandleUpdateX(float handleX)
     {        
         Rect r = speedHandleKnob.guiTexture.pixelInset;
         r.x = handleX;

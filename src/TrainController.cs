@@ -192,9 +192,9 @@ public class TrainController : MonoBehaviour {
 		if (double.IsNaN(breakRate) || breakRate <= 0) {
 			return 0;
 		} else {
-			// Here startSpeed is used only for the sign check; the result is the speed that covers
-			// the distance in stopTime, so 5 units in 10 seconds gives 1.
-			return 2.0 * animationDistance / stopTime;
+			// startSpeed is the time window here; the result is the speed that covers the distance
+			// in it, so 5 units in 10 seconds gives 1.
+			return 2.0 * animationDistance / startSpeed;
 		}
 	}
 	

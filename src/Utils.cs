@@ -136,11 +136,12 @@ public class Utils
 	/// <returns>true if the object was hit, false otherwise</returns>
 	public static bool RaycastHits(Transform obj, Vector2 vecPosition)
 	{
-		// Camera.current is only set while a camera is rendering, so outside render callbacks this
-		// returns false without casting.
-		if (Camera.current)
+		// Casts through the prioritised camera, as PickObject does; Camera.current is set only while
+		// a camera renders. With no enabled camera it returns false.
+		Camera cameraObj = CurrentCamera();
+		if (cameraObj)
 		{
-			var ray = Camera.current.ScreenPointToRay(vecPosition);
+			var ray = cameraObj.ScreenPointToRay(vecPosition);
 			// RaycastAll is used so the object counts as hit even when something nearer lies in
 			// front of it; hits beyond 1000 units are ignored.
 			var hits = Physics.RaycastAll(ray, 1000.0f);
