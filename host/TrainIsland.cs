@@ -100,8 +100,8 @@ public static class TrainIsland
 		GameObject group = Child("PassengerCarageGroup", car.transform, Vector3.zero);
 		group.AddComponent<PassengerGui>();
 		group.AddComponent<PassengerController>();
-		Child("passanger_carage_door1", group.transform, new Vector3(-1.2f, 0f, 1.5f));
-		Child("passanger_carage_door2", group.transform, new Vector3(-1.2f, 0f, -1.5f));
+		Child("passanger_carage_door1", group.transform, new Vector3(-1.2f, 0f, 0f));
+		Child("passanger_carage_door2", group.transform, new Vector3(-1.2f, 0f, 0f));
 		// the seat buttons float above the car roof, seat 1 nearest the locomotive
 		GameObject buttons = Child("passenger_buttons", group.transform, new Vector3(0f, 2.3f, 0f));
 		for (int i = 1; i <= 4; i++) Child("button" + i, buttons.transform, new Vector3(0f, 0f, 1.8f - 1.2f * (i - 1)));

@@ -42,12 +42,15 @@ public class CameraSwitchButton : NiceButton {
 	}
 
 	private void OnActiveCameraChanged(string cameraType) {
-		// The camera controller has switched the cameras before this message is posted.
-		Camera cam = Utils.CurrentCamera();
-		if (cam) {
-			transform.parent = cam.transform;
-			transform.localPosition = offset;
-			transform.localRotation = Quaternion.identity;
+		// The camera controller has switched the cameras before this message is posted; as it does
+		// for the skybox, the button goes to the first enabled camera.
+		foreach (Camera cam in Camera.allCameras) {
+			if (cam != CameraController.SkyboxCamera) {
+				transform.parent = cam.transform;
+				transform.localPosition = offset;
+				transform.localRotation = Quaternion.identity;
+				break;
+			}
 		}
 	}
 
