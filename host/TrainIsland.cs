@@ -76,8 +76,9 @@ public static class TrainIsland
 		BuildCockpit(joint.transform, cabin);
 
 		GameObject sounds = Child("TrainSounds", joint.transform, Vector3.zero);
+		// the scripts give these their clips as they wake, to be played when asked
 		foreach (string s in new[] { "BreakSound", "PoofSound", "RailSounds", "WhistleSound", "LeverSound" })
-			Child(s, sounds.transform, Vector3.zero).AddComponent<AudioSource>();
+			Child(s, sounds.transform, Vector3.zero).AddComponent<AudioSource>().playOnAwake = false;
 		GameObject particles = Child("TrainParticleGrp", joint.transform, Vector3.zero);
 		foreach (string p in new[] { "Sparks Left", "Sparks Right", "Stop Smoke Left", "Stop Smoke Right", "Constant Smoke" })
 			Child(p, particles.transform, Vector3.zero).AddComponent<ParticleSystem>();

@@ -25,7 +25,12 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.isDestroyed = true;
+			// the old world is gone: its objects and their components read as destroyed
+			foreach (GameObject go in objects.ToArray())
+			{
+				go.isDestroyed = true;
+				foreach (Component c in go.components) c.isDestroyed = true;
+			}
 			objects.Clear();
 			coroutines.Clear();
 			invokes.Clear();
