@@ -10,8 +10,8 @@ using Xunit;
 public class TrainTests
 {
 	// screen points (1024 x 768) of what the views show
-	static readonly Vector2 PlayButton = new Vector2(512, 307), ForParents = new Vector2(901, 61), PauseButton = new Vector2(973, 707);
-	static readonly Vector2 GuiLeverTop = new Vector2(82, 500), GuiLeverBottom = new Vector2(82, 230);
+	internal static readonly Vector2 PlayButton = new Vector2(512, 307), ForParents = new Vector2(901, 61), PauseButton = new Vector2(973, 707);
+	internal static readonly Vector2 GuiLeverTop = new Vector2(82, 500), GuiLeverBottom = new Vector2(82, 230);
 	static readonly Vector2 CameraButton = new Vector2(911, 677), HornBlower = new Vector2(512, 546);
 	static readonly Vector2 CabLever0 = new Vector2(379, 162), CabLever1 = new Vector2(468, 162), CabLever3 = new Vector2(645, 162);
 	static readonly Vector2 CabHorn = new Vector2(246, 517), Speedometer = new Vector2(778, 473);
@@ -21,19 +21,19 @@ public class TrainTests
 	const float Passenger1Time = 0.198081f, Cargo2Time = 0.256117f;
 
 	// ---- driving the host ----
-	static void Do(string format, params object[] args) { Program.Command(string.Format(CultureInfo.InvariantCulture, format, args)); }
-	static void Tap(Vector2 p) { Do("press {0} {1}", p.x, p.y); Do("release {0} {1}", p.x, p.y); }
-	static void Drag(Vector2 a, Vector2 b) { Do("drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y); }
-	static void Wait(float seconds) { Do("wait {0}", seconds); }
+	internal static void Do(string format, params object[] args) { Program.Command(string.Format(CultureInfo.InvariantCulture, format, args)); }
+	internal static void Tap(Vector2 p) { Do("press {0} {1}", p.x, p.y); Do("release {0} {1}", p.x, p.y); }
+	internal static void Drag(Vector2 a, Vector2 b) { Do("drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y); }
+	internal static void Wait(float seconds) { Do("wait {0}", seconds); }
 
-	static void WaitUntil(Func<bool> done, float seconds)
+	internal static void WaitUntil(Func<bool> done, float seconds)
 	{
 		for (float t = 0f; !done() && t < seconds; t += Driver.FrameTime) Driver.Step();
 		Assert.True(done(), "not reached within " + seconds + " s");
 	}
 
 	// through the intro and the menu's Play button into the island
-	static void Island()
+	internal static void Island()
 	{
 		Driver.Reset(Path.Combine(Path.GetTempPath(), "train-tests"));
 		Driver.Output = null;
@@ -45,10 +45,10 @@ public class TrainTests
 		Wait(1f);
 	}
 
-	static GameObject Find(string path) { return GameObject.Find(path); }
-	static TrainController Train { get { return Find("/Train").GetComponent<TrainController>(); } }
-	static float Run { get { return Find("/Train").animation["run"].normalizedTime; } }
-	static TrainState State { get { return Find("TrackEvents").GetComponent<TrackEventsDispatcher>().CurrentState; } }
+	internal static GameObject Find(string path) { return GameObject.Find(path); }
+	internal static TrainController Train { get { return Find("/Train").GetComponent<TrainController>(); } }
+	internal static float Run { get { return Find("/Train").animation["run"].normalizedTime; } }
+	internal static TrainState State { get { return Find("TrackEvents").GetComponent<TrackEventsDispatcher>().CurrentState; } }
 	static SeatButton Seat(int i) { return Find("button" + i).transform.GetChild(0).GetComponent<SeatButton>(); }
 	static AudioSource Sound(string name) { return Find("Train/locomotive_joint/TrainSounds/" + name).audio; }
 	static float Yaw(string path) { return Mathf.DeltaAngle(0f, Find(path).transform.localEulerAngles.y); }
@@ -85,6 +85,8 @@ public class TrainTests
 		TrainController train = Train;
 		Assert.InRange(train.TrainSpeed, 0.99f, 1f);
 		Assert.InRange(Run, 0.07f, 0.08f);
+		// the handle slid up to the top of its travel
+		Assert.Equal((int)(0.999f * 237f * Utils.Scale - 168f * Utils.Scale), (int)Find("SpeedHandle").guiTexture.pixelInset.y);
 		Assert.Equal(train.TrainSpeed * train.WagonsWheelSpeed, GameObject.FindGameObjectsWithTag("Wheels")[0].animation["spin"].speed, 3);
 		Assert.Equal(train.TrainSpeed * train.LocomotiveWheelSpeed, Find("locomotive_wheels").animation["spin"].speed, 3);
 		// the cab's lever and the speedometer's needle mirror the speed in the outside view
@@ -210,7 +212,10 @@ public class TrainTests
 		AudioSource horn = Sound("WhistleSound");
 		Assert.False(horn.isPlaying);
 		Tap(HornBlower);
-		Wait(0.9f);
+		// the horn eases in: still low a tenth of a second into its half-second ramp
+		Wait(0.1f);
+		Assert.InRange(horn.pitch, 1.08f, 1.12f);
+		Wait(0.8f);
 		Assert.True(horn.isPlaying);
 		Assert.True(horn.pitch > 1.2f);
 		Wait(2f);
