@@ -136,7 +136,11 @@ public class TrainRulesTests
 		UnityEngine.Object.Destroy(controls.gameObject);
 		Driver.Step();
 		gui.onDown = () => TouchManager.RemoveListener(low);
-		Tap(new Vector2(10, 10));
+		// without touches the mouse is finger 0
+		Driver.MouseDown(10, 10);
+		Driver.Step();
+		Driver.MouseUp(10, 10);
+		Driver.Step();
 		Assert.Equal(new[] { "gui down", "gui up", "gui tap" }, heard);
 	}
 

@@ -183,7 +183,9 @@ public class TrainTests
 		WaitUntil(() => State == TrainState.Arriving && Run > 0.2f, 40f);
 		StopAtStation(GuiLeverBottom);
 		Assert.InRange(Run, Cargo2Time - 5e-5f, Cargo2Time + 5e-5f);
-		Wait(1.5f);
+		Wait(2f);
+		AudioSource music = Find("MusicController").audio;
+		Assert.Equal("music_cargo_station", music.clip.name);
 		Transform crane = Find("CargoStation2/CraneGroup/CargoCrane").transform;
 		Transform face = crane.Find("CargoCraneButton").GetChild(0);
 		Assert.Equal(Vector3.one, face.localScale);
@@ -201,6 +203,9 @@ public class TrainTests
 		Wait(1.5f);
 		Assert.Equal(Vector3.zero, face.localScale);
 		Assert.True(Find("CargoStation3/CraneGroup/CargoCrane/StationCargo").renderer.enabled);
+		// the station tune gives way to the travel tune, as after a passenger station
+		Wait(2f);
+		Assert.Equal("music_train", music.clip.name);
 	}
 
 	[Fact]
