@@ -13,8 +13,8 @@ namespace UnityEngine
 		float syncedAt;
 		AudioClip lastOneShotClip;
 		float lastOneShotAt = -1f;
+		float volumeValue = 1f;
 
-		public float volume = 1f;
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
@@ -24,6 +24,8 @@ namespace UnityEngine
 		public float dopplerLevel = 1f;
 
 		public AudioClip clip { get { return clipValue; } set { Sync(); clipValue = value; } }
+		// clamped to 0..1, as Unity does
+		public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
 		public float pitch { get { return pitchValue; } set { Sync(); pitchValue = value; } }
 
 		// true from Play until the clip has run (pitch scales it), for ever when looping, and while a one-shot runs
