@@ -70,15 +70,28 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMessage(Type type, string name, object value)
 		{
-			MethodInfo m = Lookup(type, name, value != null ? 1 : 0);
-			return m ?? Lookup(type, name, -1);
+			MethodInfo m = Lookup(type, name, value != null ? 1 : 0) ?? Lookup(type, name, -1);
+			if (m != null && value != null && m.GetParameters().Length == 1 && !Fits(value, m.GetParameters()[0].ParameterType))
+			{
+				// as Unity, a message whose argument does not fit the method's parameter is not delivered
+				Debug.LogError("Failed to call function " + name + " of class " + type.Name + ": the argument is a " + value.GetType().Name);
+				return null;
+			}
+			return m;
+		}
+
+		// the argument fits as it is, or widens as C# widens numbers (int to float, float to double)
+		static bool Fits(object value, Type type)
+		{
+			if (type.IsInstanceOfType(value)) return true;
+			bool whole = value is int || value is short || value is long || value is byte;
+			return (type == typeof(float) || type == typeof(double)) && (whole || (value is float && type == typeof(double)));
 		}
 
 		internal static object ConvertArgument(object value, Type type)
 		{
 			if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
-			if (type.IsInstanceOfType(value)) return value;
-			if (value is IConvertible && (type.IsPrimitive || type.IsEnum)) return type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type);
+			if (!type.IsInstanceOfType(value) && Fits(value, type)) return Convert.ChangeType(value, type);
 			return value;
 		}
 
@@ -375,10 +388,15 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad && !go.isDestroyed) DestroyNow(go);
 			loadedLevelName = name;
 			Build(builder);
+			// OnLevelWasLoaded(int level) gets the scene's index in the order the host registered them
+			int level = new List<string>(scenes.Keys).IndexOf(name);
 			foreach (GameObject go in LiveObjects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour && !c.isDestroyed) Call(c, "OnLevelWasLoaded");
+					{
+						MethodInfo m = c is MonoBehaviour && !c.isDestroyed ? FindMessage(c.GetType(), "OnLevelWasLoaded", level) : null;
+						if (m != null) Invoke(m, c, m.GetParameters().Length == 1 ? new object[] { level } : null);
+					}
 		}
 
 		internal static void Build(Action builder)
@@ -402,19 +420,11 @@ namespace UnityEngine
 			GameObject copy = CloneTree(sourceGo, map, made);
 			copy.name = sourceGo.name + "(Clone)";
 			Transform t = copy.transform;
-			if (position.HasValue)
-			{
-				t.localPositionValue = position.Value;
-				t.localRotationValue = rotation.Value;
-			}
-			else
-			{
-				t.localPositionValue = sourceGo.transform.position;
-				t.localRotationValue = sourceGo.transform.rotation;
-			}
 			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 				if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
 			t.parentTransform = null;
+			t.localPositionValue = position.HasValue ? position.Value : sourceGo.transform.position;
+			t.localRotationValue = rotation.HasValue ? rotation.Value : sourceGo.transform.rotation;
 			foreach (KeyValuePair<object, object> pair in map) if (pair.Value is Component) ((Component)pair.Value).AfterClone();
 			if (deferredAwake != null) deferredAwake.AddRange(made);
 			else foreach (Component c in made) if (c.gameObject.activeInHierarchy) Wake(c);
