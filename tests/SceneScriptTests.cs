@@ -279,4 +279,30 @@ public class SceneScriptTests
 		Vector2[] after = piece.GetComponent<MeshFilter>().sharedMesh.uv;
 		for (int i = 0; i < 4; i++) Assert.Equal(new Vector2(1f - before[i].x, before[i].y), after[i]);
 	}
+
+	[Fact]
+	public void MultiTouchAbleObjectMakesATouchableQuadOnThePainter()
+	{
+		Driver.Reset(Path.Combine(Path.GetTempPath(), "scene-script-tests"));
+		Driver.Output = null;
+		typeof(InputManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Program.Start("paint");
+		// from the menu: the first pack, then its first paper (the camera at x 0 sees x -133..133 on 1024 pixels)
+		foreach (string at in new[] { "204.8 537.6", "204.8 556.8" }) { Program.Command("press " + at); Program.Command("release " + at); Driver.Wait(2f); }
+		Assert.Equal(Main.PAINT, Camera.main.GetComponent<Main>().currentState);
+		Driver.Exceptions.Clear();
+		// the sticker as its prefab holds it: a renderer with its picture, no mesh yet
+		GameObject sticker = new GameObject("Sticker");
+		sticker.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Transparent/Diffuse")) { mainTexture = new Texture2D(4, 4) };
+		sticker.AddComponent<MultiTouchAbleObject>();
+		Driver.Step();
+		Assert.Equal(new Vector3(100f, 100f, 0f), sticker.GetComponent<MeshFilter>().sharedMesh.bounds.size);
+		Assert.NotNull(sticker.GetComponent<MultiTouch>());
+		Assert.Equal(new Vector3(100f, 100f, 0f), sticker.collider.bounds.size);
+		// a finger can take it: dragged 96 pixels right, it follows by 25 units
+		Program.Command("drag 512 384 608 384 10");
+		Driver.Step();
+		Near(25f, sticker.transform.position.x, 0.5f);
+		Assert.Empty(Driver.Exceptions);
+	}
 }
