@@ -213,13 +213,7 @@ namespace UnityEngine
 			}
 			Time.deltaTimeValue = delta;
 			List<MonoBehaviour> running = RunningBehaviours();
-			foreach (MonoBehaviour mb in running)
-			{
-				if (mb.started || !Running(mb)) continue;
-				mb.started = true;
-				object r = Call(mb, "Start");
-				if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r);
-			}
+			StartPending(running);
 			foreach (MonoBehaviour mb in running) if (Running(mb) && mb.started) Call(mb, "Update");
 			RunInvokes();
 			ResumeCoroutines(w => !(w is WaitForEndOfFrame) && !(w is WaitForFixedUpdate));
@@ -227,10 +221,24 @@ namespace UnityEngine
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
 						if (c is Behaviour && !(c is MonoBehaviour) && Running((Behaviour)c)) c.EngineUpdate();
+			running = RunningBehaviours();
+			StartPending(running);
 			foreach (MonoBehaviour mb in running) if (Running(mb) && mb.started) Call(mb, "LateUpdate");
 			ResumeCoroutines(w => w is WaitForEndOfFrame);
 			ProcessDestroys();
 			if (pendingLevel != null) LoadPendingLevel();
+		}
+
+		// Start runs before a behaviour's first Update, and before LateUpdate for one added during Update
+		static void StartPending(List<MonoBehaviour> running)
+		{
+			foreach (MonoBehaviour mb in running)
+			{
+				if (mb.started || !Running(mb)) continue;
+				mb.started = true;
+				object r = Call(mb, "Start");
+				if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r);
+			}
 		}
 
 		// ---- coroutines and invokes ----
@@ -393,10 +401,15 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad && !go.isDestroyed) DestroyNow(go);
 			loadedLevelName = name;
 			Build(builder);
+			// OnLevelWasLoaded(int level) gets the scene's index in the order the host registered them
+			int level = new List<string>(scenes.Keys).IndexOf(name);
 			foreach (GameObject go in LiveObjects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour && !c.isDestroyed) Call(c, "OnLevelWasLoaded");
+					{
+						MethodInfo m = c is MonoBehaviour && !c.isDestroyed ? FindMessage(c.GetType(), "OnLevelWasLoaded", level) : null;
+						if (m != null) Invoke(m, c, m.GetParameters().Length == 1 ? new object[] { level } : null);
+					}
 		}
 
 		internal static void Build(Action builder)
