@@ -287,8 +287,8 @@ public class SceneScriptTests
 		Driver.Output = null;
 		typeof(InputManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Program.Start("paint");
-		// from the menu: the first pack, then its first paper (the camera at x 0 sees x -133..133 on 1024 pixels)
-		foreach (string at in new[] { "204.8 537.6", "204.8 556.8" }) { Program.Command("press " + at); Program.Command("release " + at); Driver.Wait(2f); }
+		// from the menu: the first pack, then its first paper (the camera at x 0 sees x -177.5..177.5 on 1136 pixels)
+		foreach (string at in new[] { "312 448", "312 464" }) { Program.Command("press " + at); Program.Command("release " + at); Driver.Wait(2f); }
 		Assert.Equal(Main.PAINT, Camera.main.GetComponent<Main>().currentState);
 		Driver.Exceptions.Clear();
 		// the sticker as its prefab holds it: a renderer with its picture, no mesh yet
@@ -299,8 +299,8 @@ public class SceneScriptTests
 		Assert.Equal(new Vector3(100f, 100f, 0f), sticker.GetComponent<MeshFilter>().sharedMesh.bounds.size);
 		Assert.NotNull(sticker.GetComponent<MultiTouch>());
 		Assert.Equal(new Vector3(100f, 100f, 0f), sticker.collider.bounds.size);
-		// a finger can take it: dragged 96 pixels right, it follows by 25 units
-		Program.Command("drag 512 384 608 384 10");
+		// a finger can take it: dragged 80 pixels right, it follows by 25 units
+		Program.Command("drag 568 320 648 320 10");
 		Driver.Step();
 		Near(25f, sticker.transform.position.x, 0.5f);
 		Assert.Empty(Driver.Exceptions);
