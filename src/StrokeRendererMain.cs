@@ -261,6 +261,9 @@ public class StrokeRendererMain : MonoBehaviour {
             if (stroke == null)
             {
                 CreateLineRenderer();
+                // The new stroke gets its material and mesh in its Start, so it is drawn from the
+                // next frame on; a dot made on it now would fail and be overwritten.
+                return;
             }
             Vector2 screenPosition = Input.mousePosition;
 

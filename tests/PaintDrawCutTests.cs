@@ -69,6 +69,8 @@ public class PaintDrawCutTests
 	public void EachToolDrawsAStrokeFollowingThePointerWithItsTextureWidthAndColour()
 	{
 		OpenPainter();
+		Tap(10f, -30f); // the first press only makes the stroke ready
+		Assert.Empty(Driver.Exceptions);
 		Tap(-20f, 85f); // red
 		Color red = Find("Color_4").renderer.material.color;
 		var tools = new[] { Tuple.Create(-60f, Main.toolPencil, 2f), Tuple.Create(-30f, Main.toolMarker, 4f), Tuple.Create(0f, Main.toolBrush1, 4f), Tuple.Create(30f, Main.toolBrush2, 10f) };
@@ -100,6 +102,7 @@ public class PaintDrawCutTests
 		Bounds paper = Main.GetCurrentPickedCanvas().transform.FindChild("bg").renderer.bounds;
 		Vector2[] uv = erased.GetComponent<MeshFilter>().sharedMesh.uv;
 		for (int i = 0; i < 20; i++) Assert.Equal((Vertices(erased)[i].x - paper.min.x) / paper.size.x, uv[i].x, 2);
+		Assert.Empty(Driver.Exceptions);
 	}
 
 	[Fact]
