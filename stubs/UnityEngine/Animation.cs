@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return Find(name); } }
 
-		public bool isPlaying { get { return states.Exists(s => s.playing); } }
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState state = Find(name);
@@ -61,8 +59,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f); }
-
 		// fades the state in and the others out over fadeLength seconds; the others stop once faded out
 		public void CrossFade(string animation, float fadeLength)
 		{
@@ -83,12 +79,6 @@ namespace UnityEngine
 
 		// stopping rewinds
 		public void Stop() { foreach (AnimationState state in states) state.Halt(); }
-
-		public void Stop(string name)
-		{
-			AnimationState state = Find(name);
-			if (state != null) state.Halt();
-		}
 
 		internal override void EngineEnable()
 		{

@@ -40,12 +40,6 @@ namespace UnityEngine
 			set { time = value * length; }
 		}
 
-		public bool enabled
-		{
-			get { return playing; }
-			set { playing = value; if (!value) fadeTarget = -1f; }
-		}
-
 		// the state's own mode, else its clip's, else its Animation's; Once when none says
 		public WrapMode wrapMode
 		{

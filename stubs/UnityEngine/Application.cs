@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return platformValue; } }
 		public static SystemLanguage systemLanguage { get { return languageValue; } }
 		public static NetworkReachability internetReachability { get { return reachability; } }
-		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get { return Engine.loadedLevelName; } }
 
 		static string Folder(string name)
@@ -35,7 +34,5 @@ namespace UnityEngine
 			Engine.pendingLevelOperation = new AsyncOperation();
 			return Engine.pendingLevelOperation;
 		}
-
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 }

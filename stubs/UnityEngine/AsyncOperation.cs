@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		internal bool finished;
 		public bool isDone { get { return finished; } }
-		public float progress { get { return finished ? 1f : 0f; } }
 		internal override bool keepWaiting { get { return !finished; } }
 	}
 }

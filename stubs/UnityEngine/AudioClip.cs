@@ -8,9 +8,6 @@ namespace UnityEngine
 		AudioClip() { }
 
 		public float length { get { return frequencyValue > 0 ? (float)samplesValue / frequencyValue : 0f; } }
-		public int samples { get { return samplesValue; } }
-		public int channels { get { return channelsValue; } }
-		public int frequency { get { return frequencyValue; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{

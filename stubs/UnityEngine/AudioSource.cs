@@ -16,7 +16,6 @@ namespace UnityEngine
 		float volumeValue = 1f;
 
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public int priority = 128;
 		public float minDistance = 1f;

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		Vector3 centerValue = Vector3.zero, sizeValue = Vector3.one;
 
-		public Vector3 center { get { return centerValue; } set { centerValue = value; } }
 		public Vector3 size { get { return sizeValue; } set { sizeValue = value; } }
 
 		// as Unity: added beside a MeshFilter with a mesh, the box takes the mesh's local bounds

@@ -6,19 +6,16 @@ namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
-		float fov = 60f, nearPlane = 0.3f, farPlane = 1000f, orthoSize = 5f, depthValue;
+		float fov = 60f, nearPlane = 0.3f, farPlane = 1000f, orthoSize = 5f;
 		bool ortho;
 		Rect viewport = new Rect(0f, 0f, 1f, 1f);
 
-		public float fieldOfView { get { return fov; } set { fov = value; } }
 		public float nearClipPlane { get { return nearPlane; } set { nearPlane = value; } }
 		public float farClipPlane { get { return farPlane; } set { farPlane = value; } }
 		public float near { get { return nearPlane; } set { nearPlane = value; } }
 		public float far { get { return farPlane; } set { farPlane = value; } }
 		public bool orthographic { get { return ortho; } set { ortho = value; } }
 		public float orthographicSize { get { return orthoSize; } set { orthoSize = value; } }
-		public float depth { get { return depthValue; } set { depthValue = value; } }
-		public Rect rect { get { return viewport; } set { viewport = value; } }
 
 		// the viewport rect clamped to the screen, in pixels
 		public Rect pixelRect
@@ -37,27 +34,6 @@ namespace UnityEngine
 			{
 				Rect r = pixelRect;
 				return r.height > 0f ? r.width / r.height : 1f;
-			}
-		}
-
-		public Matrix4x4 projectionMatrix
-		{
-			get
-			{
-				if (!ortho) return Matrix4x4.Perspective(fov, aspect, nearPlane, farPlane);
-				float w = orthoSize * aspect;
-				return Matrix4x4.Ortho(-w, w, -orthoSize, orthoSize, nearPlane, farPlane);
-			}
-		}
-
-		// view space looks down -z: the camera's transform without its scale, then z flipped
-		public Matrix4x4 worldToCameraMatrix
-		{
-			get
-			{
-				Matrix4x4 flip = Matrix4x4.identity;
-				flip.m22 = -1f;
-				return flip * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
 			}
 		}
 

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Component: a part of a GameObject, with the shortcuts to its siblings.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -16,27 +14,12 @@ namespace UnityEngine
 		public Collider collider { get { return owner.collider; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public Animation animation { get { return owner.animation; } }
-		public Camera camera { get { return owner.camera; } }
 		public GUITexture guiTexture { get { return owner.guiTexture; } }
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
-
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 
 		// the engine's own components copy their whole state when the object is instantiated
 		internal virtual void AfterClone() { }

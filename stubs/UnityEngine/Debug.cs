@@ -4,11 +4,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Driver.Write("", message); }
-		public static void Log(object message, Object context) { Driver.Write("", message); }
 		public static void LogWarning(object message) { Driver.Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Driver.Write("Warning: ", message); }
 		public static void LogError(object message) { Driver.Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Driver.Write("Error: ", message); }
-		public static void LogException(System.Exception exception) { Driver.ReportException(exception); }
 	}
 }

@@ -52,14 +52,6 @@ namespace UnityEngine
 			return new List<GameObject>(objects);
 		}
 
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (Type t in a.GetTypes())
-					if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
-			return null;
-		}
-
 		// ---- reflection ----
 		static MethodInfo Lookup(Type type, string name, int arity)
 		{
@@ -294,25 +286,9 @@ namespace UnityEngine
 				if (co.owner == (object)owner && (name == null || co.methodName == name)) { co.done = true; coroutines.Remove(co); }
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines.ToArray())
-				if (co.owner == (object)owner && co.routine == routine) { co.done = true; coroutines.Remove(co); }
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
-		{
-			invokes.Add(new object[] { owner, name, Time.time + time, repeat });
-		}
-
 		internal static void CancelInvoke(MonoBehaviour owner, string name)
 		{
 			invokes.RemoveAll(i => i[0] == (object)owner && (name == null || (string)i[1] == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return invokes.Exists(i => i[0] == (object)owner && (string)i[1] == name);
 		}
 
 		static void RunInvokes()

@@ -107,21 +107,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
-
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !IsNull(c)) return c;
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !IsNull(c)) return c;
 			return null;
 		}
 
@@ -150,8 +141,6 @@ namespace UnityEngine
 			return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c);
 		}
 
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			List<Component> found = new List<Component>();
@@ -166,8 +155,6 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) CollectComponents(child.gameObject, type, includeInactive, into);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -210,14 +197,6 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -7,8 +7,6 @@ namespace UnityEngine
 		internal float startWidth = 1f, endWidth = 1f;
 		bool worldSpace = true;
 
-		public bool useWorldSpace { get { return worldSpace; } set { worldSpace = value; } }
-
 		// points kept when the count grows or shrinks, new ones at the origin
 		public void SetVertexCount(int count) { System.Array.Resize(ref positions, System.Math.Max(count, 0)); }
 

@@ -31,8 +31,6 @@ namespace UnityEngine
 			textureOffsets = new List<Vector2>(source.textureOffsets);
 		}
 
-		public Shader shader { get { return shaderValue; } set { shaderValue = value; } }
-
 		// the shader's queue unless one was set; setting -1 goes back to the shader's
 		public int renderQueue
 		{

@@ -56,21 +56,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3[] normals
-		{
-			get { return (Vector3[])norms.Clone(); }
-			set
-			{
-				value = value ?? new Vector3[0];
-				if (value.Length != 0 && value.Length != verts.Length)
-				{
-					Debug.LogError("Mesh.normals is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
-					return;
-				}
-				norms = (Vector3[])value.Clone();
-			}
-		}
-
 		public int[] triangles
 		{
 			get { return (int[])tris.Clone(); }

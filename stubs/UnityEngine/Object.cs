@@ -83,11 +83,5 @@ namespace UnityEngine
 			found.CopyTo(result);
 			return result;
 		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
-		bool playOnAwake = true, toldToPlay, toldAtAll;
+		bool toldToPlay, toldAtAll;
 		float emissionRateValue = 10f, gravityModifierValue, startLifetimeValue = 5f, startSizeValue = 1f, startSpeedValue = 5f;
 
 		public float emissionRate { get { return emissionRateValue; } set { emissionRateValue = value; } }
@@ -11,11 +11,6 @@ namespace UnityEngine
 		public float startLifetime { get { return startLifetimeValue; } set { startLifetimeValue = value; } }
 		public float startSize { get { return startSizeValue; } set { startSizeValue = value; } }
 		public float startSpeed { get { return startSpeedValue; } set { startSpeedValue = value; } }
-
-		public bool isPlaying
-		{
-			get { return (toldAtAll ? toldToPlay : playOnAwake) && owner != null && owner.activeInHierarchy; }
-		}
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { Tell(true, withChildren); }

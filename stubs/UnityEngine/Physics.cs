@@ -19,8 +19,6 @@ namespace UnityEngine
 			return hits.Length > 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-
 		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
 
 		// every collider the ray hits, nearest first (scene order among equals)

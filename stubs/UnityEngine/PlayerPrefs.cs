@@ -31,15 +31,9 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return Values.TryGetValue("i:" + key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { Values["i:" + key] = value.ToString(); Save(); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { string v; float f; return Values.TryGetValue("f:" + key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { Values["f:" + key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); Save(); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue("s:" + key, out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values["s:" + key] = value ?? ""; Save(); }
-		public static bool HasKey(string key) { return Values.ContainsKey("i:" + key) || Values.ContainsKey("f:" + key) || Values.ContainsKey("s:" + key); }
-		public static void DeleteKey(string key) { Values.Remove("i:" + key); Values.Remove("f:" + key); Values.Remove("s:" + key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{

@@ -23,26 +23,5 @@ namespace UnityEngine
 			if (min > max) return (int)(min - (long)(s_Rng.NextDouble() * ((long)min - max)));
 			return min;
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = s_Rng.NextDouble() * 2.0 * Math.PI, r = Math.Sqrt(s_Rng.NextDouble());
-				return new Vector2((float)(r * Math.Cos(a)), (float)(r * Math.Sin(a)));
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 p = new Vector3((float)(s_Rng.NextDouble() * 2.0 - 1.0), (float)(s_Rng.NextDouble() * 2.0 - 1.0), (float)(s_Rng.NextDouble() * 2.0 - 1.0));
-					if (p.sqrMagnitude <= 1f) return p;
-				}
-			}
-		}
 	}
 }

@@ -12,12 +12,7 @@ namespace UnityEngine
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public Vector3 point { get { return m_Point; } }
-		public Vector3 normal { get { return m_Normal; } }
-		public float distance { get { return m_Distance; } }
-		// set only for a MeshCollider: the triangle (index into triangles / 3), the barycentric weights of its
-		// three corners, and the uv at the point
-		public int triangleIndex { get { return m_Collider is MeshCollider ? m_FaceID : -1; } }
-		public Vector3 barycentricCoordinate { get { return m_Barycentric; } }
+		// set only for a MeshCollider: the uv at the point
 		public Vector2 textureCoord { get { return m_UV; } }
 	}
 }

@@ -71,13 +71,6 @@ namespace UnityEngine
 			Write(Index(x, y), color);
 		}
 
-		public Color[] GetPixels()
-		{
-			Color[] colors = new Color[widthValue * heightValue];
-			for (int i = 0; i < colors.Length; i++) colors[i] = Read(i * 4);
-			return colors;
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			if (colors == null || colors.Length < widthValue * heightValue)
@@ -103,13 +96,6 @@ namespace UnityEngine
 					int tx = destX + x - x0, ty = destY + y - y0;
 					if (tx >= 0 && ty >= 0 && tx < widthValue && ty < heightValue) Write((ty * widthValue + tx) * 4, Color.clear);
 				}
-		}
-
-		// the contents after a resize are undefined in Unity; here they are the blank grey of a new texture
-		public bool Resize(int width, int height)
-		{
-			Allocate(width, height);
-			return true;
 		}
 
 		public byte[] EncodeToPNG()

@@ -10,11 +10,8 @@ namespace UnityEngine
 		public static float time { get { return timeValue; } }
 		public static float deltaTime { get { return deltaTimeValue; } }
 		public static float smoothDeltaTime { get { return deltaTimeValue; } }
-		public static float unscaledDeltaTime { get { return unscaledDeltaTimeValue; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
-		public static float fixedTime { get { return fixedTimeValue; } }
 		public static float realtimeSinceStartup { get { return realtimeValue; } }
-		public static int frameCount { get { return frameCountValue; } }
 		public static float timeScale { get { return scale; } set { scale = value; } }
 
 		internal static void Reset()

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public int fingerId { get { return id; } }
 		public Vector2 position { get { return pos; } }
 		public Vector2 deltaPosition { get { return delta; } }
-		public float deltaTime { get { return Time.deltaTime; } }
-		public int tapCount { get { return taps; } }
 		public TouchPhase phase { get { return touchPhase; } }
 	}
 }

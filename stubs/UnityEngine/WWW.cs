@@ -78,7 +78,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { Poll(); return done; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { Poll(); return errorValue; } }
 		public byte[] bytes { get { Poll(); return data ?? new byte[0]; } }
 
