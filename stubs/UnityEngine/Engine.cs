@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop: the live objects, the life cycle, coroutines, invokes, destruction,
+// Stand-in for the Unity engine's player loop: the live objects, the life cycle, coroutines, destruction,
 // instantiation and scene loading, run frame by frame by the Driver.
 using System;
 using System.Collections;
@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<object[]> invokes = new List<object[]>();
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static string pendingLevel;
@@ -33,7 +32,6 @@ namespace UnityEngine
 			}
 			objects.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			destroyQueue.Clear();
 			scenes.Clear();
 			pendingLevel = null;
@@ -207,7 +205,6 @@ namespace UnityEngine
 			List<MonoBehaviour> running = RunningBehaviours();
 			StartPending(running);
 			foreach (MonoBehaviour mb in running) if (Running(mb) && mb.started) Call(mb, "Update");
-			RunInvokes();
 			ResumeCoroutines(w => !(w is WaitForEndOfFrame) && !(w is WaitForFixedUpdate));
 			foreach (GameObject go in LiveObjects())
 				if (go.activeInHierarchy)
@@ -233,7 +230,7 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- coroutines and invokes ----
+		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
 		{
 			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = name };
@@ -286,23 +283,6 @@ namespace UnityEngine
 				if (co.owner == (object)owner && (name == null || co.methodName == name)) { co.done = true; coroutines.Remove(co); }
 		}
 
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			invokes.RemoveAll(i => i[0] == (object)owner && (name == null || (string)i[1] == name));
-		}
-
-		static void RunInvokes()
-		{
-			foreach (object[] i in invokes.ToArray())
-			{
-				MonoBehaviour mb = (MonoBehaviour)i[0];
-				if (Object.IsNull(mb)) { invokes.Remove(i); continue; }
-				if (Time.time < (float)i[2] || !mb.gameObject.activeInHierarchy) continue;
-				if ((float)i[3] < 0f) invokes.Remove(i); else i[2] = (float)i[2] + Math.Max((float)i[3], 1e-4f);
-				Call(mb, (string)i[1]);
-			}
-		}
-
 		// ---- destruction ----
 		internal static void ScheduleDestroy(Object obj, float t)
 		{
@@ -349,7 +329,6 @@ namespace UnityEngine
 				if (mb.isEnabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
 				Call(mb, "OnDestroy");
 				StopCoroutines(mb, null);
-				CancelInvoke(mb, null);
 			}
 			c.isDestroyed = true;
 		}
