@@ -92,19 +92,8 @@ public static class PaintSceneCutter
 
 	static GameObject Quad(string name, GameObject parent, float x, float y, float z, float w, float h, Color color)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		go.transform.localPosition = new Vector3(x, y, z);
-		Mesh mesh = new Mesh();
-		mesh.vertices = new[] { new Vector3(-w / 2, -h / 2, 0f), new Vector3(-w / 2, h / 2, 0f), new Vector3(w / 2, h / 2, 0f), new Vector3(w / 2, -h / 2, 0f) };
-		mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f), new Vector2(1f, 0f) };
-		mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
-		mesh.RecalculateBounds();
-		go.AddComponent<MeshFilter>().sharedMesh = mesh;
-		Material material = new Material(Shader.Find("Transparent/Diffuse"));
-		material.name = name;
-		material.color = color;
-		go.AddComponent<MeshRenderer>().sharedMaterial = material;
+		GameObject go = PaintScenes.Quad(name, parent, x, y, z, w, h);
+		go.renderer.sharedMaterial.color = color;
 		return go;
 	}
 

@@ -301,7 +301,7 @@ public static class PaintScenes
 	// ---- placeholders ----
 
 	// a flat w x h quad with a renderer, at a local position under the parent (world if none)
-	static GameObject Quad(string name, GameObject parent, float x, float y, float z, float w, float h)
+	internal static GameObject Quad(string name, GameObject parent, float x, float y, float z, float w, float h)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
