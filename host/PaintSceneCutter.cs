@@ -37,7 +37,7 @@ public static class PaintSceneCutter
 		Driver.RegisterResource("ScrollArrowDown", Driver.MakePrefab(Quad("ScrollArrowDown", null, 119f, -92f, -14f, 12f, 8f, Color.gray)));
 		Driver.RegisterResource("CutterGui/CutPapersPosition", Driver.MakePrefab(MakePaperPile()));
 		for (int i = 0; i < 4; i++)
-			Driver.RegisterResource("CutterGui/CutpaperTextures/paper" + (i + 1), Tex("cutpaper" + (i + 1), papers[i], false));
+			Driver.RegisterResource("CutterGui/CutpaperTextures/paper" + (i + 1), PaintScenes.Tex("cutpaper" + (i + 1), papers[i], false));
 		Driver.RegisterResource("CutterGui/HandIndicator", Driver.MakePrefab(Quad("HandIndicator", null, 0f, 0f, -5f, 20f, 24f, Color.white)));
 		Driver.RegisterResource("CutterGui/DottedLines", Driver.MakePrefab(Quad("DottedLines", null, 0f, 0f, -4f, 140f, 4f, Color.gray)));
 	}
@@ -50,7 +50,7 @@ public static class PaintSceneCutter
 		for (int i = 0; i < 6; i++)
 		{
 			GameObject sticker = Quad(pack + "Sticker" + (i + 1), set, 0f, 0f, 0f, 20f, 20f, Color.white);
-			sticker.renderer.sharedMaterial.mainTexture = Tex(pack + "Sticker" + (i + 1), colours[i], true);
+			sticker.renderer.sharedMaterial.mainTexture = PaintScenes.Tex(pack + "Sticker" + (i + 1), colours[i], true);
 			sticker.AddComponent<FlipperClickerLogic>();
 		}
 		return set;
@@ -95,17 +95,5 @@ public static class PaintSceneCutter
 		GameObject go = PaintScenes.Quad(name, parent, x, y, z, w, h);
 		go.renderer.sharedMaterial.color = color;
 		return go;
-	}
-
-	// an 8 x 8 texture of one colour, with clear corners if asked
-	static Texture2D Tex(string name, Color color, bool clearCorners)
-	{
-		Texture2D t = new Texture2D(8, 8);
-		for (int x = 0; x < 8; x++)
-			for (int y = 0; y < 8; y++)
-				t.SetPixel(x, y, clearCorners && (x == 0 || x == 7) && (y == 0 || y == 7) ? Color.clear : color);
-		t.Apply();
-		t.name = name;
-		return t;
 	}
 }

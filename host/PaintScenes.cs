@@ -340,12 +340,13 @@ public static class PaintScenes
 		return font;
 	}
 
-	static Texture2D Tex(string name, Color color)
+	// an 8 x 8 texture of one colour, with clear corners if asked
+	internal static Texture2D Tex(string name, Color color, bool clearCorners = false)
 	{
 		Texture2D t = new Texture2D(8, 8);
-		Color[] pixels = new Color[64];
-		for (int i = 0; i < pixels.Length; i++) pixels[i] = color;
-		t.SetPixels(pixels);
+		for (int x = 0; x < 8; x++)
+			for (int y = 0; y < 8; y++)
+				t.SetPixel(x, y, clearCorners && (x == 0 || x == 7) && (y == 0 || y == 7) ? Color.clear : color);
 		t.Apply();
 		t.name = name;
 		return t;

@@ -8,9 +8,6 @@ public class ScreenCapture
 	public static Texture ScreenShotToTexture(Camera camera)
 	{
 		Rect rect = camera.pixelRect;
-		Texture2D texture = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
-		texture.ReadPixels(rect, 0, 0);
-		texture.Apply();
-		return texture;
+		return BeltalixSnappShot.ScreenToTexture2D(camera, rect.xMin, rect.yMin, rect.xMax, rect.yMax);
 	}
 }

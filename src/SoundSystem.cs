@@ -14,8 +14,6 @@ public class SoundSystem : MonoBehaviour {
 	private AudioSource menueMusic;
 	private AudioSource music2;
 	
-	private AudioClip menueMusicClip;
-	private AudioClip music2Clip;
 	private AudioClip buttonPress;
 	private AudioClip exitWindowPress;
 	private AudioClip slideShutterPress;
@@ -42,8 +40,8 @@ public class SoundSystem : MonoBehaviour {
 		menueMusic.loop = true;
 		music2.loop = true;
 		
-		menueMusicClip = Resources.Load("Sounds/Music/MenueMusic") as AudioClip;
-		music2Clip = Resources.Load("Sounds/Music/Music2") as AudioClip;
+		menueMusic.clip = Resources.Load("Sounds/Music/MenueMusic") as AudioClip;
+		music2.clip = Resources.Load("Sounds/Music/Music2") as AudioClip;
 		buttonPress = Resources.Load("Sounds/SFX/Knapp 1") as AudioClip;
 		exitWindowPress = Resources.Load("Sounds/SFX/ExitWindow") as AudioClip;
 		slideShutterPress = Resources.Load("Sounds/SFX/SlideShutter") as AudioClip;
@@ -52,32 +50,28 @@ public class SoundSystem : MonoBehaviour {
 		cutFail = Resources.Load("Sounds/SFX/CutFail") as AudioClip;
 		smallCut = Resources.Load("Sounds/SFX/SmallCut") as AudioClip;
 		productSounds = Resources.LoadAll("Sounds/Products", typeof(AudioClip));
-		
-		menueMusic.clip = menueMusicClip;
-		music2.clip = music2Clip;
 	}
 	
 	public void PlayMenueMusic()
 	{
-		fadeOutMusic = false;
-		fadeInMenueMusic = false;
-		music2.Stop();
-		menueMusic.volume = 1.0f;
-		if (!menueMusic.isPlaying && menueMusicClip!=null)
-		{
-			menueMusic.Play();
-		}
+		PlayTrack(menueMusic, music2);
 	}
 	
 	public void PlayMusic2()
 	{
+		PlayTrack(music2, menueMusic);
+	}
+	
+	// Plays one track at full volume (its clip, if it has one) and stops the other.
+	void PlayTrack(AudioSource track, AudioSource other)
+	{
 		fadeOutMusic = false;
 		fadeInMenueMusic = false;
-		menueMusic.Stop();
-		music2.volume = 1.0f;
-		if (!music2.isPlaying && music2Clip!=null)
+		other.Stop();
+		track.volume = 1.0f;
+		if (!track.isPlaying && track.clip!=null)
 		{
-			music2.Play();
+			track.Play();
 		}
 	}
 	
@@ -86,7 +80,7 @@ public class SoundSystem : MonoBehaviour {
 	{
 		fadeOutMusic = false;
 		music2.Stop();
-		if (!menueMusic.isPlaying && menueMusicClip!=null)
+		if (!menueMusic.isPlaying && menueMusic.clip!=null)
 		{
 			menueMusic.volume = 0.0f;
 			menueMusic.Play();

@@ -19,29 +19,23 @@ public class ToolClicker : MonoBehaviour {
 	public void Click()
 	{
 		selected = true;
-		
-		iTween.ScaleTo(
-			gameObject,
-			iTween.Hash(
-				"x",		originalScale.x*large,
-				"y",		originalScale.y*large,
-				"z",		originalScale.z*large,
-				"time",		0.15f,
-				"easetype", iTween.EaseType.easeOutSine
-				)
-		);
+		ScaleTo(large);
 	}
 	
 	public void ScaleToOriginal()
 	{
 		selected = false;
-		
+		ScaleTo(1.0f);
+	}
+	
+	void ScaleTo(float factor)
+	{
 		iTween.ScaleTo(
 			gameObject,
 			iTween.Hash(
-				"x",		originalScale.x,
-				"y",		originalScale.y,
-				"z",		originalScale.z,
+				"x",		originalScale.x*factor,
+				"y",		originalScale.y*factor,
+				"z",		originalScale.z*factor,
 				"time",		0.15f,
 				"easetype", iTween.EaseType.easeOutSine
 				)
