@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static PaintUser;
 
 // The painting app's drawing, stickers, paper cutting and custom stickers, driven through the host's scene as a user
 // would: strokes with each tool, the mixer, the sticker shelf and the editing tools, the cutter's pile, cuts, the
@@ -20,20 +21,6 @@ public class PaintDrawCutTests
 		Assert.Equal(BaseComponentsSettings.appStartScene, Program.Start("paint"));
 	}
 
-	// the pixel of a world point for the camera where it is now
-	static string At(float x, float y)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
-		return string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
-	}
-
-	static void Tap(float x, float y, float wait = 0.5f)
-	{
-		Program.Command("press " + At(x, y));
-		Program.Command("release " + At(x, y));
-		Driver.Wait(wait);
-	}
-
 	static void Drag(float x1, float y1, float x2, float y2, int steps = 20, float wait = 0.5f)
 	{
 		Program.Command("drag " + At(x1, y1) + " " + At(x2, y2) + " " + steps);
@@ -41,20 +28,10 @@ public class PaintDrawCutTests
 	}
 
 	static Main Main { get { return Camera.main.GetComponent<Main>(); } }
-	static StrokeRendererMain Strokes { get { return Camera.main.GetComponent<StrokeRendererMain>(); } }
-	static GameObject Find(string name) { return GameObject.Find(name); }
 	static List<GameObject> Named(string name) { return Driver.Roots().Where(g => g.name == name).ToList(); }
 	static Vector3[] Vertices(GameObject g) { return g.GetComponent<MeshFilter>().sharedMesh.vertices; }
 
-	// the pippi pack, its first background paper; the painter starts with the pencil
-	static void OpenPainter()
-	{
-		Tap(-80f, 40f, 1.5f);
-		Tap(-80f, 45f, 2f);
-		Assert.Equal(Main.PAINT, Main.currentState);
-	}
-
-	// ... then the cutter button; the camera glides 275.98 to the right and the pile comes in
+	// the painter, then the cutter button; the camera glides 275.98 to the right and the pile comes in
 	static void OpenCutter()
 	{
 		OpenPainter();
@@ -69,14 +46,14 @@ public class PaintDrawCutTests
 	public void EachToolDrawsAStrokeFollowingThePointerWithItsTextureWidthAndColour()
 	{
 		OpenPainter();
-		Tap(10f, -30f); // the first press only makes the stroke ready
+		Tap(10f, -30f, 0.5f); // the first press only makes the stroke ready
 		Assert.Empty(Driver.Exceptions);
-		Tap(-20f, 85f); // red
+		Tap(-20f, 85f, 0.5f); // red
 		Color red = Find("Color_4").renderer.material.color;
 		var tools = new[] { Tuple.Create(-60f, Main.toolPencil, 2f), Tuple.Create(-30f, Main.toolMarker, 4f), Tuple.Create(0f, Main.toolBrush1, 4f), Tuple.Create(30f, Main.toolBrush2, 10f) };
 		foreach (var tool in tools)
 		{
-			Tap(tool.Item1, -88f);
+			Tap(tool.Item1, -88f, 0.5f);
 			Drag(-60f, 20f, 40f, 20f);
 			GameObject stroke = LastStroke();
 			Vector3[] v = Vertices(stroke);
@@ -88,12 +65,12 @@ public class PaintDrawCutTests
 			Assert.True(v.All(p => Mathf.Abs(p.y - 20f) <= tool.Item3 / 2 + 0.01f));
 		}
 		// a tap leaves a dot: a quad of the brush's width at the pointer
-		Tap(10f, -30f);
+		Tap(10f, -30f, 0.5f);
 		GameObject dot = Named("line").Last(g => Vertices(g).Length == 4);
 		Assert.True(Vector2.Distance(new Vector2(10f, -30f), dot.transform.position) < 0.01f);
 		Assert.InRange(Vertices(dot).Max(p => p.x), 3.6f, 4f); // the wide brush's dot: 0.8 x (4.5 to 5)
 		// the eraser paints the paper's own texture, untinted, mapped onto the paper
-		Tap(60f, -88f);
+		Tap(60f, -88f, 0.5f);
 		Drag(-60f, 20f, 40f, 20f);
 		GameObject erased = LastStroke();
 		Assert.Same(Main.GetCurrentPickedCanvas().transform.FindChild("bg").renderer.material.mainTexture, erased.renderer.material.mainTexture);
@@ -109,9 +86,9 @@ public class PaintDrawCutTests
 	public void MixedColourPaintsTheNextStroke()
 	{
 		OpenPainter();
-		Tap(-80f, 85f); // blue
-		Tap(-20f, 85f); // red
-		Tap(-118f, 0f); // the mixer: two colours and two whites
+		Tap(-80f, 85f, 0.5f); // blue
+		Tap(-20f, 85f, 0.5f); // red
+		Tap(-118f, 0f, 0.5f); // the mixer: two colours and two whites
 		Color mixed = (Find("Color_1").renderer.material.color + Find("Color_4").renderer.material.color + Color.white * 2f) * 0.25f;
 		Drag(-60f, -20f, 40f, -20f);
 		Color painted = LastStroke().renderer.material.color;
@@ -137,10 +114,10 @@ public class PaintDrawCutTests
 		Assert.Equal(6, set.transform.GetChildCount());
 		Drag(0f, -19.5f, -30f, 10f, 10); // move it
 		Assert.True(Vector2.Distance(new Vector2(-30f, 10f), placed.transform.position) < 0.01f);
-		Tap(-30f, 10f); // a tap opens the editing tools around it
+		Tap(-30f, 10f, 0.5f); // a tap opens the editing tools around it
 		Assert.NotNull(Find("EditingTools(Clone)"));
 		Vector2[] uv = placed.GetComponent<MeshFilter>().sharedMesh.uv;
-		Tap(-16f, 24f); // flip
+		Tap(-16f, 24f, 0.5f); // flip
 		Vector2[] flipped = placed.GetComponent<MeshFilter>().sharedMesh.uv;
 		for (int i = 0; i < 4; i++) Assert.Equal(1f - uv[i].x, flipped[i].x);
 		Drag(-44f, 24f, -10f, 30f, 20, 1f); // rotate: the handle counts as inside the tools
@@ -148,9 +125,9 @@ public class PaintDrawCutTests
 		Assert.InRange(placed.transform.rotation.eulerAngles.z, 10f, 350f);
 		Drag(-16f, -4f, -2f, -18f, 20, 1f); // scale: twice as far from the middle
 		Assert.InRange(placed.transform.localScale.x, 1.5f, 2.1f);
-		Tap(-60f, -50f); // a press outside closes them
+		Tap(-60f, -50f, 0.5f); // a press outside closes them
 		Assert.Null(Find("EditingTools(Clone)"));
-		Tap(-60f, -88f); // the pencil draws again
+		Tap(-60f, -88f, 0.5f); // the pencil draws again
 		Drag(-60f, -40f, 40f, -40f);
 		Assert.True(Strokes.enabled);
 		Assert.InRange(Vertices(LastStroke()).Max(p => p.x), 38f, 45f);
@@ -309,7 +286,7 @@ public class PaintDrawCutTests
 	{
 		OpenPainter();
 		Drag(119f, 60.5f, 0f, 40f, 20, 1f); // a sticker
-		Tap(-60f, -88f); // the pencil
+		Tap(-60f, -88f, 0.5f); // the pencil
 		Drag(-60f, -40f, 40f, -40f);
 		GameObject sticker = Driver.Roots().Single(g => g.name.EndsWith("(Clone)") && g.name.StartsWith("StandardSticker"));
 		GameObject stroke = LastStroke();
@@ -346,15 +323,15 @@ public class PaintDrawCutTests
 	public void CompressingKeepsPaperStrokesStencilAndStickersInTheirOrderBelowTheGui()
 	{
 		OpenPainter();
-		Tap(-60f, -88f);
+		Tap(-60f, -88f, 0.5f);
 		Drag(-60f, -40f, 40f, -40f);
 		GameObject under = LastStroke();
 		Drag(119f, 60.5f, 0f, 40f, 20, 1f);
 		GameObject sticker = Find("StandardSticker0(Clone)");
-		Tap(-60f, -88f);
+		Tap(-60f, -88f, 0.5f);
 		Drag(-60f, -60f, 40f, -60f);
 		GameObject over = LastStroke();
-		Tap(-60f, -88f); // a tool tap compresses
+		Tap(-60f, -88f, 0.5f); // a tool tap compresses
 		Transform page = Main.GetCurrentPickedCanvas().transform;
 		int[] queues = new[] { page.FindChild("bg").gameObject, under, page.FindChild("stencil").gameObject, sticker, over }.Select(g => g.renderer.material.renderQueue).ToArray();
 		for (int i = 1; i < queues.Length; i++) Assert.True(queues[i - 1] < queues[i]);

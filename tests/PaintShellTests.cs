@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static PaintUser;
 
 // The painting app's shell, driven through the host's scenes as a user would: the menu, the paper chooser, the
 // painter's tools, saving pictures, the album, sharing, the settings and the info scene.
@@ -27,28 +28,9 @@ public class PaintShellTests
 
 	static void Start() { Assert.Equal(BaseComponentsSettings.appStartScene, Program.Start("paint")); }
 
-	// a tap at a world point (the camera at x 0 sees x -177.5..177.5, y -100..100 on 1136 x 640 pixels), then seconds pass
-	static void Tap(float x, float y, float wait = 1.5f)
-	{
-		string at = string.Format(CultureInfo.InvariantCulture, "{0} {1}", 568f + x * 3.2f, 320f + y * 3.2f);
-		Program.Command("press " + at);
-		Program.Command("release " + at);
-		Driver.Wait(wait);
-	}
-
 	static Main Main { get { return Camera.main.GetComponent<Main>(); } }
-	static StrokeRendererMain Strokes { get { return Camera.main.GetComponent<StrokeRendererMain>(); } }
-	static GameObject Find(string name) { return GameObject.Find(name); }
 	static Texture Tex(GameObject page, string child) { return page.transform.FindChild(child).renderer.material.mainTexture; }
 	string Pic(int slot) { return Path.Combine(data, "Documents", "CreativeCorner", "pic" + slot + ".png"); }
-
-	// from the menu: the pippi pack, then its first background paper (top left)
-	void OpenPainter()
-	{
-		Tap(-80f, 40f);
-		Tap(-80f, 45f, 2f);
-		Assert.Equal(Main.PAINT, Main.currentState);
-	}
 
 	[Fact]
 	public void StartShowsOwnedPacksAndStoresTheSystemLanguage()
@@ -83,7 +65,7 @@ public class PaintShellTests
 	{
 		Fresh();
 		Start();
-		Tap(-80f, 40f);
+		Tap(-80f, 40f, 1.5f);
 		CanvasChooser chooser = Camera.main.GetComponent<CanvasChooser>();
 		Assert.Equal("se.zenvotia.CreativeCorner.pippiUpgrade", chooser.mode);
 		Assert.Null(Find("IntroScreen(Clone)"));
@@ -102,11 +84,11 @@ public class PaintShellTests
 		Fresh();
 		Start();
 		Assert.Equal(new[] { "MenueMusic" }, Playing());
-		Tap(-80f, -30f); // streetart
+		Tap(-80f, -30f, 1.5f); // streetart
 		Assert.Equal(new[] { "Music2" }, Playing());
 		Tap(-80f, 45f, 2.5f);
 		Assert.Empty(Playing());
-		Tap(-162f, 85f);
+		Tap(-162f, 85f, 1.5f);
 		Assert.Equal(new[] { "Music2" }, Playing());
 	}
 
@@ -212,12 +194,12 @@ public class PaintShellTests
 		Fresh();
 		Start();
 		OpenPainter();
-		Tap(-162f, 85f);
+		Tap(-162f, 85f, 1.5f);
 		Assert.Equal(Main.CHOOSECANVAS, Main.currentState);
 		Assert.Null(Find("paintGui"));
 		Assert.Null(Strokes);
 		Assert.Equal(6, Camera.main.GetComponent<CanvasChooser>().canvases.Length);
-		Tap(-162f, 85f);
+		Tap(-162f, 85f, 1.5f);
 		Assert.Equal(Main.MENUE, Main.currentState);
 		Assert.NotNull(Find("IntroScreen(Clone)"));
 		Assert.Null(Find("ThumbnailPositions(Clone)"));
@@ -234,7 +216,7 @@ public class PaintShellTests
 		}
 		PlayerPrefs.SetInt("NrofSavedImages", 2);
 		Start();
-		Tap(80f, -30f);
+		Tap(80f, -30f, 1.5f);
 		Assert.Equal("My creations", Find("12LatestText").GetComponent<TextMesh>().text);
 		CanvasChooser chooser = Camera.main.GetComponent<CanvasChooser>();
 		Assert.Equal(new[] { 3, 4 }, chooser.canvases.Select(c => Tex(c, "bg").width).ToArray());
@@ -250,10 +232,10 @@ public class PaintShellTests
 	{
 		Fresh();
 		Start();
-		Tap(80f, -30f);
+		Tap(80f, -30f, 1.5f);
 		Assert.Empty(Camera.main.GetComponent<CanvasChooser>().canvases);
 		Assert.Equal(0, Find("ThumbnailPositionsFramed(Clone)").transform.GetChildCount());
-		Tap(-162f, 85f);
+		Tap(-162f, 85f, 1.5f);
 		BeltalixSnappShot.SaveTexture2DToDisc(new Texture2D(3, 2), "pic0");
 		PlayerPrefs.SetInt("NrofSavedImages", 1);
 		// the second visit: the back button stays hidden until this load is done
@@ -329,7 +311,7 @@ public class PaintShellTests
 		Assert.Equal(BaseComponentsSettings.appStartScene, Driver.LoadedScene);
 		Assert.Equal(BaseComponentsSettings.Language.sv, BaseComponentsSettings.languageUsed);
 		Assert.NotNull(Find("IntroScreen(Clone)"));
-		Tap(80f, -30f);
+		Tap(80f, -30f, 1.5f);
 		Assert.Equal("Mina skapelser", Find("12LatestText").GetComponent<TextMesh>().text);
 	}
 

@@ -287,9 +287,7 @@ public class SceneScriptTests
 		Driver.Output = null;
 		typeof(InputManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Program.Start("paint");
-		// from the menu: the first pack, then its first paper (the camera at x 0 sees x -177.5..177.5 on 1136 pixels)
-		foreach (string at in new[] { "312 448", "312 464" }) { Program.Command("press " + at); Program.Command("release " + at); Driver.Wait(2f); }
-		Assert.Equal(Main.PAINT, Camera.main.GetComponent<Main>().currentState);
+		PaintUser.OpenPainter();
 		Driver.Exceptions.Clear();
 		// the sticker as its prefab holds it: a renderer with its picture, no mesh yet
 		GameObject sticker = new GameObject("Sticker");
