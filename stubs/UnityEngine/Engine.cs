@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static string pendingLevel;
 		internal static AsyncOperation pendingLevelOperation;
 		internal static string loadedLevelName = "";
-		internal static bool buildingAsset;
 		internal static List<Component> deferredAwake;
 		internal static int frame;
 		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
@@ -37,12 +36,11 @@ namespace UnityEngine
 			pendingLevel = null;
 			pendingLevelOperation = null;
 			loadedLevelName = "";
-			buildingAsset = false;
 			deferredAwake = null;
 			frame = 0;
 		}
 
-		internal static void Register(GameObject go) { if (!go.isAsset) objects.Add(go); }
+		internal static void Register(GameObject go) { objects.Add(go); }
 
 		internal static List<GameObject> LiveObjects()
 		{
@@ -148,7 +146,6 @@ namespace UnityEngine
 			Collect(go, subtree, recurse);
 			foreach (GameObject g in subtree)
 			{
-				if (recurse && g != go && !g.activeSelfFlag) continue;
 				foreach (Component c in g.components.ToArray())
 				{
 					if (nowActive) { if (deferredAwake != null) deferredAwake.Add(c); else Wake(c); }
@@ -402,7 +399,6 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<Component> made)
 		{
 			GameObject go = new GameObject(source.name, true);
-			go.isAsset = buildingAsset;
 			go.tag = source.tag;
 			go.layer = source.layer;
 			go.activeSelfFlag = source.activeSelfFlag;

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
-			isAsset = Engine.buildingAsset;
 			ownTransform = new Transform();
 			Attach(ownTransform);
 			Engine.Register(this);
