@@ -51,9 +51,9 @@ public static class Program
 		{
 			switch (w[0])
 			{
-				case "press": Driver.MouseDown(F(w[1]), F(w[2])); Driver.Touch(0, TouchPhase.Began, F(w[1]), F(w[2])); Driver.Step(); break;
-				case "move": Driver.MouseMove(F(w[1]), F(w[2])); Driver.Touch(0, TouchPhase.Moved, F(w[1]), F(w[2])); Driver.Step(); break;
-				case "release": Driver.MouseUp(F(w[1]), F(w[2])); Driver.Touch(0, TouchPhase.Ended, F(w[1]), F(w[2])); Driver.Step(); break;
+				case "press": Pointer(TouchPhase.Began, F(w[1]), F(w[2])); break;
+				case "move": Pointer(TouchPhase.Moved, F(w[1]), F(w[2])); break;
+				case "release": Pointer(TouchPhase.Ended, F(w[1]), F(w[2])); break;
 				case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]), w.Length > 5 ? int.Parse(w[5]) : 10); break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
@@ -77,13 +77,19 @@ public static class Program
 	// press at the first point, move there in steps (a frame each), release at the second
 	public static void Drag(float x1, float y1, float x2, float y2, int steps)
 	{
-		Driver.MouseDown(x1, y1); Driver.Touch(0, TouchPhase.Began, x1, y1); Driver.Step();
-		for (int i = 1; i <= steps; i++)
-		{
-			float x = x1 + (x2 - x1) * i / steps, y = y1 + (y2 - y1) * i / steps;
-			Driver.MouseMove(x, y); Driver.Touch(0, TouchPhase.Moved, x, y); Driver.Step();
-		}
-		Driver.MouseUp(x2, y2); Driver.Touch(0, TouchPhase.Ended, x2, y2); Driver.Step();
+		Pointer(TouchPhase.Began, x1, y1);
+		for (int i = 1; i <= steps; i++) Pointer(TouchPhase.Moved, x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
+		Pointer(TouchPhase.Ended, x2, y2);
+	}
+
+	// the pointer: the mouse and finger 0 together, then one frame
+	static void Pointer(TouchPhase phase, float x, float y)
+	{
+		if (phase == TouchPhase.Began) Driver.MouseDown(x, y);
+		else if (phase == TouchPhase.Ended) Driver.MouseUp(x, y);
+		else Driver.MouseMove(x, y);
+		Driver.Touch(0, phase, x, y);
+		Driver.Step();
 	}
 
 	static void PrintTree(Transform t, int depth)
