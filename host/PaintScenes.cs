@@ -151,7 +151,9 @@ public static class PaintScenes
 	{
 		GameObject root = new GameObject("PaintGui");
 		const float z = -815f;
-		for (int i = 0; i < 9; i++) Quad("Color_" + (i + 1), root, -80f + 20f * i, 85f, z, 16f, 16f);
+		// nine plain colours, kept by the packs Main does not tint
+		Color[] swatches = { Color.black, Color.blue, Color.green, Color.red, Color.yellow, new Color(1f, 0.5f, 0f), new Color(0.5f, 0f, 0.5f), new Color(0.5f, 0.25f, 0f), Color.gray };
+		for (int i = 0; i < 9; i++) Quad("Color_" + (i + 1), root, -80f + 20f * i, 85f, z, 16f, 16f).GetComponent<Renderer>().sharedMaterial.color = swatches[i];
 		GameObject tools = new GameObject("Tools");
 		tools.transform.parent = root.transform;
 		tools.transform.localPosition = new Vector3(0f, -88f, z);

@@ -264,6 +264,7 @@ public class HornHandleController : MonoBehaviour {
 		args.Add("from", 0);
 		args.Add("to", 1);
 		args.Add("time", time+length);
+		args.Add("onupdate", "ud");
 		args.Add("oncomplete", "endHorn");
 		iTween.ValueTo(gameObject, args);
 	}

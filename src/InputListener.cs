@@ -2,11 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// Reads the pointer each frame and raycasts from the camera it sits on. IsClicked is raised once
-/// when a press begins and IsNotClicked on release, each with the object under the pointer or null.
+/// when a press begins, with the object under the pointer or null, and IsNotClicked on release,
+/// with the object and hit of that press.
 /// </summary>
 public class InputListener : MonoBehaviour {
 	
 	private Camera ortoCam;
+	private GameObject pressedObject;
+	private RaycastHit pressedHit;
 	
 	void Awake()
 	{
@@ -37,14 +40,15 @@ public class InputListener : MonoBehaviour {
 	
 	void Throw(MouseEventType eventType)
 	{
-		RaycastHit hit;
-		GameObject triggeringObject = null;
-		
-		if (Physics.Raycast(OrtoCam().ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
+		if (eventType == MouseEventType.IsClicked)
 		{
-			triggeringObject = hit.collider.gameObject;
+			pressedObject = null;
+			if (Physics.Raycast(OrtoCam().ScreenPointToRay(Input.mousePosition), out pressedHit, Mathf.Infinity))
+			{
+				pressedObject = pressedHit.collider.gameObject;
+			}
 		}
 		
-		InputManager.Instance.RaiseMouseEvent(triggeringObject,eventType,ButtonType.leftMouse,hit);
+		InputManager.Instance.RaiseMouseEvent(pressedObject,eventType,ButtonType.leftMouse,pressedHit);
 	}
 }

@@ -30,10 +30,6 @@ public class ToolClickerManager : MonoBehaviour {
 			{
 				colors.Add(AddClicker(g));
 			}
-			else if (g.name.Contains("CameraButton") && g.GetComponent<CameraButtonClicker>()==null)
-			{
-				g.AddComponent<CameraButtonClicker>();
-			}
 		}
 		
 		Transform mixerColor = transform.FindChild("MixerColor");
@@ -106,7 +102,7 @@ public class ToolClickerManager : MonoBehaviour {
 		return null;
 	}
 	
-	// At once, without tweens: every tool, colour and the mixer at its prefab size.
+	// At once, without tweens: every tool and colour at its prefab size.
 	public void SetAllToolsToOriginalScale()
 	{
 		foreach (ToolClicker t in tools)

@@ -104,10 +104,24 @@ public class A0029Tests
 	}
 
 	[Fact]
-	public void ReleaseOverEmptySpaceThrowsNothing()
+	public void ReleaseSlidOffAButtonStillLetsItGo()
 	{
 		Reset();
 		Start("A0029_InfoScreen");
+		// the held social button, slid off and let go early, opens nothing
+		Program.Command("press " + Social);
+		Driver.Wait(0.5f);
+		Program.Command("move 100 100");
+		Program.Command("release 100 100");
+		Driver.Wait(2f);
+		Assert.DoesNotContain(Driver.Log, l => l.Contains("OpenURL"));
+		// the toggle, slid off, toggles at the next tap
+		Program.Command("press " + Toggle);
+		Program.Command("move " + Empty);
+		Program.Command("release " + Empty);
+		Assert.Equal("toggleOff", Find("_ToggleButton").renderer.material.mainTexture.name);
+		Tap(Toggle);
+		Assert.Equal("toggleOn", Find("_ToggleButton").renderer.material.mainTexture.name);
 		Tap(Empty);
 		Assert.Empty(Driver.Exceptions);
 	}

@@ -30,7 +30,7 @@ public class PaintShellTests
 
 	static Main Main { get { return Camera.main.GetComponent<Main>(); } }
 	static Texture Tex(GameObject page, string child) { return page.transform.FindChild(child).renderer.material.mainTexture; }
-	string Pic(int slot) { return Path.Combine(data, "Documents", "CreativeCorner", "pic" + slot + ".png"); }
+	static string Pic(int slot) { return Path.Combine(BeltalixSnappShot.GetPictureFolder(), "pic" + slot + ".png"); }
 
 	[Fact]
 	public void StartShowsOwnedPacksAndStoresTheSystemLanguage()
@@ -67,7 +67,7 @@ public class PaintShellTests
 		Start();
 		Tap(-80f, 40f, 1.5f);
 		CanvasChooser chooser = Camera.main.GetComponent<CanvasChooser>();
-		Assert.Equal("se.zenvotia.CreativeCorner.pippiUpgrade", chooser.mode);
+		Assert.Equal(Config._PIPPIUPGRADE, chooser.mode);
 		Assert.Null(Find("IntroScreen(Clone)"));
 		Assert.Equal(new[] { "bg1", "bg2", "bg3", "catBg", "dogBg", "paper1" }, chooser.canvases.Select(c => Tex(c, "bg").name).ToArray());
 		Assert.Equal("catStandardStencil", Tex(chooser.canvases[3], "stencil").name);
@@ -108,6 +108,18 @@ public class PaintShellTests
 		Assert.Equal(1.2f, Find("ToolPencil").transform.localScale.x, 3);
 		Assert.Equal(new Color(1 / 255f, 119 / 255f, 169 / 255f), Find("Color_1").renderer.material.color);
 		Assert.Same(Tex(page, "bg"), Main.toolEraser);
+		// the standard pack is not tinted: each of the prefab's nine swatches paints its own colour
+		Fresh();
+		Start();
+		Tap(0f, -30f, 1.5f);
+		Tap(-80f, 45f, 2f);
+		var painted = new System.Collections.Generic.HashSet<Color>();
+		for (int i = 0; i < 9; i++)
+		{
+			Tap(-80f + 20f * i, 85f, 0.5f);
+			painted.Add(Strokes.currentColor);
+		}
+		Assert.Equal(9, painted.Count);
 	}
 
 	[Fact]
@@ -316,7 +328,7 @@ public class PaintShellTests
 	}
 
 	[Fact]
-	public void InputListenerRaisesOnePressAndOneReleaseWithTheObjectUnderThePointer()
+	public void InputListenerRaisesOnePressAndOneReleaseWithTheObjectOfThePress()
 	{
 		Fresh();
 		Start();
@@ -325,6 +337,6 @@ public class PaintShellTests
 		Program.Command(string.Format(CultureInfo.InvariantCulture, "press {0} {1}", 568f + -80f * 3.2f, 320f + 40f * 3.2f));
 		Driver.Frames(3);
 		Program.Command("release 1000 20");
-		Assert.Equal(new[] { "IsClicked pippi", "IsNotClicked none" }, heard);
+		Assert.Equal(new[] { "IsClicked pippi", "IsNotClicked pippi" }, heard);
 	}
 }

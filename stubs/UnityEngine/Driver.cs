@@ -35,8 +35,6 @@ namespace UnityEngine
 
 		public static void SetScreen(int width, int height) { Screen.screenWidth = width; Screen.screenHeight = height; }
 		public static void SetSystemLanguage(SystemLanguage language) { Application.languageValue = language; }
-		public static void SetPlatform(RuntimePlatform platform) { Application.platformValue = platform; }
-		public static void SetReachability(NetworkReachability reachability) { Application.reachability = reachability; }
 
 		public static void RegisterScene(string name, Action builder) { Engine.scenes[name] = builder; }
 		public static void RegisterResource(string path, Object asset) { asset.isAsset = true; Resources.assets[path] = asset; }
