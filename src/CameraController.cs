@@ -51,7 +51,7 @@ public class CameraController : MonoBehaviour {
 			cameras[0].transform.GetComponent<AudioListener>().enabled = false;
 			cameras[1].transform.GetComponent<AudioListener>().enabled = true;
 			cameraType = cameras[1].tag;
-			currentCameraType = "3rdPersonCamera";
+			currentCameraType = cameraType;
 		}
 		else {
 			cameras[0].enabled = true;
@@ -66,8 +66,11 @@ public class CameraController : MonoBehaviour {
 
 	private void OnSetFixedCamera(Camera fixedCam, bool forced) {
 		if(fixedCam) {
-			// When forced, or when leaving the chase view, the fixed camera takes over at once.
+			// When forced, or when leaving the chase view, the fixed camera takes over at once, and
+			// whatever slot 1 holds is switched off.
 			if(forced || ThirdPersonCamera.enabled) {
+				cameras[1].enabled = false;
+				cameras[1].transform.GetComponent<AudioListener>().enabled = false;
 				fixedCam.enabled = true;
 				fixedCam.transform.GetComponent<AudioListener>().enabled = true;
 				FirstPersonCamera.enabled = false;
@@ -84,6 +87,7 @@ public class CameraController : MonoBehaviour {
 				cameras[1].transform.GetComponent<AudioListener>().enabled = false;
 				if(fixedCam.enabled) {
 					currentCameraType = "FixedCamera";
+					Messenger<string>.postMessage(MessageType.OnActiveCameraChanged, "FixedCamera");
 				}
 			}
 			else {

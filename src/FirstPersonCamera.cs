@@ -109,10 +109,12 @@ public class FirstPersonCamera : MonoBehaviour
 	void Start ()
 	{
 		Vector3 euler = cameraObject.transform.localRotation.eulerAngles;
+		euler.x = Mathf.DeltaAngle(0f, euler.x);
+		euler.y = Mathf.DeltaAngle(0f, euler.y);
 		
 		IdealDistance = distance = initialDistance;
-		// Assigning through the properties clamps the values. eulerAngles lie in 0 to 360, so a
-		// start yaw of 350 comes out as 100, not -10.
+		// Assigning through the properties clamps the values. eulerAngles lie in 0 to 360 and are
+		// unwrapped above, so a start yaw of 350 comes out as -10, not 100.
 		IdealYaw = yaw = euler.y;
 		IdealPitch = pitch = euler.x;
 		

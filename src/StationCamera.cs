@@ -104,6 +104,9 @@ public class StationCamera : MonoBehaviour
 	void Start ()
 	{
 		Vector3 euler = cameraObject.transform.localRotation.eulerAngles;
+		// eulerAngles lie in 0 to 360, so a start angle just under 360 is unwrapped: 350 becomes -10.
+		euler.x = Mathf.DeltaAngle(0f, euler.x);
+		euler.y = Mathf.DeltaAngle(0f, euler.y);
 		startAngles = euler;
 		IdealDistance = distance = initialDistance;
 		// Start angles pass through the clamp, so a yaw outside -20 to 80 after unwrapping is

@@ -32,14 +32,16 @@ public class TrainTests
 		Assert.True(done(), "not reached within " + seconds + " s");
 	}
 
-	// through the intro and the menu's Play button into the island
-	internal static void Island()
+	// through the intro and the menu's Play button into the island; a change given is made to the host's island as
+	// its scene file could hold it
+	internal static void Island(Action change = null)
 	{
 		Driver.Reset(Path.Combine(Path.GetTempPath(), "train-tests"));
 		Driver.Output = null;
 		Messenger.removeAllListeners();
 		UnityEngine.Random.seed = 6;
 		Assert.Equal("intro", Program.Start("train"));
+		if (change != null) Driver.RegisterScene(Scenes.GameSceneName, () => { TrainIsland.Build(); change(); });
 		Wait(1f);
 		Tap(PlayButton);
 		Wait(1f);
@@ -267,6 +269,39 @@ public class TrainTests
 		Assert.True(Yaw("PassengerStation1/StationCamera") < -5f);
 		Wait(3f);
 		Assert.Equal(0f, Yaw("PassengerStation1/StationCamera"), 1);
+	}
+
+	[Fact]
+	public void BackFromTheCabTheStationViewCountsAsTheFixedCameraSoTheButtonPulsesWhenThePassengerIsIn()
+	{
+		Island();
+		int pulses = 0;
+		Messenger.addListener(MessageType.PulseButton, () => pulses++);
+		DriveUntilArriving();
+		StopAtStation(GuiLeverBottom);
+		Tap(CameraButton);
+		Tap(CameraButton);
+		Assert.True(Find("PassengerStation1/StationCamera").camera.enabled);
+		Assert.Equal(CameraType.Fixed, CameraController.currentCameraType);
+		Tap(WaitingPassenger);
+		Wait(5f);
+		Assert.Equal(1, pulses);
+	}
+
+	[Fact]
+	public void StationCameraTurnedSlightlyLeftAndUpInTheSceneKeepsThatViewAndReturnsToItAfterADrag()
+	{
+		const string view = "PassengerStation1/StationCamera";
+		Island(() => Find(view).transform.localRotation = Quaternion.Euler(-5f, -10f, 0f));
+		DriveUntilArriving();
+		StopAtStation(GuiLeverBottom);
+		Assert.Equal(-10f, Yaw(view), 1);
+		Assert.Equal(-5f, Mathf.DeltaAngle(0f, Find(view).transform.localEulerAngles.x), 1);
+		Drag(new Vector2(600, 300), new Vector2(700, 300));
+		Assert.True(Yaw(view) < -12f);
+		Wait(3f);
+		Assert.Equal(-10f, Yaw(view), 1);
+		Assert.Equal(-5f, Mathf.DeltaAngle(0f, Find(view).transform.localEulerAngles.x), 1);
 	}
 
 	[Fact]
