@@ -74,15 +74,16 @@ public class FirstPersonSpeedLever : MonoBehaviour {
 		baseCollider = GameObject.Find("LeverObject");
 		handleObject = GameObject.Find("lever");
 		stationSign = GameObject.Find("station_signs");
-		// A new AudioSource is added on every activation, because the sign object may have been
+		// An AudioSource is added only when the sign object has none, since it may have been
 		// recreated.
-		stationSign.AddComponent<AudioSource>();
+		if(!stationSign.audio)
+			stationSign.AddComponent<AudioSource>();
 		stationSign.audio.volume = 0.3f;
 		
 		guiIsVisible = true;
 		// Seeds the last tick position so the first drag frame only ticks after the lever actually
 		// moves.
-		myLatestSoundPos = speedLever.transform.localRotation.eulerAngles.y;
+		myLatestSoundPos = speedLever.transform.localRotation.eulerAngles.z;
 
 		SetLeverToSpeed( targetSpeed );
 		ShowStationSignQuick (nearStation, nearStationType);

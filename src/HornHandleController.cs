@@ -72,9 +72,11 @@ public class HornHandleController : MonoBehaviour {
 		TouchManager.RemoveListener( this );
 		if(isDraggingHandle)
 		{
+			activeFingerIndex = -1;
 			isDraggingHandle = false;
 			// iTween back to start pos
 			ReleaseHornHandleFromPosition( touchBegan );	// quickly sets it back (in case cockpit is switched from now on)
+			closeLid();
 		}
 	}
 	// Touch Event Listener Functions

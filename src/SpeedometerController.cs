@@ -91,8 +91,8 @@ public class SpeedometerController : MonoBehaviour
 		float handRotation = minHandRot + (maxHandRot - minHandRot) * speed;
 		// A running shake would overwrite the new angle, so it is stopped first.
 		iTween.StopByName("handShakeRotate");
-		Quaternion rotation = hand.transform.localRotation;
-		rotation = Quaternion.Euler(rotation.x, handRotation, rotation.z);
+		Vector3 euler = hand.transform.localEulerAngles;
+		Quaternion rotation = Quaternion.Euler(euler.x, handRotation, euler.z);
 		hand.transform.localRotation = rotation;
 	}
 	

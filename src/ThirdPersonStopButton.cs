@@ -63,8 +63,8 @@ public class ThirdPersonStopButton : MonoBehaviour {
 
   // The sign is hidden when the speed lever hides.
   private void OnShow(bool show) {
-    // If not actively on, don't receive any updates.
-    if (show && activeCameraTag == "1stPersonCamera") {
+    // If not actively on, or no station is near, don't receive any updates.
+    if (show && (!isActive || !nearStation)) {
       return;
     }
 
