@@ -77,13 +77,14 @@ public class TrackEventsDispatcher : MonoBehaviour {
         float time = trainCtrl.AnimationNormalizedTime;
 
         stationIndex = 0;
-        // Scans from the first entry while time is before it.
-        while (time < TrackEventsTime[stationIndex])
+        // Scans from the first entry while time is at or past it, so the index lands on the next
+        // event ahead.
+        while (stationIndex < TrackEventsTime.Count && time >= TrackEventsTime[stationIndex])
             ++stationIndex;
 
-        // Steps past the event found, so with time past the last entry the index would run off the
-        // list.
-        ++stationIndex;
+        // With time past the last entry the next event is the first one of the next loop.
+        if (stationIndex >= TrackEventsTime.Count)
+            stationIndex = 0;
     }
 
     void Update() {
@@ -122,7 +123,9 @@ public class TrackEventsDispatcher : MonoBehaviour {
             if (nearTime < 0)
                 nearTime = 1.0f + nearTime; // Wrap around
 
-            if (time >= nearTime) {
+            // A time still before an event whose nearTime wrapped is inside its approach too, as at a
+            // start near 0.
+            if (time >= nearTime || (nearTime > TrackEventsTime[stationIndex] && time < TrackEventsTime[stationIndex])) {
                 CurrentState = TrainState.Arriving;
             }
         } else if (CurrentState == TrainState.Arriving) {

@@ -34,6 +34,25 @@ public class TrainRulesTests
 	}
 
 	[Fact]
+	public void ATrainSetToStartBeforeTheFirstEventIsAnnouncedEveryEventFromThatOneOn()
+	{
+		Driver.Reset(Path.Combine(Path.GetTempPath(), "train-tests"));
+		Driver.Output = null;
+		Messenger.removeAllListeners();
+		Program.Start("train");
+		// the island as the host builds it, with the train's start time set to 0 in the inspector
+		Driver.RegisterScene(Scenes.GameSceneName, () => { TrainIsland.Build(); Train.AnimationNormalizedTime = 0f; });
+		Wait(1f);
+		Tap(PlayButton);
+		List<string> heard = new List<string>();
+		Messenger<float, TrackEventType>.addListener(MessageType.OnNearingStation, (t, type) => heard.Add(string.Format(CultureInfo.InvariantCulture, "{0:0.0000} {1}", t, type)));
+		Tap(GuiLeverTop);
+		WaitUntil(() => Run > 0.2f, 30f);
+		Assert.Empty(Driver.Exceptions);
+		Assert.Equal(new[] { "0.0107 CargoStation", "0.1981 PassengerStation" }, heard);
+	}
+
+	[Fact]
 	public void StopAskedForAtRestBumpsToTheSpeedThatCoversTheWayInTheTimeWindowThenStopsAtTheStation()
 	{
 		Island();
