@@ -4,7 +4,7 @@ using UnityEngine;
 /// Sways its first child's object only while visible.
 /// </summary>
 public class SwayingObject : MonoBehaviour {
-    private float origRotX;
+    private Quaternion origRot;
     private bool isActive;
     private Renderer r;
 
@@ -12,8 +12,8 @@ public class SwayingObject : MonoBehaviour {
     public float Amplitude = 0.05f;
 
     void Awake() {
-        // Stores a quaternion component, not an angle.
-        origRotX = transform.rotation.x;
+        // The rotation each new sighting starts the sway from.
+        origRot = transform.rotation;
         r = transform.GetChild(0).renderer;
     }
 
@@ -21,7 +21,7 @@ public class SwayingObject : MonoBehaviour {
         if (r.isVisible) {
             if (!isActive) {
                 isActive = true;
-                gameObject.transform.Rotate(origRotX, 0, 0);
+                gameObject.transform.rotation = origRot;
             } else {
                 // Rotates by a small delta every frame; over time the net swing follows a sine of
                 // Speed and Amplitude.

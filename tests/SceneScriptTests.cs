@@ -139,12 +139,18 @@ public class SceneScriptTests
 		Driver.Frames(30);
 		Assert.Equal(Quaternion.identity, tree.transform.rotation);
 		leaves.enabled = true;
-		// the first frame seen turns by the stored rotation x (0 here), each later one by Amplitude * cos(time * Speed)
+		// the first frame seen sets the rotation it started with, each later one turns by Amplitude * cos(time * Speed)
 		float expected = 0f;
 		Driver.Step();
 		for (int i = 0; i < 60; i++) { Driver.Step(); expected += 0.05f * Mathf.Cos(Time.time); }
 		Near(expected, tree.transform.eulerAngles.x, 0.01f);
 		Assert.True(expected > 1f);
+		// out of view and seen again: back where it started
+		leaves.enabled = false;
+		Driver.Step();
+		leaves.enabled = true;
+		Driver.Step();
+		Near(0f, tree.transform.eulerAngles.x, 0.01f);
 	}
 
 	[Fact]
