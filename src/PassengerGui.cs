@@ -98,10 +98,11 @@ public class PassengerGui : MonoBehaviour {
     }
 
     public void placePassengerOnStation(GameObject stationSpwanObject) {
-        // Adds a new spawner component each time; passengerSpawner then points to the one
-        // GetComponent returns.
-        stationSpwanObject.AddComponent<PassengerSpawner>();
+        // The spawner is added on the first visit only; later visits reuse it.
         passengerSpawner = stationSpwanObject.GetComponent<PassengerSpawner>();
+        if (!passengerSpawner) {
+            passengerSpawner = stationSpwanObject.AddComponent<PassengerSpawner>();
+        }
 
         PassengerController passengerController = gameObject.GetComponent<PassengerController>();
         string passengerName = passengerController.GetAvailableCharacterName();
@@ -253,11 +254,11 @@ public class PassengerGui : MonoBehaviour {
     }
 
     public void SeatButtonPressed(SeatButton sb) {
-        // A vacant seat does nothing unless someone waits; any non-vacant seat, including one
-        // already pending, is queued for exit.
+        // A vacant seat does nothing unless someone waits; only an occupied seat is queued for
+        // exit, so one already pending is left alone.
         if (sb.isVacant() && passengerIsWaitingOnPlatform) {
             letPassengerEnterCar(sb);
-        } else if (!sb.isVacant()) {
+        } else if (sb.getState() == SeatButton.occupied) {
             addPassengerToExitQueue(sb);
         }
     }

@@ -33,8 +33,9 @@ public class PauseButton : MonoBehaviour {
 
     public bool OnFingerUp(int fingerIndex, Vector2 fingerPos, float timeHeldDown) {
         if (gameObject.active && buttonHasTouch) {
+            // Any release ends the press, so one that slid off does not arm a later release.
+            buttonHasTouch = false;
             if (gameObject.guiTexture.HitTest(fingerPos)) {
-                buttonHasTouch = false;
                 OnButtonPressed();            
                 return true;
             }

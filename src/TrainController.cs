@@ -136,10 +136,11 @@ public class TrainController : MonoBehaviour {
 	}
 	
 	void OnChangeTargetTrainSpeed(float targetSpeed) {
-		// Requested speeds are kept in [0, 1]; any running stop tween is cancelled so the lever
-		// overrides an automatic stop.
+		// Requested speeds are kept in [0, 1]; any running stop or bump tween is cancelled so the
+		// lever overrides an automatic stop.
 		targetTrainSpeed = Mathf.Clamp01(targetSpeed);
 		iTween.StopByName("stopTrainTween");
+		iTween.StopByName("bumpSpeedTween");
 	}
 	
 	void OnNearingStation(float time, TrackEventType type) {
@@ -241,7 +242,8 @@ public class TrainController : MonoBehaviour {
 	
 	//tweening
 	void StartBumpToSpeedTween(double speed, double duration) {
-		// This tween is named "bumpSpeedTween", so StopByName("stopTrainTween") never cancels it.
+		// This tween is named "bumpSpeedTween", so StopByName("stopTrainTween") never cancels it;
+		// the lever and the stop point stop it by this name.
 		iTween.ValueTo(gameObject, iTween.Hash("name", "bumpSpeedTween",
 											   "from", TrainSpeed,
 											   "to", speed,
@@ -270,6 +272,7 @@ public class TrainController : MonoBehaviour {
 		// point was just passed.
 		if (remainingTime <= Epsilon || remainingTime > 0.5) { //or if we ever go past the stop point due to an increase in speed, then immediatelly stop
 			iTween.StopByName("stopTrainTween");
+			iTween.StopByName("bumpSpeedTween");
 			PerformActionsOnStop();
 		}
 	}

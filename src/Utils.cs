@@ -216,7 +216,7 @@ public class Utils
 			if (Physics.Raycast(ray, out hit))
 			{
 				// Solve for the local hit position
-				localHitPosition = hit.transform.worldToLocalMatrix.MultiplyPoint(hit.point);
+				localHitPosition = hit.collider.transform.worldToLocalMatrix.MultiplyPoint(hit.point);
 				return hit.collider.gameObject;
 				
 			}
