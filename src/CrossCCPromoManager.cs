@@ -113,9 +113,10 @@ public class CrossCCPromoManager : MonoBehaviour {
 
 	//public function to open url site
 	public void OpenPromoSite(string url) {
-		// A new plane is made on every call, and only the last one is kept in fadePlane, so
-		// opening twice leaves the earlier plane in the scene.
-		CreateFadePlane();
+		// A plane is made only when none is up, so the close button always removes the one plane.
+		if(fadePlane == null) {
+			CreateFadePlane();
+		}
 
 		//show close button
 		closeButton.SetActive(true);

@@ -68,7 +68,8 @@ public class CustomStickerHandler : MonoBehaviour {
 
 		for(int i=0;i < customStickers.Count;i++) {
 			GameObject g = (GameObject)customStickers[i];
-			g.AddComponent<CutModeSliderStickerScript>();
+			if(g.GetComponent<CutModeSliderStickerScript>() == null)
+				g.AddComponent<CutModeSliderStickerScript>();
 		}
 	}
 
@@ -78,10 +79,12 @@ public class CustomStickerHandler : MonoBehaviour {
 		for(int i=0;i < customStickers.Count;i++) {
 			GameObject g = (GameObject)customStickers[i];
 	
-			// Null entries are skipped here, but SetLegacyPosition still uses them and would
-			// throw.
+			// A destroyed sticker is dropped from the list shared with Main, so the layout below
+			// never reads it.
 			if(g != null)
 				g.transform.parent = customContainer.transform;
+			else
+				customStickers.RemoveAt(i--);
 		}
 
 		SetLegacyPosition();

@@ -18,10 +18,10 @@ public class EditingTools : MonoBehaviour {
     private bool clicklean;
 
 	/// <summary>
-	/// Tools register themselves into buttonComponents in their own Start, so the list must exist
-	/// before then.
+	/// Tools register themselves into buttonComponents in their own Start, so the list and each
+	/// tool's reference are made here in Awake, before any Start runs.
 	/// </summary>
-	void Start () {
+	void Awake () {
         buttonComponents = new List<GameObject>();
         _transform = transform;
         _gameObject = gameObject;

@@ -34,8 +34,8 @@ public class StickerHandler : MonoBehaviour
         stickerSetPrefabs = new GameObject[1];
 
 
-        // The product name picks the set. If no name matches, the slot stays null and Instantiate
-        // in PopulateStickerSets gets null.
+        // The product name picks the set; a name matching none takes the standard set, as
+        // ProductParsing does.
         if(Camera.main.gameObject.GetComponent<Main>().lastProductName.Contains("pippi")) 
         {
             stickerSetPrefabs[0] = (GameObject)Resources.Load(SetSizeDependingOnIphoneGeneration("PippiContent/Stickers/PippiStickerSet"));
@@ -48,7 +48,7 @@ public class StickerHandler : MonoBehaviour
         {
             stickerSetPrefabs[0] = (GameObject)Resources.Load(SetSizeDependingOnIphoneGeneration("StreetartContent/Stickers/StreetartStickerSet"));
         }
-        else if(Camera.main.gameObject.GetComponent<Main>().lastProductName.Contains("standard")) 
+        else
         {
             stickerSetPrefabs[0] = (GameObject)Resources.Load(SetSizeDependingOnIphoneGeneration("StandardContent/Stickers/StandardStickerSet"));
         }
@@ -63,7 +63,12 @@ public class StickerHandler : MonoBehaviour
             for(int i = 0; i < customStickers.Count; i++)
             {
                 GameObject tmp = (GameObject)customStickers[i];
-                if(tmp.GetComponent<CutModeSliderStickerScript>() != null)
+                // A destroyed custom sticker is dropped from the list shared with Main.
+                if(tmp == null)
+                {
+                    customStickers.RemoveAt(i--);
+                }
+                else if(tmp.GetComponent<CutModeSliderStickerScript>() != null)
                 {
                     // Custom stickers lose their cutter-mode script here; StickerScript.Start
                     // removes any that remain.

@@ -327,6 +327,44 @@ public class PaintShellTests
 		Assert.Equal("Mina skapelser", Find("12LatestText").GetComponent<TextMesh>().text);
 	}
 
+	// a cut across the sheet in the cutter at height y, a frame every 3 units, wobbling a little
+	static void Cut(float x1, float x2, float y)
+	{
+		Program.Command("press " + At(x1, y));
+		for (int k = 1; k <= 57; k++) Program.Command("move " + At(x1 + (x2 - x1) * k / 57f, y + 0.6f * Mathf.Sin(k)));
+		Program.Command("release " + At(x2, y));
+		Driver.Wait(2f);
+	}
+
+	[Fact]
+	public void CustomShelfMadeAgainKeepsOneShelfScriptAPieceAndDropsDestroyedPieces()
+	{
+		Fresh();
+		Start();
+		OpenPainter();
+		Tap(155f, -40f, 2f); // the cutter
+		Tap(296f, 5f, 1.5f); // a sheet from the pile
+		Cut(190f, 360f, 50f); // three strips off the top, each small enough for the custom shelf
+		Cut(190f, 360f, 45f);
+		Cut(190f, 360f, 40f);
+		GameObject first = Find("aaa1"), second = Find("aaa2"), third = Find("aaa3");
+		UnityEngine.Object.Destroy(first);
+		Driver.Step();
+		// the third dropped on the bin: the shelf is laid out again by a new handler
+		Program.Command("drag " + At(119f, third.transform.position.y) + " " + At(155f, -75f) + " 20");
+		Driver.Wait(1f);
+		Assert.Empty(Driver.Exceptions);
+		Assert.Equal(new object[] { second }, Main.customStickers.ToArray());
+		Assert.Single(second.GetComponents<CutModeSliderStickerScript>());
+		Assert.Equal(60.5f, second.transform.position.y, 1);
+		// destroyed while in the cutter, then the painter's shelf is laid out
+		UnityEngine.Object.Destroy(second);
+		Tap(155f, -40f, 2f);
+		Assert.Equal(Main.PAINT, Main.currentState);
+		Assert.Empty(Driver.Exceptions);
+		Assert.Empty(Main.customStickers);
+	}
+
 	[Fact]
 	public void InputListenerRaisesOnePressAndOneReleaseWithTheObjectOfThePress()
 	{
