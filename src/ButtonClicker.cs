@@ -41,9 +41,9 @@ public class ButtonClicker : MonoBehaviour {
 	void PutButtonLeftTopCorner(){
 		float buttonWidth = myGameObject.renderer.bounds.max.x - myGameObject.renderer.bounds.min.x;
 		Vector3 topLeft = Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height, 0f));
-		// Inset by a quarter of the button's width from the screen's left edge, so the left part
-		// of the button stays inside the screen.
-		topLeft.x += buttonWidth * 0.25f;
+		// Inset by half the button's width from the screen's left edge, so the whole button stays
+		// inside the screen.
+		topLeft.x += buttonWidth * 0.5f;
 		Vector3 temp = myTransform.position;
 		temp.x = topLeft.x;
 		myTransform.position = temp;

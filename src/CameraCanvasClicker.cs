@@ -53,7 +53,7 @@ public class CameraCanvasClicker : MonoBehaviour {
 			CameraCanvasClicker ccc=cc.canvases[i].GetComponent<CameraCanvasClicker>();
 			ccc.moveToStartingPosition=false;
 			
-			cc.canvases[i].transform.position=(ccc.originalPosition);
+			cc.canvases[i].transform.localPosition=(ccc.originalPosition);
 			
 			GameObject picB=cc.canvases[i];
 			//down

@@ -52,15 +52,15 @@ public class CameraCanvasWindow : MonoBehaviour
 
 	public void SendToFront()
 	{
-		// Render queues are set in ascending order so the dim plane draws first and each frame
-		// part draws over the previous one, ending with the shadow.
+		// Render queues are set in ascending order so the dim plane draws first, then the shadow,
+		// and each frame part draws over the previous one.
 		fadePlane.renderer.material.renderQueue = 31000;
 		myTransform.FindChild("PictureFrame").renderer.material.renderQueue = 31002;
 		myTransform.FindChild("PictureFrameCanvas").renderer.material.renderQueue = 31003;
 		myTransform.FindChild("PictureFrameCornerBG").renderer.material.renderQueue = 31004;
 		myTransform.FindChild("PictureFrameExitButton").renderer.material.renderQueue = 31005;
 		myTransform.FindChild("PictureFrameFBlogo").renderer.material.renderQueue = 31006;
-		myTransform.FindChild("PictureFrameShadow").renderer.material.renderQueue = 31007;
+		myTransform.FindChild("PictureFrameShadow").renderer.material.renderQueue = 31001;
 	}
 	
 	public void SetPictureTexture(Texture2D texture)

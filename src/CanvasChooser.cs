@@ -297,6 +297,10 @@ public class CanvasChooser : MonoBehaviour {
 		papers = null;
 		stencils = null;
 		bgsStencils = null;
+		white = null;
+		overlays = null;
+		backgrounds = null;
+		legacyBackgrounds = null;
 		notTrash.Clear();
 		notTrash = new ArrayList();
 		paperDeck = null;

@@ -70,7 +70,7 @@ public class CanvasClicker: MonoBehaviour  {
 			
 			if (c != myGameObject) {
 			
-				DestroyImmediate(c.GetComponent<Collider>());
+				cli.RemoveCollider();
 				
 				cli.removeMe = true;
 				

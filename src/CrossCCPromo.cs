@@ -38,8 +38,8 @@ public class CrossCCPromo : MonoBehaviour {
 		
 		yield return www;
 		if(www.error == null){
-			// A reply with no comma is ignored, so a list holding a single URL never loads.
-			if (www.text.Contains(",")) {
+			// An empty reply is ignored; a list holding a single URL loads its one icon.
+			if (www.text.Trim().Length > 0) {
 				StartCoroutine(GetIcons(www.text.Trim()));
 			}
 		}else{
@@ -63,10 +63,13 @@ public class CrossCCPromo : MonoBehaviour {
 			
 			yield return new WaitForEndOfFrame();
 			
-			t2ds.Add(www.texture);
-    		// The base URL is stored as the texture name; CreateCCObject copies it into the object
-    		// name, and AttachScript uses that name as the link to open.
-    		t2ds[t2ds.Count-1].name = iconUrls[i];
+			// A failed download adds no icon.
+			if (www.error == null) {
+				t2ds.Add(www.texture);
+				// The base URL is stored as the texture name; CreateCCObject copies it into the object
+				// name, and AttachScript uses that name as the link to open.
+				t2ds[t2ds.Count-1].name = iconUrls[i];
+			}
 			
 		}
 		

@@ -218,9 +218,8 @@ public class MultiTouch : MonoBehaviour
             if (!(t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled))
             {
                 RaycastHit hit;
-                // The index moves only for active touches, so it can point at a different touch
-                // than t once an ended touch comes earlier in the list.
-                if (Physics.Raycast(Camera.mainCamera.ScreenPointToRay(new Vector3(Input.touches[phaseCountHitCastCount].position.x, Input.touches[phaseCountHitCastCount].position.y, Camera.mainCamera.near)), out hit, 1000f))
+                // Each active touch casts from its own position.
+                if (Physics.Raycast(Camera.mainCamera.ScreenPointToRay(new Vector3(t.position.x, t.position.y, Camera.mainCamera.near)), out hit, 1000f))
                 {
 
                     if (hit.collider.gameObject == myGameObject && IsNotHittingTransparency(hit))

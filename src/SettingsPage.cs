@@ -354,6 +354,12 @@ public class SettingsPage : MonoBehaviour
 	}
 	protected void OnDestroy()
 	{
+		// The plane's own mesh and material go with it.
+		if(fadePlane != null)
+		{
+			Destroy(fadePlane.GetComponent<MeshFilter>().sharedMesh);
+			Destroy(fadePlane.renderer.sharedMaterial);
+		}
 		GameObject.DestroyImmediate(fadePlane);
 		// Camera.main can be gone during scene unload, so every step is checked before clearing
 		// the options flag.
