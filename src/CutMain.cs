@@ -326,12 +326,9 @@ public class CutMain : MonoBehaviour {
 	}
 	private void CreateResultPieces(){
 		PauseCutting();
-		GameObject result1GO = new GameObject ("result1GO");
-		result1 = result1GO.AddComponent<CutoutPiece> ();
-		GameObject result2GO = new GameObject ("result2GO");
-		result2 = result2GO.AddComponent<CutoutPiece> ();
-		// Both Boolean operations are first tried on a throwaway piece, so a failure leaves
-		// result1 and result2 with no mesh and the sheet in place.
+		// Both Boolean operations are first tried on a throwaway piece, so a failure leaves the
+		// sheet in place and result1 and result2 as they were; the result objects are made only
+		// after both succeed.
 		GameObject tryGO = new GameObject ("tryGO");
 		CutoutPiece trypiece = tryGO.AddComponent<CutoutPiece> ();
 
@@ -341,7 +338,6 @@ public class CutMain : MonoBehaviour {
 			Camera.main.gameObject.GetComponent<SoundSystem>().PlayCutFail();
 			
 			UnPauseCutting ();
-			// The empty result1GO and result2GO objects are not destroyed on failure.
 			DestroyImmediate(tryGO);
 			ClearLines ();
 			crossedEdgeOnce = false;
@@ -359,6 +355,10 @@ public class CutMain : MonoBehaviour {
 			return;
 		}
 		DestroyImmediate (tryGO);
+		GameObject result1GO = new GameObject ("result1GO");
+		result1 = result1GO.AddComponent<CutoutPiece> ();
+		GameObject result2GO = new GameObject ("result2GO");
+		result2 = result2GO.AddComponent<CutoutPiece> ();
 		// Intersection and its inverse give the two halves of the sheet on each side of the cut
 		// path.
 		CreatePiece (points.ToArray (), Operation.Intersection, cutoutPiece, result1);
@@ -537,12 +537,13 @@ public class CutMain : MonoBehaviour {
 		return true;
 	}
 	/// <summary>
-	/// Strokes are destroyed with Destroy, which takes effect at the end of the frame, and a new
-	/// stroke is made at once.
+	/// Strokes and their materials are destroyed with Destroy, which takes effect at the end of the
+	/// frame, and a new stroke is made at once.
 	/// </summary>
 	private void ClearLines(){
 		foreach(GameObject gObjects in allStrokes)
 		{
+			Destroy(gObjects.renderer.sharedMaterial);
 			Destroy(gObjects);
 		}
 		allStrokes.Clear();
@@ -569,6 +570,13 @@ public class CutMain : MonoBehaviour {
 	}
 	protected void OnDestroy() {
 		Destroy (cutoutGO);
+		// The cut strokes go with the cutter, so none is left behind in the painter.
+		allStrokes.Add (currentGameObject);
+		foreach(GameObject gObjects in allStrokes)
+		{
+			Destroy(gObjects.renderer.sharedMaterial);
+			Destroy(gObjects);
+		}
 	}
 
 }

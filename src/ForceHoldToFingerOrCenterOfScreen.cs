@@ -25,8 +25,11 @@ public class ForceHoldToFingerOrCenterOfScreen : MonoBehaviour
 		}
 		else
 		{
-			// With no touch it drifts back toward the camera's position, i.e. screen centre.
-			myTransform.position = Vector3.Lerp(myTransform.position, Camera.main.transform.position, Time.smoothDeltaTime * 10f);
+			// With no touch it drifts back toward the camera's x and y, i.e. screen centre, keeping
+			// its own z as well.
+			Vector3 centre = Camera.main.transform.position;
+			centre.z = myTransform.position.z;
+			myTransform.position = Vector3.Lerp(myTransform.position, centre, Time.smoothDeltaTime * 10f);
 		}
 	}
 }

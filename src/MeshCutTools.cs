@@ -469,7 +469,8 @@ public class MeshCutTools {
 					if(vertexIndex == currentContour.Count - 1)
 					{
 						if(IsValueBetweenValuesWithTolerance((float)point.x, (float)currentContour[vertexIndex].x, (float)currentContour[0].x, TOLERANCE) && 
-						   IsValueBetweenValuesWithTolerance((float)point.y, (float)currentContour[vertexIndex].y, (float)currentContour[0].y, TOLERANCE))
+						   IsValueBetweenValuesWithTolerance((float)point.y, (float)currentContour[vertexIndex].y, (float)currentContour[0].y, TOLERANCE) &&
+						   IsPointNearLine(point, currentContour[vertexIndex], currentContour[0]))
 						{
 							return new Vector3(polyIndex, contourIndex, vertexIndex);
 						}
@@ -477,7 +478,8 @@ public class MeshCutTools {
 					else
 					{
 						if(IsValueBetweenValuesWithTolerance((float)point.x, (float)currentContour[vertexIndex].x, (float)currentContour[vertexIndex + 1].x, TOLERANCE) && 
-						   IsValueBetweenValuesWithTolerance((float)point.y, (float)currentContour[vertexIndex].y, (float)currentContour[vertexIndex + 1].y, TOLERANCE))
+						   IsValueBetweenValuesWithTolerance((float)point.y, (float)currentContour[vertexIndex].y, (float)currentContour[vertexIndex + 1].y, TOLERANCE) &&
+						   IsPointNearLine(point, currentContour[vertexIndex], currentContour[vertexIndex + 1]))
 						{
 							return new Vector3(polyIndex, contourIndex, vertexIndex);
 						}
@@ -487,6 +489,17 @@ public class MeshCutTools {
 		}
 		return -Vector3.one;
 	} 
+	
+	/// <summary>
+	/// True when point lies within TOLERANCE of the line through a and b, so that a point inside a
+	/// diagonal edge's box but away from the edge itself does not count as on it.
+	/// </summary>
+	private static bool IsPointNearLine (Vector2 point, MyVertex a, MyVertex b)
+	{
+		Vector2 edge = new Vector2((float)(b.x - a.x), (float)(b.y - a.y));
+		Vector2 toPoint = new Vector2(point.x - (float)a.x, point.y - (float)a.y);
+		return Mathf.Abs(edge.x * toPoint.y - edge.y * toPoint.x) <= TOLERANCE * edge.magnitude;
+	}
 	
 	/// <summary>
 	/// True when controlValue is within tolerance of the midpoint of value1 and value2, or strictly
@@ -545,6 +558,7 @@ public class MeshCutTools {
 		//since checking agains these situations means we will always add an intersection.
 		for(int i = points.Count - 1; i > 1; i--)
 		{
+			p1 = lastPoint;
 			Vector3 p2 = (Vector3)points[i];
 			//we need to check if the x values are in the right order. 
 			//the math formula requires the left most x value to be of point p1

@@ -114,6 +114,23 @@ public class CuttingRulesTests
 		Assert.Equal(-Vector4.one, MeshCutTools.CheckIfPointsHasCrossedEdge(new Vector3(20, 5, 0), inside, sheet));
 		// the first two points are never tested against: a stroke of two points has not crossed yet
 		Assert.Equal(-Vector4.one, MeshCutTools.CheckIfPointsHasCrossedEdge(new Vector3(-60, 0, 0), outsideLeft.GetRange(0, 2), sheet));
+		// each earlier point is tested against the newest one, also after a point left of the newest: a stroke
+		// dipping to (-64, -4) inside the sheet crosses on the line from (-80, 0) to the newest point (-60, 0)
+		List<Vector4> dipping = new List<Vector4>(outsideLeft) { new Vector4(-64, -4, 0, 0) };
+		entry = MeshCutTools.CheckIfPointsHasCrossedEdge(new Vector3(-60, 0, 0), dipping, sheet);
+		Assert.Equal(-68f, entry.x, 2);
+		Assert.Equal(0f, entry.y, 3);
+	}
+
+	[Fact]
+	public void PointIsOnAnEdgeOnlyNearItsLine()
+	{
+		// a triangle whose long edge runs diagonally from (100, 0) to (0, 100)
+		MyRegion triangle = Contour(0, 0, 100, 0, 0, 100);
+		Assert.Equal(new Vector3(0, 0, 1), MeshCutTools.CheckIfPointOnEdgeOfRegion(new Vector2(50, 50.5f), triangle));
+		Assert.Equal(new Vector3(0, 0, 0), MeshCutTools.CheckIfPointOnEdgeOfRegion(new Vector2(30, 1), triangle));
+		// inside the diagonal edge's box, but 28 away from it
+		Assert.Equal(-Vector3.one, MeshCutTools.CheckIfPointOnEdgeOfRegion(new Vector2(30, 30), triangle));
 	}
 
 	[Fact]

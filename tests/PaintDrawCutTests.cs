@@ -134,7 +134,7 @@ public class PaintDrawCutTests
 		Assert.Null(placed.GetComponent<MultiTouch>()); // a tool tap freezes the placed stickers
 	}
 
-	// the paper pieces with a mesh (a failed cut leaves two empty ones behind)
+	// the paper pieces with a mesh
 	static List<GameObject> Pieces() { return Driver.Roots().Where(g => g.GetComponent<CutoutPiece>() != null && g.GetComponent<MeshFilter>().sharedMesh != null && Vertices(g).Length > 0).ToList(); }
 
 	// the area a piece's mesh covers, from its triangles
@@ -305,7 +305,37 @@ public class PaintDrawCutTests
 		Assert.Null(Find("CutPapersPosition(Clone)"));
 		Assert.NotNull(Find("PippiStickerSet(Clone)"));
 		Assert.Null(Strokes.currentBrush); // the brushes are put away until a tool is taken
+		Assert.Empty(Named("cutLine")); // the cutter's stroke lines went with it
 		Assert.Empty(Driver.Exceptions);
+	}
+
+	[Fact]
+	public void AFailedCutLeavesNoEmptyPiecesAndTheWayBackClearsTheHalfBeingCut()
+	{
+		TakeSheet();
+		Stroke(1f, 276f, 80f, 276f, -80f);
+		Tap(222.73f, 0f, 1f); // the left half, now in the middle: 242 to 310
+		GameObject chosen = Pieces().Single();
+		Stroke(0.2f, 292f, 0f, 332f, 0f, 332f, 30f, 292f, 30f); // out over its edge and back in: nothing to cut
+		Assert.Equal("CutFail", LastSound());
+		Assert.Empty(Named("result1GO").Concat(Named("result2GO")).Where(g => g != chosen));
+		Tap(155f, -40f, 2f);
+		Assert.Equal(Main.PAINT, Main.currentState);
+		Assert.Equal(0f, Camera.main.transform.position.x, 2);
+		Assert.Empty(Pieces());
+		Assert.Empty(Driver.Exceptions);
+	}
+
+	[Fact]
+	public void APieceCarriedBackToThePainterKeepsItsDepth()
+	{
+		GameObject sheet = TakeSheet();
+		float z = sheet.transform.position.z;
+		Main.TravleWithOnePieceFromCutterState(sheet); // nothing held: it drifts to the middle of the screen
+		Driver.Wait(2f);
+		Assert.Equal(0f, Camera.main.transform.position.x, 2);
+		Assert.InRange(sheet.transform.position.x, 0f, 5f); // close behind the camera, which came 276 to the left
+		Assert.Equal(z, sheet.transform.position.z);
 	}
 
 	[Theory]
