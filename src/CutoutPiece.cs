@@ -53,6 +53,10 @@ public class CutoutPiece : MonoBehaviour {
 		return vertices;
 	}
 	public void RemoveOutline () {
+		// The outline's own material goes with it; the piece's material stays, since a piece kept
+		// as a custom sticker still draws with it.
+		if (outlineGO != null)
+			Destroy(outlineGO.renderer.sharedMaterial);
 		Destroy(outlineGO);
 	}
 	/// <summary>

@@ -676,7 +676,7 @@ public class Main : MonoBehaviour
 		temp.z=-814.6843f;
 		cuttButton.transform.localPosition = temp;
 		
-		paintButton.transform.localPosition = cuttButton.transform.position;
+		paintButton.transform.localPosition = cuttButton.transform.localPosition;
 		
 		
 		

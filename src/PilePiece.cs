@@ -41,10 +41,10 @@ public class PilePiece : MonoBehaviour {
     {
         Vector3 originalPos = myTransform.localPosition;
         // Scaling the local offset by ten spreads the pieces out; z is restored so draw order
-        // stays unchanged. Example: local (3, -2, 5) becomes (30, -20, 5).
+        // stays unchanged. Example: local (3, -2, 5) becomes (30, -20, 5), taken from the pile.
         originalPos *= 10;
         originalPos.z = myTransform.localPosition.z;
-        return originalPos;
+        return myTransform.parent.TransformPoint(originalPos);
     }
 
     /// <summary>
