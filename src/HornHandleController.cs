@@ -239,7 +239,7 @@ public class HornHandleController : MonoBehaviour {
 
 		Hashtable args4 = new Hashtable();
 		args4.Add("from", hornPercentage);
-		args4.Add("to", 0);
+		args4.Add("to", 0f);
 		args4.Add("time", time);
 		args4.Add("name", "steamParticleScale");
 		args4.Add("onupdate", "setParticleSize");
@@ -282,7 +282,7 @@ public class HornHandleController : MonoBehaviour {
 		args.Add("name", "extHorn");
 		args.Add("easetype", "easeInSine");
 		args.Add("from", currentPercentage);
-		args.Add("to", 1);
+		args.Add("to", 1f);
 		args.Add("time", length);
 		args.Add("onupdate", "updateTheHorn");
 		iTween.ValueTo(gameObject, args);

@@ -306,7 +306,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
             iTween.StopByName("HandleValueToTween");
             iTween.ValueTo(gameObject, iTween.Hash("name", "HandleValueToTween",
                                                    "from", speedHandle.guiTexture.pixelInset.y,
-                                                   "to", handleY,
+                                                   "to", (float)handleY,
                                                    "easetype", HandleTweenEaseType,
                                                    "onupdate", "OnHandleUpdate",
                                                    "time", HandleTweenTime,
