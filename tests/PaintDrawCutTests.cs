@@ -318,7 +318,7 @@ public class PaintDrawCutTests
 		GameObject chosen = Pieces().Single();
 		Stroke(0.2f, 292f, 0f, 332f, 0f, 332f, 30f, 292f, 30f); // out over its edge and back in: nothing to cut
 		Assert.Equal("CutFail", LastSound());
-		Assert.Empty(Named("result1GO").Concat(Named("result2GO")).Where(g => g != chosen));
+		Assert.DoesNotContain(Named("result1GO").Concat(Named("result2GO")), g => g != chosen);
 		Tap(155f, -40f, 2f);
 		Assert.Equal(Main.PAINT, Main.currentState);
 		Assert.Equal(0f, Camera.main.transform.position.x, 2);
