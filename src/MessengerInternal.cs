@@ -29,7 +29,7 @@ static internal class MessengerInternal {
 	}
 	
 	/// <summary>
-	/// Called by Messenger<T>.RemoveListener(...) to check for empty entries.
+	/// Called by Messenger<T>.removeListener(...) to check for empty entries.
 	/// </summary>
 	/// <param name="messageType"></param>
 	static public void onRemoveListener(MessageType messageType) {
