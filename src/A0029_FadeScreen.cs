@@ -4,7 +4,7 @@ public class A0029_FadeScreen : MonoBehaviour
 {
 	private int fadeDirection;
 	private Color current;
-	private float cusume;
+	private float startTime;
 
 	private float fadeSpeed = 12f;
 	private bool fade = true;
@@ -20,7 +20,7 @@ public class A0029_FadeScreen : MonoBehaviour
 		renderer.enabled = true;
 		current = renderer.material.color;
 		alpha = current.a;
-		cusume = Time.time;
+		startTime = Time.time;
 
 		// A fade-in request made before Start cleared this flag; the overlay then starts idle and
 		// hidden.
