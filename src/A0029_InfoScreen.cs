@@ -49,7 +49,7 @@ public class A0029_InfoScreen : MonoBehaviour
 				}
 
 				// Looked up on each click, replacing any inspector value.
-				infoContent = GameObject.Find("INFO_CONTENT").GetComponent<A0029_GUI_InfoContent>() as A0029_GUI_InfoContent;
+				infoContent = GameObject.Find("INFO_CONTENT").GetComponent<A0029_GUI_InfoContent>();
 
 				if (hit.collider.name == "Swedish"){
 					A0029_Settings.Instance.SetLanguage(A0029_Language.sv);
