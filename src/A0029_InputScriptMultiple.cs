@@ -80,8 +80,7 @@ public class A0029_InputScriptMultiple : MonoBehaviour
         {
             if (currentInputHandlers[0] != null)
             {
-				Vector2 p = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-				currentInputHandlers[0].OnDrag(p);
+				currentInputHandlers[0].OnDrag(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
 				// Positions are tracked only while a handler is held, so the release delta relates
 				// to this drag.
 				lastMousePos = currentMousePos;
@@ -95,7 +94,7 @@ public class A0029_InputScriptMultiple : MonoBehaviour
 		// Only single-finger touches are handled; two or more are ignored.
 		if (Input.touchCount == 1) {
 			if (Input.touches [0].phase == TouchPhase.Began ) {
-				RaycastObjects (0, (Vector3) Input.touches [0].position);
+				RaycastObjects (0, Input.touches [0].position);
 			} else if (Input.touches [0].phase == TouchPhase.Ended) {
 				if (currentInputHandlers [0] != null) {
 					// Touch release passes the screen-space delta of the final frame.
@@ -122,10 +121,10 @@ public class A0029_InputScriptMultiple : MonoBehaviour
 		// The 20-unit ray length limits which objects can be pressed.
 		if (Physics.Raycast(ray, out hit, 20f)) {
 			if (hit.collider != null) {
-				A0029_UserInputHandler p = hit.collider.gameObject.GetComponent<A0029_UserInputHandler>();
+				A0029_UserInputHandler handler = hit.collider.gameObject.GetComponent<A0029_UserInputHandler>();
 
-				if (p != null) {
-					currentInputHandlers[fingerId] = hit.collider.gameObject.GetComponent<A0029_UserInputHandler>();
+				if (handler != null) {
+					currentInputHandlers[fingerId] = handler;
 					// OnPress is sent only when the collider carries a handler; other hits leave
 					// the slot as it was.
 					currentInputHandlers[fingerId].OnPress();
