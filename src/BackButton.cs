@@ -15,7 +15,7 @@ public class BackButton : MonoBehaviour {
 	private CanvasChooser canvasChooser;
 	
 	private bool clicklean;
-	private bool boolean;
+	private bool shownAfterLoading;
 	
 	void Start () 
 	{
@@ -193,8 +193,8 @@ public class BackButton : MonoBehaviour {
 	//shows the back button once the camera images are done loading from disc
 	void IfCameraLoadIsDoneThenShowBackButton()
 	{
-		// boolean latches after the first reveal, so the button is enabled only once.
-		if(boolean==false)
+		// shownAfterLoading latches after the first reveal, so the button is enabled only once.
+		if(shownAfterLoading==false)
 		{
 			if(canvasChooser!=null)
 			{
@@ -202,7 +202,7 @@ public class BackButton : MonoBehaviour {
 				{
 					myGameObject.renderer.enabled=true;
 					myGameObject.collider.enabled=true;
-					boolean=true;
+					shownAfterLoading=true;
 				}
 			}
 		}
