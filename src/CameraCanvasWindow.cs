@@ -136,14 +136,14 @@ public class CameraCanvasWindow : MonoBehaviour
 	/// Only children whose names contain "Button" or "Bg" are touched; these are the same children
 	/// AddCollidersOnFamily gave a BoxCollider, so GetComponent finds one.
 	/// </summary>
-	public void TurnColliders(bool boolean)
+	public void TurnColliders(bool enable)
 	{
 		for(int i = 0; i< myTransform.GetChildCount();i++)
 		{
 			GameObject go = myTransform.GetChild(i).gameObject;
 			if(go.name.Contains("Button") || go.name.Contains("Bg"))
 			{
-				go.GetComponent<Collider>().enabled = boolean;
+				go.GetComponent<Collider>().enabled = enable;
 			}
 		}
 	}

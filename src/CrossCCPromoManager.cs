@@ -61,9 +61,9 @@ public class CrossCCPromoManager : MonoBehaviour {
 	/// Passing false also stops UpdateComponentsConfigState from switching everything back on in
 	/// the next frame.
 	/// </summary>
-	public void SetRenderersAndCollidersTo(bool boolean) {
+	public void SetRenderersAndCollidersTo(bool enable) {
 
-		if(boolean) {
+		if(enable) {
 			checkForConfigChange = true;
 		}
 		else {
@@ -72,11 +72,11 @@ public class CrossCCPromoManager : MonoBehaviour {
 
 		foreach(GameObject gameObject in crossPromoComponents) {
 			if(gameObject.renderer != null) {
-				gameObject.renderer.enabled = boolean;
+				gameObject.renderer.enabled = enable;
 			}
 
 			if(gameObject.collider != null) {
-				gameObject.collider.enabled = boolean;
+				gameObject.collider.enabled = enable;
 			}
 		}
 	}

@@ -131,14 +131,14 @@ public class SettingsPage : MonoBehaviour
 
 	}
 
-	public void TurnColliders(bool boolean)
+	public void TurnColliders(bool enable)
 	{
 		for(int i = 0; i< myTransform.GetChildCount();i++)
 		{
 			GameObject go = myTransform.GetChild(i).gameObject;
 			if(go.name.Contains("Button") || go.name.Contains("Bg"))
 			{
-				go.GetComponent<Collider>().enabled = boolean;
+				go.GetComponent<Collider>().enabled = enable;
 			}
 		}
 	}

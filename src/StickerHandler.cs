@@ -441,12 +441,12 @@ public class StickerHandler : MonoBehaviour
         allMultiTouchStickers = new ArrayList();
     }
 
-    private void MultiTouchStickersEnabled(bool boolean)
+    private void MultiTouchStickersEnabled(bool enable)
     {
         for(int i = 0; i < allMultiTouchStickers.Count; i++)
         {
             GameObject obj = (GameObject)allMultiTouchStickers[i];
-            obj.GetComponent<MultiTouch>().enabled = boolean;
+            obj.GetComponent<MultiTouch>().enabled = enable;
         }
     }
 
