@@ -47,7 +47,7 @@ public class CameraCanvasWindow : MonoBehaviour
 		// Pulls the window to z = -9 so it sits in front of the scene it pops over.
 		p.z = -9;
 		myTransform.position = p;
-		pCanvas = myTransform.FindChild("PictureFrameCanvas").gameObject as GameObject;
+		pCanvas = myTransform.FindChild("PictureFrameCanvas").gameObject;
 	}
 
 	public void SendToFront()

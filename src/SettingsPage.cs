@@ -43,7 +43,7 @@ public class SettingsPage : MonoBehaviour
 		TextMesh text3 = myTransform.FindChild("Savepic").gameObject.GetComponent<TextMesh>();
 		text1.text = Localized.GetLocalized("INFORMATION_ABOUT_OTHER_PRODUCTS");
 		text2.text = Localized.GetLocalized("FACEBOOKSHARE");
-		text3.text = Localized.GetLocalized("SAVE_PICTURES_TO_CAMERA_ROLL");;
+		text3.text = Localized.GetLocalized("SAVE_PICTURES_TO_CAMERA_ROLL");
 	}
 	private void SetToConfigState()
 	{
@@ -241,17 +241,17 @@ public class SettingsPage : MonoBehaviour
 							}
 							// Cross-promotion also shows or hides the intro screen's "moreapps"
 							// button and its collider immediately.
-							GameObject introScreen = Camera.main.gameObject.GetComponent<MainMenue>().GetIntroScreen().transform.FindChild("moreapps").gameObject;
+							GameObject moreapps = Camera.main.gameObject.GetComponent<MainMenue>().GetIntroScreen().transform.FindChild("moreapps").gameObject;
 							
 							if(Config.CROSSPROMOTION)
 							{
-								introScreen.renderer.enabled = true;
-								introScreen.GetComponent<Collider>().enabled = true;
+								moreapps.renderer.enabled = true;
+								moreapps.GetComponent<Collider>().enabled = true;
 							}
 							else
 							{
-								introScreen.renderer.enabled = false;
-								introScreen.GetComponent<Collider>().enabled = false;
+								moreapps.renderer.enabled = false;
+								moreapps.GetComponent<Collider>().enabled = false;
 							}
 						}
 						else if(col.name.Contains("Inapppurchase"))
