@@ -297,9 +297,9 @@ public class CustomStickerHandler : MonoBehaviour {
 		Vector3 newScale = Vector3.zero;
 		
 
-		float xRatio = (float)positionSizeInPixels / (float)(Camera.main.WorldToScreenPoint(new Vector3(bounds.max.x,bounds.center.y, Camera.main.near)).x
+		float xRatio = positionSizeInPixels / (Camera.main.WorldToScreenPoint(new Vector3(bounds.max.x,bounds.center.y, Camera.main.near)).x
 			- Camera.main.WorldToScreenPoint(new Vector3(bounds.min.x,bounds.center.y, Camera.main.near)).x);
-		float yRatio = (float)positionSizeInPixels / (float)(Camera.main.WorldToScreenPoint(new Vector3(bounds.center.x,bounds.max.y, Camera.main.near)).y
+		float yRatio = positionSizeInPixels / (Camera.main.WorldToScreenPoint(new Vector3(bounds.center.x,bounds.max.y, Camera.main.near)).y
 			- Camera.main.WorldToScreenPoint(new Vector3(bounds.center.x,bounds.min.y, Camera.main.near)).y);
 		
 	

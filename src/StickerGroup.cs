@@ -29,11 +29,11 @@ public class StickerGroup : MonoBehaviour
         gameObject.name = gameObject.name.Replace("(Clone)", "checking");
         if(GameObject.Find(cleanName) != null)
         {
-            if(((GameObject)GameObject.Find(cleanName)) != gameObject)
+            if(GameObject.Find(cleanName) != gameObject)
             {
                 // DestroyImmediate rather than Destroy, so the duplicate is gone before the name
                 // is restored and before any later Find in the same frame.
-                DestroyImmediate((GameObject)GameObject.Find(cleanName));
+                DestroyImmediate(GameObject.Find(cleanName));
             }
         }
         // Restored only after the duplicate check; Start relies on the clean name below, for
