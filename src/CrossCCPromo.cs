@@ -10,7 +10,7 @@ public class CrossCCPromo : MonoBehaviour {
 
 	private WWW wwwXP;
 	
-	private List<Texture2D> t2ds;
+	private List<Texture2D> icons;
 	
 	public CrossCCPromoManager cccpm;
 	
@@ -49,7 +49,7 @@ public class CrossCCPromo : MonoBehaviour {
 	
 	IEnumerator GetIcons (string urls) {
 		
-		t2ds = new List<Texture2D> ();
+		icons = new List<Texture2D> ();
 		
 		// Seperate the files
 		string[] iconUrls = urls.Split(",".ToCharArray());
@@ -65,32 +65,32 @@ public class CrossCCPromo : MonoBehaviour {
 			
 			// A failed download adds no icon.
 			if (www.error == null) {
-				t2ds.Add(www.texture);
+				icons.Add(www.texture);
 				// The base URL is stored as the texture name; CreateCCObject copies it into the object
 				// name, and AttachScript uses that name as the link to open.
-				t2ds[t2ds.Count-1].name = iconUrls[i];
+				icons[icons.Count-1].name = iconUrls[i];
 			}
 			
 		}
 		
 		
-		if (t2ds.Count != 0) 
-			CreateIcons(t2ds);
+		if (icons.Count != 0) 
+			CreateIcons(icons);
 		
 	}
 	
-	void CreateIcons (List<Texture2D> t2ds) {
+	void CreateIcons (List<Texture2D> icons) {
 		
 		List<GameObject> ccObjects = new List<GameObject> ();
 		
-		for (int i = 0; i < t2ds.Count; i++) {
-			ccObjects.Add(CreateCCObject(t2ds[i]));
+		for (int i = 0; i < icons.Count; i++) {
+			ccObjects.Add(CreateCCObject(icons[i]));
 		}
 		
 		AlignIcons(ccObjects);
 	}
 	
-	GameObject CreateCCObject (Texture2D t2d) {
+	GameObject CreateCCObject (Texture2D icon) {
 		
 		float z = 0f;
 		
@@ -105,10 +105,10 @@ public class CrossCCPromo : MonoBehaviour {
 		Mesh mesh = new Mesh();
 		
 		// Spans the texture's pixel size around the screen centre at depth z = 0.
-		Vector3 topLeft =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f-t2d.width*0.5f, Screen.height*0.5f-t2d.height*0.5f, z));
-		Vector3 bottomLeft =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f-t2d.width*0.5f, Screen.height*0.5f+t2d.height*0.5f, z));
-		Vector3 bottomRight =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f+t2d.width*0.5f, Screen.height*0.5f+t2d.height*0.5f, z));
-		Vector3 topRight =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f+t2d.width*0.5f, Screen.height*0.5f-t2d.height*0.5f, z));
+		Vector3 topLeft =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f-icon.width*0.5f, Screen.height*0.5f-icon.height*0.5f, z));
+		Vector3 bottomLeft =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f-icon.width*0.5f, Screen.height*0.5f+icon.height*0.5f, z));
+		Vector3 bottomRight =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f+icon.width*0.5f, Screen.height*0.5f+icon.height*0.5f, z));
+		Vector3 topRight =  Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f+icon.width*0.5f, Screen.height*0.5f-icon.height*0.5f, z));
 		
 		mesh.vertices = new Vector3[4] 
 		{
@@ -138,11 +138,9 @@ public class CrossCCPromo : MonoBehaviour {
 		
 		g.renderer.material = new Material( Shader.Find("Transparent/Diffuse") );
 		
-		Texture2D t = t2d;
+		g.renderer.material.mainTexture = icon;
 		
-		g.renderer.material.mainTexture = t;
-		
-		g.name = t.name;
+		g.name = icon.name;
 		
 		return g;
 	}

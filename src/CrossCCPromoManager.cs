@@ -150,7 +150,7 @@ public class CrossCCPromoManager : MonoBehaviour {
 	/// Builds a quad from screen pixels around the centre. It is then rotated -90 degrees and moved
 	/// into the top-right corner, pulled in by half its bounds.
 	/// </summary>
-	GameObject CreateCloseButton(Texture2D t2d) {
+	GameObject CreateCloseButton(Texture2D texture) {
 
 		float depthValue = 0f;
 
@@ -162,10 +162,10 @@ public class CrossCCPromoManager : MonoBehaviour {
 		
 		//set origin in screenSpace (because all other creation scripts use pixels and it is easier to work with them)
 		//works only correctly when Plane is rotated
-		Vector3 p0 = Camera.main.ScreenToWorldPoint(new Vector3 ((Screen.width * 0.5f) - (t2d.width * 0.5f), (Screen.height * 0.5f) - (t2d.height * 0.5f), depthValue));
-		Vector3 p1 = Camera.main.ScreenToWorldPoint(new Vector3((Screen.width * 0.5f) - (t2d.width * 0.5f), (Screen.height * 0.5f) + (t2d.height * 0.5f), depthValue));
-		Vector3 p2 = Camera.main.ScreenToWorldPoint(new Vector3((Screen.width * 0.5f) + (t2d.width * 0.5f),(Screen.height * 0.5f) + (t2d.height * 0.5f), depthValue));
-		Vector3 p3 = Camera.main.ScreenToWorldPoint(new Vector3((Screen.width * 0.5f) + (t2d.width * 0.5f) , (Screen.height * 0.5f) - (t2d.height * 0.5f) , depthValue));
+		Vector3 p0 = Camera.main.ScreenToWorldPoint(new Vector3 ((Screen.width * 0.5f) - (texture.width * 0.5f), (Screen.height * 0.5f) - (texture.height * 0.5f), depthValue));
+		Vector3 p1 = Camera.main.ScreenToWorldPoint(new Vector3((Screen.width * 0.5f) - (texture.width * 0.5f), (Screen.height * 0.5f) + (texture.height * 0.5f), depthValue));
+		Vector3 p2 = Camera.main.ScreenToWorldPoint(new Vector3((Screen.width * 0.5f) + (texture.width * 0.5f),(Screen.height * 0.5f) + (texture.height * 0.5f), depthValue));
+		Vector3 p3 = Camera.main.ScreenToWorldPoint(new Vector3((Screen.width * 0.5f) + (texture.width * 0.5f) , (Screen.height * 0.5f) - (texture.height * 0.5f) , depthValue));
 		
 		mesh.vertices = new Vector3[] {  p0, p1, p2, p3 };
 		
@@ -178,9 +178,8 @@ public class CrossCCPromoManager : MonoBehaviour {
 		filter.mesh.RecalculateNormals();
 		
 		cb.renderer.material = new Material(Shader.Find("Transparent/Diffuse"));
-		Texture2D deco = t2d;
-		cb.renderer.material.mainTexture = deco;
-	    cb.name = deco.name;
+		cb.renderer.material.mainTexture = texture;
+	    cb.name = texture.name;
 		
 		cb.transform.Rotate(0f,0f,-90);
 		// Integer division, so the button is about a twelfth of the screen width; scale turns that
