@@ -137,18 +137,18 @@ public class CanvasManager : MonoBehaviour
 	/// </summary>
 	Texture2D White() 
 	{
-		Texture2D t2 = new Texture2D(Screen.width,  Screen.height, TextureFormat.RGB24, false);
+		Texture2D texture = new Texture2D(Screen.width,  Screen.height, TextureFormat.RGB24, false);
 		
-		for (int x = 0; x < t2.width; x++) 
+		for (int x = 0; x < texture.width; x++) 
 		{
-			for (int y = 0; y < t2.height; y++) { 
-			    t2.SetPixel(x, y, Color.white);
+			for (int y = 0; y < texture.height; y++) { 
+			    texture.SetPixel(x, y, Color.white);
 			}
 		}
 		
-		t2.Apply();
+		texture.Apply();
 		
-		return  t2;
+		return  texture;
 	}
 			
 	void FixedUpdate() {
