@@ -237,8 +237,7 @@ public class StickerHandler : MonoBehaviour
             }
         }
  
-        GameObject tmp = (GameObject)stickerSets[0];
-        stickerGroup = tmp;
+        stickerGroup = (GameObject)stickerSets[0];
         // Only the first set gets a StickerGroup, which handles scrolling and the arrows.
         stickerGroup.AddComponent<StickerGroup>();
 
@@ -248,19 +247,19 @@ public class StickerHandler : MonoBehaviour
         // listed twice.
         for(int i = 0; i < stickerSets.Count; i++)
         {
-            GameObject tmp2 = (GameObject)stickerSets[i];
-            for(int j = 0; j < tmp2.transform.GetChildCount(); j++)
+            GameObject stickerSet = (GameObject)stickerSets[i];
+            for(int j = 0; j < stickerSet.transform.GetChildCount(); j++)
             {
 				if(customStickers != null)
 				{
-					if(!customStickers.Contains(tmp2.transform.GetChild(j).gameObject))
+					if(!customStickers.Contains(stickerSet.transform.GetChild(j).gameObject))
 					{
-						allStickers.Add(tmp2.transform.GetChild(j).gameObject);
+						allStickers.Add(stickerSet.transform.GetChild(j).gameObject);
 					}
 				}
 				else
 				{
-					allStickers.Add(tmp2.transform.GetChild(j).gameObject);
+					allStickers.Add(stickerSet.transform.GetChild(j).gameObject);
 				}
                     
             }
@@ -295,7 +294,7 @@ public class StickerHandler : MonoBehaviour
         
         Vector3 lastObjVector = Vector3.zero;
         GameObject lastobjectInList = null;
-        GameObject tmp3 = null;
+        GameObject previousSticker = null;
 
 
         ArrayList tmpStickers = new ArrayList();
@@ -319,7 +318,7 @@ public class StickerHandler : MonoBehaviour
             
             if(lastobjectInList != null)
             {
-                    lastObjVector.y = tmp3.transform.localPosition.y - ((tmp3.renderer.bounds.max.y - tmp3.renderer.bounds.min.y) + (tmp.renderer.bounds.max.y - tmp.renderer.bounds.min.y));
+                    lastObjVector.y = previousSticker.transform.localPosition.y - ((previousSticker.renderer.bounds.max.y - previousSticker.renderer.bounds.min.y) + (tmp.renderer.bounds.max.y - tmp.renderer.bounds.min.y));
                     tmp.transform.localPosition = lastObjVector;
 
             }
@@ -330,7 +329,7 @@ public class StickerHandler : MonoBehaviour
             }  
             
 
-            tmp3 = (GameObject)tmpStickers[i];            
+            previousSticker = (GameObject)tmpStickers[i];            
         }
         tmpTransform.transform.position = SetXAdjustmentDependingOnIphoneGeneration(tmpTransform.transform.position, 128.9606f);
     }
@@ -426,14 +425,14 @@ public class StickerHandler : MonoBehaviour
     {
         // The copy means the loop does not depend on allMultiTouchStickers while components are
         // destroyed.
-        ArrayList tmp4 = new ArrayList();
+        ArrayList stickersCopy = new ArrayList();
         for(int j = 0; j < allMultiTouchStickers.Count; j++)
         {
-            tmp4.Add(allMultiTouchStickers[j]);
+            stickersCopy.Add(allMultiTouchStickers[j]);
         }
-        for(int j = 0; j < tmp4.Count; j++)
+        for(int j = 0; j < stickersCopy.Count; j++)
         {
-            GameObject tmp = (GameObject)tmp4[j];
+            GameObject tmp = (GameObject)stickersCopy[j];
             Destroy(tmp.GetComponent<Collider>());
             Destroy(tmp.GetComponent<MultiTouch>());
 
