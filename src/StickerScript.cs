@@ -180,9 +180,9 @@ public class StickerScript : MonoBehaviour
                 myTransform.parent.gameObject.GetComponent<StickerGroup>().Slide(new Vector2(0,0));
                 createOnce = true;
             }
-            Vector3 tmp2 = Camera.mainCamera.ScreenToWorldPoint(tmpVector);
-            tmp2.z = Camera.mainCamera.near + 1;
-            myMultiTouchObject.transform.position = tmp2;
+            Vector3 copyPosition = Camera.mainCamera.ScreenToWorldPoint(tmpVector);
+            copyPosition.z = Camera.mainCamera.near + 1;
+            myMultiTouchObject.transform.position = copyPosition;
             sh.inSliderPhase = false;
             slide = false;
             lastMouseY = 0;
