@@ -167,7 +167,7 @@ public class CanvasClicker: MonoBehaviour  {
 					 
 					// 7777 is a sentinel meaning no hit on this page; a real render queue equal to
 					// it would be read as a miss.
-					int f = 7777;
+					int hitQueue = 7777;
 					
 					 RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.near)), 1000);
 				 
@@ -176,20 +176,20 @@ public class CanvasClicker: MonoBehaviour  {
 						
 						// Records the render queue of the first hit belonging to this page.
 						if (hit.collider.transform.IsChildOf(myTransform)) {
-							f = hit.collider.gameObject.renderer.material.renderQueue;
+							hitQueue = hit.collider.gameObject.renderer.material.renderQueue;
 							break;
 						}
 						
 					}
 					
-					if (f != 7777) {
+					if (hitQueue != 7777) {
 					
 						// if something bigger is in the front
 						bool callOrigin = true;
 						// A tap counts only if nothing under the pointer draws in a higher queue,
 						// so a page covered by another one is not picked.
 						foreach (RaycastHit hit in hits) {
-							if (hit.collider.gameObject.renderer.material.renderQueue > f) {
+							if (hit.collider.gameObject.renderer.material.renderQueue > hitQueue) {
 								callOrigin = false;
 								break;
 							} else
