@@ -50,14 +50,14 @@ public class ButtonClicker : MonoBehaviour {
 	}
 	
 	private void AutoAdjustPosition() {
-		Transform tranformParent = myTransform.parent;
+		Transform transformParent = myTransform.parent;
 		// Detached while positioning so the world position is set without parent scaling in the
 		// way, then reattached.
 		myTransform.parent=null;
 		// Places the button in the bottom-right corner: its centre sits half its width in from the
 		// right edge and half its height up from the bottom.
 		myTransform.position = new Vector3((Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x) - ((myGameObject.renderer.bounds.max.x-myGameObject.renderer.bounds.min.x) * 0.5f), (Camera.main.ScreenToWorldPoint(new Vector2(0, 0)).y) + ((myGameObject.renderer.bounds.max.y - myGameObject.renderer.bounds.min.y) * 0.5f), myTransform.position.z);
-		myTransform.parent=tranformParent;
+		myTransform.parent=transformParent;
 	}
 	
 	// Update is called once per frame
