@@ -62,7 +62,7 @@ public class CameraCanvasClicker : MonoBehaviour {
 				ccc.lerp=ccc.myTransform.localPosition;
 				// RandomOutPositions gives ±5 or ±10. Times 60, that is an x offset of ±300 or
 				// ±600.
-				ccc.lerp.x=ccc.lerp.x+(((RandomOutPositions()*60f)));
+				ccc.lerp.x=ccc.lerp.x+RandomOutPositions()*60f;
 				ccc.lerp.z=ccc.myTransform.localPosition.z;
 				ccc.rotateLerpAway=new Vector3(ccc.myTransform.rotation.x,ccc.myTransform.rotation.y,300f);
 			}
