@@ -43,9 +43,9 @@ public class PassengerGui : MonoBehaviour {
 
     public void init() {
         gui = GameObject.Find("passenger_buttons");
-        music = ((MusicController)((GameObject)GameObject.Find("/MusicController")).GetComponent<MusicController>());
+        music = GameObject.Find("/MusicController").GetComponent<MusicController>();
         initGuiData();
-        passengerCar = ((PassengerCar)transform.parent.GetComponent<PassengerCar>());
+        passengerCar = transform.parent.GetComponent<PassengerCar>();
         drawGui();
         hideGui();
     }

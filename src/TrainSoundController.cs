@@ -31,11 +31,11 @@ public class TrainSoundController : MonoBehaviour {
 		stopSmokeRight = GameObject.Find("Train/locomotive_joint/TrainParticleGrp/Stop Smoke Right").GetComponent<ParticleSystem>();
 		constantSmoke = GameObject.Find("Train/locomotive_joint/TrainParticleGrp/Constant Smoke").GetComponent<ParticleSystem>();
 		// This particle system is looked up by name anywhere in the scene, not under the train.
-		smokeBurst = GameObject.Find("Smoke Burst").GetComponent<ParticleSystem>() as ParticleSystem;
+		smokeBurst = GameObject.Find("Smoke Burst").GetComponent<ParticleSystem>();
 		
 		
 	
-		windSS = GameObject.Find("AtmosphereSounds/wind").audio as AudioSource;
+		windSS = GameObject.Find("AtmosphereSounds/wind").audio;
 		
 		trainCtrl = GameObject.Find("Train").GetComponent<TrainController>();
 		breakSoundStartTime = Time.time;
@@ -85,14 +85,14 @@ public class TrainSoundController : MonoBehaviour {
 		tc = GameObject.Find("Train").transform.GetComponent<TrainController>();
 			
 		breakSound = Resources.Load("Sounds/train_breaking") as AudioClip;
-		breakSS = GameObject.Find("Train/locomotive_joint/TrainSounds/BreakSound").audio as AudioSource;
+		breakSS = GameObject.Find("Train/locomotive_joint/TrainSounds/BreakSound").audio;
 		breakSS.volume = 1.0f;
 		breakSS.clip = breakSound;
 		
-		poofSS = GameObject.Find("Train/locomotive_joint/TrainSounds/PoofSound").audio as AudioSource;
+		poofSS = GameObject.Find("Train/locomotive_joint/TrainSounds/PoofSound").audio;
 		poofSS.volume = 0.5f;
 		
-		railSS = GameObject.Find("Train/locomotive_joint/TrainSounds/RailSounds").audio as AudioSource;
+		railSS = GameObject.Find("Train/locomotive_joint/TrainSounds/RailSounds").audio;
 		railSS.volume = 0.7f;
 		
 		poofSound = Resources.Load("Sounds/train_poof") as AudioClip;
