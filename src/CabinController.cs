@@ -35,8 +35,7 @@ public class CabinController : MonoBehaviour {
 		CabinLoFi.SetActiveRecursively(false);
 		
 		// wagons are hidden
-		GameObject theTrain = transform.Find("Locomotive/locomotive_wheels").gameObject;
-		theTrain.active=true;
+		transform.Find("Locomotive/locomotive_wheels").gameObject.active=true;
 		turnOffWagons();
 	}
 	

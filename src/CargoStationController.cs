@@ -15,8 +15,7 @@ public class CargoStationController : TrackEventController
 			// Child paths are fixed; a missing train or crane child makes these lookups throw at
 			// load.
 			lookAtTarget = GameObject.Find("/Train/CargoCarLookAtTarget");
-			GameObject craneGO = transform.Find("CraneGroup/CargoCrane").gameObject;
-			crane = craneGO.GetComponent<CargoCrane>();
+			crane = transform.Find("CraneGroup/CargoCrane").GetComponent<CargoCrane>();
 
 			trainCtrl = GameObject.Find("/Train").GetComponent<TrainController>();
 			// Only the first cargo station seeds the crane with cargo for the next stop.

@@ -106,8 +106,7 @@ public class PassengerGui : MonoBehaviour {
 
         PassengerController passengerController = gameObject.GetComponent<PassengerController>();
         string passengerName = passengerController.GetAvailableCharacterName();
-        Passenger p = placePassenger(passengerName);
-        currentPassenger = p;
+        currentPassenger = placePassenger(passengerName);
 
         currentPassenger.initOnPlatform();
         passengerIsWaitingOnPlatform = true;
@@ -288,8 +287,7 @@ public class PassengerGui : MonoBehaviour {
     SeatButton getSeatButtonFromSeatNumber(int seatNumber, string passengerName) {
         GameObject button = PassengerGui.getChildByName(gui, "button" + (seatNumber + 1));
         // Relies on the clone naming Unity gives instantiated prefabs.
-        SeatButton sb = PassengerGui.getChildByName(button, passengerName + "Button(Clone)").GetComponent<SeatButton>();
-        return sb;
+        return PassengerGui.getChildByName(button, passengerName + "Button(Clone)").GetComponent<SeatButton>();
     }
 
     Passenger placePassenger(string passengerName) {
@@ -299,9 +297,8 @@ public class PassengerGui : MonoBehaviour {
         passengerClone.name = passengerName;
 
         passengerClone.AddComponent<Passenger>();
-        Passenger p = passengerClone.GetComponent<Passenger>();
 
-        return p;
+        return passengerClone.GetComponent<Passenger>();
     }
 
     public void passengerWasTouched(Passenger passenger) {

@@ -38,8 +38,7 @@ public class PassengerSpawner : MonoBehaviour {
 
         if (hit == gameObject) {
             // Assumes the waiting passenger is child 0.
-            Passenger p = transform.GetChild(0).GetComponent<Passenger>();
-            p.passengerWasTouched();
+            transform.GetChild(0).GetComponent<Passenger>().passengerWasTouched();
 
             return true;
         } else {

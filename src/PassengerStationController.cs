@@ -13,8 +13,7 @@ public class PassengerStationController : TrackEventController {
 
     void Awake() {
         lookAtTarget = GameObject.Find("/Train/PassangerCarLookAtTarget");
-        GameObject pCar = GameObject.Find("/Train/locomotive_joint/cole_wagon_joint/cargo_wagon_joint/passanger_wagon_joint/PassengerCar/PassengerCarageGroup");
-        passengerGui = pCar.GetComponent<PassengerGui>();
+        passengerGui = GameObject.Find("/Train/locomotive_joint/cole_wagon_joint/cargo_wagon_joint/passanger_wagon_joint/PassengerCar/PassengerCarageGroup").GetComponent<PassengerGui>();
 
         // Station 3 seeds a passenger at station 1 at start, since that station comes next in the
         // cycle.

@@ -22,8 +22,7 @@ public class SpeedometerController : MonoBehaviour
 	// Use this for initialization
 	private void Awake()
 	{
-		GameObject train = GameObject.Find("/Train");
-		trainCtrl = train.GetComponent<TrainController>();
+		trainCtrl = GameObject.Find("/Train").GetComponent<TrainController>();
 
 		ObtainSpeedometerHandObject();
 		// Tap listening is registered once here and stays active in every view.
@@ -92,8 +91,7 @@ public class SpeedometerController : MonoBehaviour
 		// A running shake would overwrite the new angle, so it is stopped first.
 		iTween.StopByName("handShakeRotate");
 		Vector3 euler = hand.transform.localEulerAngles;
-		Quaternion rotation = Quaternion.Euler(euler.x, handRotation, euler.z);
-		hand.transform.localRotation = rotation;
+		hand.transform.localRotation = Quaternion.Euler(euler.x, handRotation, euler.z);
 	}
 	
 	private void tapShake ()

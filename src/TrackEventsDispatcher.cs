@@ -67,8 +67,7 @@ public class TrackEventsDispatcher : MonoBehaviour {
         PreviousState = TrainState.Undefined;
         CurrentState = TrainState.Inbetween;
 
-        GameObject train = GameObject.Find("/Train");
-        trainCtrl = train.GetComponent<TrainController>();
+        trainCtrl = GameObject.Find("/Train").GetComponent<TrainController>();
 
         TrackEventsTime.Sort();
     }

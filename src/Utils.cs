@@ -124,8 +124,7 @@ public class Utils
 	{
 		// The suffix chosen at startup is appended, so "ui/button" on a 1024x768 screen loads
 		// "ui/button-hd"; a missing asset or one of another type yields null.
-		object orig = Resources.Load(path + suffix, typeof(Texture2D));
-		return orig as Texture2D;
+		return Resources.Load(path + suffix, typeof(Texture2D)) as Texture2D;
 	}
 	
 	/// <summary>
