@@ -430,16 +430,16 @@ public class FirstPersonSpeedLever : MonoBehaviour {
 	
 	private void playBlinkSound(){
 		AudioClip tickSnd = Resources.Load("Sounds/tick1") as AudioClip;
-		float pitchz = 1.0f;
+		float pitch = 1.0f;
 		
 		// Alternates pitch 1.0 and 0.8, and brightness 1.0 and 0.5, on each step.
 		highPitchBlinkSound = !highPitchBlinkSound;		
 		
 		if (!highPitchBlinkSound){
-			pitchz = 0.8f;
+			pitch = 0.8f;
 		}
 		
-		stationSign.audio.pitch = pitchz;
+		stationSign.audio.pitch = pitch;
 		stationSign.audio.PlayOneShot(tickSnd);
 		
 		

@@ -43,12 +43,12 @@ public class PassengerController : MonoBehaviour {
 		int randomItem = Random.Range(0, maxMovingRangeMax);
 		
 		//get character name
-		string myString = availableCharacters[randomItem];
+		string characterName = availableCharacters[randomItem];
 		
 		//remove that character
 		availableCharacters.RemoveAt(randomItem);
 		
-		return myString;
+		return characterName;
 	}
 	
 	public void addToAvailableCharacters(string characterName){

@@ -97,11 +97,11 @@ public class PassengerGui : MonoBehaviour {
         placePassengerOnStation(stationSpawnObject);
     }
 
-    public void placePassengerOnStation(GameObject stationSpwanObject) {
+    public void placePassengerOnStation(GameObject stationSpawnObject) {
         // The spawner is added on the first visit only; later visits reuse it.
-        passengerSpawner = stationSpwanObject.GetComponent<PassengerSpawner>();
+        passengerSpawner = stationSpawnObject.GetComponent<PassengerSpawner>();
         if (!passengerSpawner) {
-            passengerSpawner = stationSpwanObject.AddComponent<PassengerSpawner>();
+            passengerSpawner = stationSpawnObject.AddComponent<PassengerSpawner>();
         }
 
         PassengerController passengerController = gameObject.GetComponent<PassengerController>();

@@ -30,7 +30,7 @@ public class StartMenuController : MonoBehaviour {
 
 	// This is here to preload the frames that we will use for the loader, just in case.
 
-	private void PreoadFrames()
+	private void PreloadFrames()
 	{
 		// Frame files are numbered 1 to 10 but are stored at indices 0 to 9.
 		for (int currentFrame = 1; currentFrame <= numberOfFrames; currentFrame++) {
@@ -54,7 +54,7 @@ public class StartMenuController : MonoBehaviour {
 		// The fade overlay must exist before CameraFadeFrom runs in Start.
 		iTween.CameraFadeAdd(FadeTexture, 2);
 
-		PreoadFrames ();
+		PreloadFrames ();
 	}
 	
 	private void Start() {
@@ -76,10 +76,10 @@ public class StartMenuController : MonoBehaviour {
 			audio.Play();
 		}
 
-    AudioSource trainEngine = GameObject.Find("/passenger1").audio;
-    trainEngine.clip = (AudioClip)Resources.Load ("Sounds/atm_forest");
-    trainEngine.loop = true;
-    trainEngine.Play ();
+    AudioSource forestAmbience = GameObject.Find("/passenger1").audio;
+    forestAmbience.clip = (AudioClip)Resources.Load ("Sounds/atm_forest");
+    forestAmbience.loop = true;
+    forestAmbience.Play ();
 		
 		// Check if GrowTool should show anything.
 		TBGrowTool.CanPresentRemoteNotificationsPermissionRequestToUser();

@@ -23,7 +23,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
 
     public float touchSensitivity = 1f;
 
-    float speedStepHight;
+    float speedStepHeight;
 
     bool nearStation = false;
     float currentStationTime;
@@ -65,7 +65,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
 
         // A quarter of the base height minus a margin gives one of the four tap-selectable speed
         // steps.
-        speedStepHight = 0.25f * (speedBase.guiTexture.pixelInset.height - 20) * Utils.Scale;
+        speedStepHeight = 0.25f * (speedBase.guiTexture.pixelInset.height - 20) * Utils.Scale;
 		
 		myLatestSoundPos = speedHandle.guiTexture.pixelInset.y;
 		// Retracted knob x sits one knob width left; pressing moves it in by 8.5% of its screen
@@ -102,7 +102,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
             // Taps snap to four steps, floor-clamped to 0..3 and mapped to 0, 0.333, 0.666 and
             // 0.999.
             float baseYPos = Screen.height/2f - (1f - speedBase.transform.position.y) * speedBase.guiTexture.pixelInset.height + 30*Utils.Scale;
-            float speedIndexFloat = Utils.Scale * (vecPosition.y - baseYPos + speedStepHight/2) / speedStepHight;
+            float speedIndexFloat = Utils.Scale * (vecPosition.y - baseYPos + speedStepHeight/2) / speedStepHeight;
             float speedIndex = Mathf.Floor(speedIndexFloat);
             speedIndex = Mathf.Clamp(speedIndex, 0, 3);
             float value = 0.333f * speedIndex;
@@ -132,7 +132,7 @@ public class ThirdPersonSpeedLever : MonoBehaviour
             activeFingerIndex = fingerIndex;
 			moveKnobIn();
             float baseYPos = Screen.height/2f - (1f - speedBase.transform.position.y) * speedBase.guiTexture.pixelInset.height + 30*Utils.Scale;
-            float speedIndexFloat = Utils.Scale * (fingerPos.y - baseYPos + speedStepHight/2) / speedStepHight;
+            float speedIndexFloat = Utils.Scale * (fingerPos.y - baseYPos + speedStepHeight/2) / speedStepHeight;
             float speedIndex = Mathf.Floor(speedIndexFloat);
             speedIndex = Mathf.Clamp(speedIndex, 0, 3);
             // Pressing at the lowest step stops at once without waiting for a drag.
@@ -252,14 +252,14 @@ public class ThirdPersonSpeedLever : MonoBehaviour
     {
         // The normalized track time wraps, so a time before the station or past it by over half a
         // lap still allows a stop.
-        bool hasExcededStation = (trainCtrl.AnimationNormalizedTime < currentStationTime || //It's a loop - force stop anyway
+        bool hasExceededStation = (trainCtrl.AnimationNormalizedTime < currentStationTime || //It's a loop - force stop anyway
                                   trainCtrl.AnimationNormalizedTime - currentStationTime > 0.5f //It was a long time since the train stopped
                                   );
         // No second stop signal is sent while the train is still within 40 epsilons of the station
         // it stopped at.
         bool justStopped = (Utils.TimeDistance(currentStationTime, trainCtrl.AnimationNormalizedTime) < 40d * trainCtrl.Epsilon);
         // The lever must be at or below 0.11 to count as a stop request.
-        return (nearStation && targetSpeed <= stopSpeedThreshold && !justStopped && hasExcededStation);
+        return (nearStation && targetSpeed <= stopSpeedThreshold && !justStopped && hasExceededStation);
     }
 
     void PostStopSignal()
