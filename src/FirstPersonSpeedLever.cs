@@ -88,7 +88,7 @@ public class FirstPersonSpeedLever : MonoBehaviour {
 		SetLeverToSpeed( targetSpeed );
 		ShowStationSignQuick (nearStation, nearStationType);
 
-		TouchManager.AddListener(3, this);
+		TouchManager.AddListener((int)TouchPriority.TrainControls, this);
 		handleObject.animation.Play("lever_up");
 	}
 	

@@ -64,7 +64,7 @@ public class HornHandleController : MonoBehaviour {
 	public void Activate()
 	{
 		horn = GameObject.Find("HornPositionObject");
-		TouchManager.AddListener(3, this);
+		TouchManager.AddListener((int)TouchPriority.TrainControls, this);
 	}
 	
 	public void Deactivate()

@@ -26,7 +26,7 @@ public class PassengerCar : MonoBehaviour
 	
 	public void Activate()
 	{
-		TouchManager.AddListener(4, this);
+		TouchManager.AddListener((int)TouchPriority.GUIControls, this);
 	}
 	
 	public void Deactivate()

@@ -13,7 +13,7 @@ public class PassengerSpawner : MonoBehaviour {
     }
 
     public void Activate() {
-        TouchManager.AddListener(4, this);
+        TouchManager.AddListener((int)TouchPriority.GUIControls, this);
     }
 
     public void Deactivate() {

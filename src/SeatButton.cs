@@ -36,7 +36,7 @@ public class SeatButton : NiceButton {
             case occupied:
                 // AddListener is also called when the state is set again, so the touch manager is
                 // relied on to handle repeats.
-                TouchManager.AddListener(4, this);
+                TouchManager.AddListener((int)TouchPriority.GUIControls, this);
                 goToOccupiedState();
                 break;
             case willBeVacant:
@@ -44,7 +44,7 @@ public class SeatButton : NiceButton {
                 goToWillBeVacantState();
                 break;
             case vacant:
-                TouchManager.AddListener(4, this);
+                TouchManager.AddListener((int)TouchPriority.GUIControls, this);
                 goToVacantState();
                 break;
         }

@@ -26,7 +26,7 @@ public class SpeedometerController : MonoBehaviour
 
 		ObtainSpeedometerHandObject();
 		// Tap listening is registered once here and stays active in every view.
-		TouchManager.AddListener( 3, this );
+		TouchManager.AddListener( (int)TouchPriority.TrainControls, this );
 		Messenger<string>.addListener(MessageType.OnActiveCameraChanged, OnActiveCameraChanged);
 		Messenger<float>.addListener(MessageType.ChangeTargetTrainSpeed, OnTargetSpeedChanged);
 		Messenger<float>.addListener(MessageType.StopAtTime, OnStopAtTime);

@@ -47,7 +47,7 @@ public class StartMenuController : MonoBehaviour {
 		ForParentsButton.SetActive (shouldShowForParents);
 		PlayButton = GameObject.Find("/StartMenuGUI/PlayButton");
 
-		TouchManager.AddListener(4, this);
+		TouchManager.AddListener((int)TouchPriority.GUIControls, this);
 
 		TBNativeBinding.LoadViews();
 

@@ -77,7 +77,7 @@ public class ThirdPersonStopButton : MonoBehaviour {
     // Places the sign without animation, so a station that neared while inactive shows at once on
     // activation.
     Show(nearStation, currentStationType, false);
-    TouchManager.AddListener(4, this);
+    TouchManager.AddListener((int)TouchPriority.GUIControls, this);
   }
 
   public void Deactivate() {
