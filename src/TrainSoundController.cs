@@ -11,8 +11,6 @@ public class TrainSoundController : MonoBehaviour {
 	
 	AudioSource railSS, breakSS, poofSS, windSS;	
 	
-	TrainController tc;
-	
 	ParticleSystem stopSmokeLeft;
 	ParticleSystem stopSmokeRight;
 	ParticleSystem smokeBurst;
@@ -82,8 +80,6 @@ public class TrainSoundController : MonoBehaviour {
 	}
 	
 	void Start () {
-		tc = GameObject.Find("Train").transform.GetComponent<TrainController>();
-			
 		breakSound = Resources.Load("Sounds/train_breaking") as AudioClip;
 		breakSS = GameObject.Find("Train/locomotive_joint/TrainSounds/BreakSound").audio;
 		breakSS.volume = 1.0f;
@@ -118,12 +114,12 @@ public class TrainSoundController : MonoBehaviour {
 		float maxPitch = 1.06f + offset;
 		float pitchRange = maxPitch - minPitch;
 		// Pitch rises from 0.87 at rest to 1.06 at full speed; volume from 0.4 to 0.6.
-		float pitch = minPitch + (pitchRange * tc.TrainSpeed);
+		float pitch = minPitch + (pitchRange * trainCtrl.TrainSpeed);
 		
 		float minVol = 0.4f;
 		float maxVol = minVol + 0.2f;
 		float volRange = maxVol - minVol;
-		float vol = minVol  + volRange * tc.TrainSpeed;
+		float vol = minVol  + volRange * trainCtrl.TrainSpeed;
 		
 		if (CameraController.currentCameraType == CameraType.FirstPerson) {
 			pitch *= 0.9f;
