@@ -43,9 +43,9 @@ public class PassengerGui : MonoBehaviour {
 
     public void init() {
         gui = GameObject.Find("passenger_buttons");
-        music = ((MusicController)((GameObject)GameObject.Find("/MusicController")).GetComponent<MusicController>());
+        music = GameObject.Find("/MusicController").GetComponent<MusicController>();
         initGuiData();
-        passengerCar = ((PassengerCar)transform.parent.GetComponent<PassengerCar>());
+        passengerCar = transform.parent.GetComponent<PassengerCar>();
         drawGui();
         hideGui();
     }
@@ -97,17 +97,16 @@ public class PassengerGui : MonoBehaviour {
         placePassengerOnStation(stationSpawnObject);
     }
 
-    public void placePassengerOnStation(GameObject stationSpwanObject) {
+    public void placePassengerOnStation(GameObject stationSpawnObject) {
         // The spawner is added on the first visit only; later visits reuse it.
-        passengerSpawner = stationSpwanObject.GetComponent<PassengerSpawner>();
+        passengerSpawner = stationSpawnObject.GetComponent<PassengerSpawner>();
         if (!passengerSpawner) {
-            passengerSpawner = stationSpwanObject.AddComponent<PassengerSpawner>();
+            passengerSpawner = stationSpawnObject.AddComponent<PassengerSpawner>();
         }
 
         PassengerController passengerController = gameObject.GetComponent<PassengerController>();
         string passengerName = passengerController.GetAvailableCharacterName();
-        Passenger p = placePassenger(passengerName);
-        currentPassenger = p;
+        currentPassenger = placePassenger(passengerName);
 
         currentPassenger.initOnPlatform();
         passengerIsWaitingOnPlatform = true;
@@ -288,8 +287,7 @@ public class PassengerGui : MonoBehaviour {
     SeatButton getSeatButtonFromSeatNumber(int seatNumber, string passengerName) {
         GameObject button = PassengerGui.getChildByName(gui, "button" + (seatNumber + 1));
         // Relies on the clone naming Unity gives instantiated prefabs.
-        SeatButton sb = PassengerGui.getChildByName(button, passengerName + "Button(Clone)").GetComponent<SeatButton>();
-        return sb;
+        return PassengerGui.getChildByName(button, passengerName + "Button(Clone)").GetComponent<SeatButton>();
     }
 
     Passenger placePassenger(string passengerName) {
@@ -299,9 +297,8 @@ public class PassengerGui : MonoBehaviour {
         passengerClone.name = passengerName;
 
         passengerClone.AddComponent<Passenger>();
-        Passenger p = passengerClone.GetComponent<Passenger>();
 
-        return p;
+        return passengerClone.GetComponent<Passenger>();
     }
 
     public void passengerWasTouched(Passenger passenger) {

@@ -22,12 +22,11 @@ public class SpeedometerController : MonoBehaviour
 	// Use this for initialization
 	private void Awake()
 	{
-		GameObject train = GameObject.Find("/Train");
-		trainCtrl = train.GetComponent<TrainController>();
+		trainCtrl = GameObject.Find("/Train").GetComponent<TrainController>();
 
 		ObtainSpeedometerHandObject();
 		// Tap listening is registered once here and stays active in every view.
-		TouchManager.AddListener( 3, this );
+		TouchManager.AddListener( (int)TouchPriority.TrainControls, this );
 		Messenger<string>.addListener(MessageType.OnActiveCameraChanged, OnActiveCameraChanged);
 		Messenger<float>.addListener(MessageType.ChangeTargetTrainSpeed, OnTargetSpeedChanged);
 		Messenger<float>.addListener(MessageType.StopAtTime, OnStopAtTime);
@@ -92,8 +91,7 @@ public class SpeedometerController : MonoBehaviour
 		// A running shake would overwrite the new angle, so it is stopped first.
 		iTween.StopByName("handShakeRotate");
 		Vector3 euler = hand.transform.localEulerAngles;
-		Quaternion rotation = Quaternion.Euler(euler.x, handRotation, euler.z);
-		hand.transform.localRotation = rotation;
+		hand.transform.localRotation = Quaternion.Euler(euler.x, handRotation, euler.z);
 	}
 	
 	private void tapShake ()

@@ -11,8 +11,6 @@ public class TrainSoundController : MonoBehaviour {
 	
 	AudioSource railSS, breakSS, poofSS, windSS;	
 	
-	TrainController tc;
-	
 	ParticleSystem stopSmokeLeft;
 	ParticleSystem stopSmokeRight;
 	ParticleSystem smokeBurst;
@@ -31,11 +29,11 @@ public class TrainSoundController : MonoBehaviour {
 		stopSmokeRight = GameObject.Find("Train/locomotive_joint/TrainParticleGrp/Stop Smoke Right").GetComponent<ParticleSystem>();
 		constantSmoke = GameObject.Find("Train/locomotive_joint/TrainParticleGrp/Constant Smoke").GetComponent<ParticleSystem>();
 		// This particle system is looked up by name anywhere in the scene, not under the train.
-		smokeBurst = GameObject.Find("Smoke Burst").GetComponent<ParticleSystem>() as ParticleSystem;
+		smokeBurst = GameObject.Find("Smoke Burst").GetComponent<ParticleSystem>();
 		
 		
 	
-		windSS = GameObject.Find("AtmosphereSounds/wind").audio as AudioSource;
+		windSS = GameObject.Find("AtmosphereSounds/wind").audio;
 		
 		trainCtrl = GameObject.Find("Train").GetComponent<TrainController>();
 		breakSoundStartTime = Time.time;
@@ -82,17 +80,15 @@ public class TrainSoundController : MonoBehaviour {
 	}
 	
 	void Start () {
-		tc = GameObject.Find("Train").transform.GetComponent<TrainController>();
-			
 		breakSound = Resources.Load("Sounds/train_breaking") as AudioClip;
-		breakSS = GameObject.Find("Train/locomotive_joint/TrainSounds/BreakSound").audio as AudioSource;
+		breakSS = GameObject.Find("Train/locomotive_joint/TrainSounds/BreakSound").audio;
 		breakSS.volume = 1.0f;
 		breakSS.clip = breakSound;
 		
-		poofSS = GameObject.Find("Train/locomotive_joint/TrainSounds/PoofSound").audio as AudioSource;
+		poofSS = GameObject.Find("Train/locomotive_joint/TrainSounds/PoofSound").audio;
 		poofSS.volume = 0.5f;
 		
-		railSS = GameObject.Find("Train/locomotive_joint/TrainSounds/RailSounds").audio as AudioSource;
+		railSS = GameObject.Find("Train/locomotive_joint/TrainSounds/RailSounds").audio;
 		railSS.volume = 0.7f;
 		
 		poofSound = Resources.Load("Sounds/train_poof") as AudioClip;
@@ -118,12 +114,12 @@ public class TrainSoundController : MonoBehaviour {
 		float maxPitch = 1.06f + offset;
 		float pitchRange = maxPitch - minPitch;
 		// Pitch rises from 0.87 at rest to 1.06 at full speed; volume from 0.4 to 0.6.
-		float pitch = minPitch + (pitchRange * tc.TrainSpeed);
+		float pitch = minPitch + (pitchRange * trainCtrl.TrainSpeed);
 		
 		float minVol = 0.4f;
 		float maxVol = minVol + 0.2f;
 		float volRange = maxVol - minVol;
-		float vol = minVol  + volRange * tc.TrainSpeed;
+		float vol = minVol  + volRange * trainCtrl.TrainSpeed;
 		
 		if (CameraController.currentCameraType == CameraType.FirstPerson) {
 			pitch *= 0.9f;
