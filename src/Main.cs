@@ -17,7 +17,7 @@ public class Main : MonoBehaviour
 	StickerHandler sh;
 	MainMenue mainMenue;
 	CanvasChooser canvasChooser;
-	RendererManager rendererMananger;
+	RendererManager rendererManager;
 	public GameObject backButtonPrefab;
 	public GameObject backButtonPrefabIphone;
 	
@@ -406,7 +406,7 @@ public class Main : MonoBehaviour
 		
 		canvasChooser = myGameObject.GetComponent<CanvasChooser>();
 		LoadFromPlayerPrefs();
-		rendererMananger = myGameObject.AddComponent<RendererManager>();
+		rendererManager = myGameObject.AddComponent<RendererManager>();
 		SetupColors();
 		
 	}
@@ -560,7 +560,7 @@ public class Main : MonoBehaviour
 	
 	public void StartCutterState()
 	{
-		rendererMananger.CompresRenderQueue();
+		rendererManager.CompresRenderQueue();
 		
 		FlushAndSetState(CUT,currentPickedCanvas);
 		if (backButton==null)
@@ -1152,7 +1152,7 @@ public class Main : MonoBehaviour
 					toolClickerManager.Clicked(triggeringObject);
 					triggeringObject.GetComponent<ToolClicker>().Click();
 					
-					rendererMananger.CompresRenderQueue();
+					rendererManager.CompresRenderQueue();
 					
 					sh.RemoveAllMultiTouchLogicFromStickers();
 					
@@ -1687,8 +1687,8 @@ public class Main : MonoBehaviour
 					Destroy(Camera.main.gameObject.GetComponent<CustomStickerHandler>());					
 					// The stencil is handed back to the renderer manager before the queues are
 					// compressed, so it is included in the compaction.
-					rendererMananger.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
-					rendererMananger.CompresRenderQueue();
+					rendererManager.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
+					rendererManager.CompresRenderQueue();
 					isInTransitionFromCutterState=true;
 					GoToPainterAndStartStateWithCurrentCanvas();					
 					Camera.main.gameObject.GetComponent<CutMain>().DestroyBothResultsWithEase();
@@ -1732,10 +1732,10 @@ public class Main : MonoBehaviour
 			Destroy(Camera.main.gameObject.GetComponent<CustomStickerHandler>());	
 			
 			
-			rendererMananger.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
+			rendererManager.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
 			
 			
-			rendererMananger.CompresRenderQueue();
+			rendererManager.CompresRenderQueue();
 			isInTransitionFromCutterState=true;
 			GoToPainterAndStartStateWithCurrentCanvas();
 			
@@ -1849,7 +1849,7 @@ public class Main : MonoBehaviour
 		
 		Destroy(forceHold);
 		
-		rendererMananger.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
+		rendererManager.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
 		
 		Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>().currentBrush=null;
 		
