@@ -512,11 +512,7 @@ public class Main : MonoBehaviour
 	
 	GameObject SetBackButtonDependingOnIphoneGeneration()
 	{
-		GameObject newGo=null;
-		
-		newGo=backButtonPrefab;
-		
-		return newGo;
+		return backButtonPrefab;
 	}
 	
 	public void StartPainterState(GameObject pickedCanvas)
@@ -590,11 +586,7 @@ public class Main : MonoBehaviour
 	
 	GameObject SetPaintGuiDependingOnIphoneGeneration()
 	{
-		GameObject newGo=null;
-		
-		newGo = paintGuiPrefab;
-		
-		return newGo;
+		return paintGuiPrefab;
 	}
 	
 	/// <summary>
@@ -1579,21 +1571,20 @@ public class Main : MonoBehaviour
 	/// The picture frame's community corner art is hidden when COMMUNITY is off. The window is
 	/// stored so the Painting handler can ignore the cutter button while it is open.
 	/// </summary>
-	public void textureLoaded(Texture2D t2d) {
+	public void textureLoaded(Texture2D texture) {
 		
-		Texture2D t = t2d; 
-		GameObject test = (GameObject)Instantiate(Camera.main.gameObject.GetComponent<Main>().pictureWindow);
+		GameObject window = (GameObject)Instantiate(Camera.main.gameObject.GetComponent<Main>().pictureWindow);
 		
 		
 		if (!Config.COMMUNITY)
 		{
-			test.transform.FindChild("PictureFrameFBlogo").gameObject.renderer.enabled=false;
-			test.transform.FindChild("PictureFrameCornerBG").gameObject.renderer.enabled=false;
+			window.transform.FindChild("PictureFrameFBlogo").gameObject.renderer.enabled=false;
+			window.transform.FindChild("PictureFrameCornerBG").gameObject.renderer.enabled=false;
 		}
 		
-		CameraCanvasWindow c = test.AddComponent<CameraCanvasWindow>();
+		CameraCanvasWindow c = window.AddComponent<CameraCanvasWindow>();
 		c.dontRemove=false;
-        c.SetPictureTexture(t);
+        c.SetPictureTexture(texture);
 		c.SendToFront();
 		
 		HidePreloader();
@@ -1756,9 +1747,7 @@ public class Main : MonoBehaviour
 	
 	float SetCutterDistanceTravleDependingOnIphoneGeneration()
 	{
-		float retValue=275.98f;
-		
-		return retValue;
+		return 275.98f;
 	}
 	
 	void GoToCutterAndStartState()
