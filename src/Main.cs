@@ -570,18 +570,18 @@ public class Main : MonoBehaviour
 		}
 		
 		GameObject paintButton = paintGui.transform.FindChild("PainterButton").gameObject;
-		GameObject cuttButton = paintGui.transform.FindChild("CutterButton").gameObject;
+		GameObject cutButton = paintGui.transform.FindChild("CutterButton").gameObject;
 		
-		Vector3 temp = cuttButton.transform.localPosition;
+		Vector3 temp = cutButton.transform.localPosition;
 		temp.z=-814.6843f;
-		cuttButton.transform.localPosition = temp;
+		cutButton.transform.localPosition = temp;
 		
-		paintButton.transform.localPosition = cuttButton.transform.localPosition;
+		paintButton.transform.localPosition = cutButton.transform.localPosition;
 		
 		
 		
 		paintButton.active = true;
-		cuttButton.active = false;
+		cutButton.active = false;
 	}
 	
 	GameObject SetPaintGuiDependingOnIphoneGeneration()
@@ -616,42 +616,42 @@ public class Main : MonoBehaviour
 			
 			// Overlay instances frame the canvas at queue 10000, below the GUI. Only the first one
 			// keeps its child (queue 11001).
-			GameObject g = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
-			g.renderer.material.renderQueue=10000;
-			g.transform.GetChild(0).gameObject.renderer.material.renderQueue=11001;
+			GameObject overlay = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
+			overlay.renderer.material.renderQueue=10000;
+			overlay.transform.GetChild(0).gameObject.renderer.material.renderQueue=11001;
 			
-			GameObject g2 = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
-			g2.renderer.material.renderQueue=10000;
-			Destroy(g2.transform.GetChild(0).gameObject);
+			GameObject leftOverlay = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
+			leftOverlay.renderer.material.renderQueue=10000;
+			Destroy(leftOverlay.transform.GetChild(0).gameObject);
 			
-			Vector3 temp2= g2.transform.position;
-			temp2.x= -529.8781f;
-			g2.transform.position=temp2;
+			Vector3 leftPosition= leftOverlay.transform.position;
+			leftPosition.x= -529.8781f;
+			leftOverlay.transform.position=leftPosition;
 			
-			Vector3 temp4;
+			Vector3 vector;
 			
-			temp4 = g.transform.localScale;
-			temp4.y = 66.64f;
-			g.transform.localScale=temp4;
-			
-			
-			GameObject g5 = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
-			g5.renderer.material.renderQueue=10000;
-			Destroy(g5.transform.GetChild(0).gameObject);
-			
-			temp4 = g5.transform.position;
-			temp4.x= 264.229f;
-			g5.transform.position=temp4;
+			vector = overlay.transform.localScale;
+			vector.y = 66.64f;
+			overlay.transform.localScale=vector;
 			
 			
+			GameObject rightOverlay = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
+			rightOverlay.renderer.material.renderQueue=10000;
+			Destroy(rightOverlay.transform.GetChild(0).gameObject);
+			
+			vector = rightOverlay.transform.position;
+			vector.x= 264.229f;
+			rightOverlay.transform.position=vector;
 			
 			
 			
-			temp4 = g.transform.localScale;
-			temp4.y = 66.64f;
-			g.transform.localScale=temp4;
 			
-			Destroy(g5.transform.FindChild("ShadowOverlay").gameObject);
+			
+			vector = overlay.transform.localScale;
+			vector.y = 66.64f;
+			overlay.transform.localScale=vector;
+			
+			Destroy(rightOverlay.transform.FindChild("ShadowOverlay").gameObject);
 			
 			
 			SetRenderQueueOnGui();
@@ -662,18 +662,18 @@ public class Main : MonoBehaviour
 		GameObject paintButton = paintGui.transform.FindChild("PainterButton").gameObject;
 		paintButton.renderer.material.renderQueue=30007;
 		
-		GameObject cuttButton = paintGui.transform.FindChild("CutterButton").gameObject;
-		cuttButton.renderer.material.renderQueue=30007;
-		Vector3 temp = cuttButton.transform.localPosition;
+		GameObject cutButton = paintGui.transform.FindChild("CutterButton").gameObject;
+		cutButton.renderer.material.renderQueue=30007;
+		Vector3 temp = cutButton.transform.localPosition;
 		temp.z=-814.6843f;
-		cuttButton.transform.localPosition = temp;
+		cutButton.transform.localPosition = temp;
 		
-		paintButton.transform.localPosition = cuttButton.transform.localPosition;
+		paintButton.transform.localPosition = cutButton.transform.localPosition;
 		
 		
 		
 		paintButton.active = false;
-		cuttButton.active = true;
+		cutButton.active = true;
 		
 		// Tools with a child image switch to that child for streetart, showing the alternate tool
 		// art.
@@ -1133,8 +1133,8 @@ public class Main : MonoBehaviour
 						
 					}
 					
-					GameObject currentColor = triggeringObject.transform.parent.FindChild("MixerColor").gameObject;
-					currentColor.GetComponent<ColorBlender>().MixColor(triggeringObject.renderer.material.color);
+					GameObject mixer = triggeringObject.transform.parent.FindChild("MixerColor").gameObject;
+					mixer.GetComponent<ColorBlender>().MixColor(triggeringObject.renderer.material.color);
 					
 					drawings.currentColor = triggeringObject.renderer.material.color;
 					
