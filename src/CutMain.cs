@@ -147,8 +147,7 @@ public class CutMain : MonoBehaviour {
 		UnPauseCutting ();
 	}
 	private MeshComposite Rescale(CutoutPiece cp) {
-		MeshComposite c = MeshCutTools.CreateCompositeFromPiece (cp);
-		return c;
+		return MeshCutTools.CreateCompositeFromPiece (cp);
 	}
 	private void AddNewStroke(){
 		currentGameObject = new GameObject ("cutLine");
@@ -233,8 +232,8 @@ public class CutMain : MonoBehaviour {
 			RaycastHit hit;
 			if (Physics.Raycast (Camera.main.ScreenPointToRay (Input.mousePosition), out hit, 1000)) {
 				if (hit.collider.gameObject == cutoutPiece.gameObject) {
-					if (MeshCutTools.IsValueBetweenValuesWithTolerance ((float)hit.point.x, (float)cutoutPiece.collider.bounds.center.x, (float)cutoutPiece.collider.bounds.center.x, 35f)){
-						if(MeshCutTools.IsValueBetweenValuesWithTolerance((float)hit.point.y, (float)cutoutPiece.collider.bounds.center.y, (float)cutoutPiece.collider.bounds.center.y, 35f)){
+					if (MeshCutTools.IsValueBetweenValuesWithTolerance (hit.point.x, cutoutPiece.collider.bounds.center.x, cutoutPiece.collider.bounds.center.x, 35f)){
+						if(MeshCutTools.IsValueBetweenValuesWithTolerance(hit.point.y, cutoutPiece.collider.bounds.center.y, cutoutPiece.collider.bounds.center.y, 35f)){
 							dragPhase = true;
 							cutoutPiece.gameObject.GetComponent<SurfacePieceLogic>().enabled = true;
 						}
@@ -365,20 +364,20 @@ public class CutMain : MonoBehaviour {
 		CreatePiece (points.ToArray (), Operation.Intersection_Inverted, cutoutPiece, result2);
 		
 		// A piece is too small when its rendered width or height is under 25 world units.
-		if(IsOnePieceToSMmall(result1GO,result2GO,25)){
+		if(IsOnePieceTooSmall(result1GO,result2GO,25)){
 			Camera.main.gameObject.GetComponent<SoundSystem>().PlaySmallCut();
 			
 			// When both are too small, one piece goes to the shelf through SaveSticker and the
 			// other through BringToStickerShelfAndSave.
-			if(AreBothPiecesToSmall(result1GO,result2GO,25)){
+			if(AreBothPiecesTooSmall(result1GO,result2GO,25)){
 				SetupPieceAndSendToStickerShelf(result1GO);
 				result2GO.AddComponent<BringToStickerShelfAndSave>();
 			} else {
-				GameObject toSmall = TooSmallPiece(result1GO,result2GO,25);
-				if(toSmall == result1GO)
-					SendPiecesToEachSideOfScreenRemoveOneAndGiveLogicToTheOther(toSmall,result2GO);
+				GameObject tooSmall = TooSmallPiece(result1GO,result2GO,25);
+				if(tooSmall == result1GO)
+					SendPiecesToEachSideOfScreenRemoveOneAndGiveLogicToTheOther(tooSmall,result2GO);
 				else
-					SendPiecesToEachSideOfScreenRemoveOneAndGiveLogicToTheOther(toSmall,result1GO);
+					SendPiecesToEachSideOfScreenRemoveOneAndGiveLogicToTheOther(tooSmall,result1GO);
 			}
 		} else {
 			Camera.main.gameObject.GetComponent<SoundSystem>().PlaySmallCut();
@@ -394,22 +393,22 @@ public class CutMain : MonoBehaviour {
 		RemovePiece (cutoutPiece);
 		ClearLines ();
 	}
-	private bool IsOnePieceToSMmall(GameObject g1, GameObject g2, int toSmall){
-		if (g1.renderer.bounds.size.x < toSmall || g1.renderer.bounds.size.y < toSmall) {
+	private bool IsOnePieceTooSmall(GameObject piece1, GameObject piece2, int tooSmall){
+		if (piece1.renderer.bounds.size.x < tooSmall || piece1.renderer.bounds.size.y < tooSmall) {
 			return true;
 		}
-		if (g2.renderer.bounds.size.x < toSmall || g2.renderer.bounds.size.y < toSmall) {
+		if (piece2.renderer.bounds.size.x < tooSmall || piece2.renderer.bounds.size.y < tooSmall) {
 			return true;
 		} 
 		return false;
 	}
-	private bool AreBothPiecesToSmall(GameObject g1, GameObject g2, int toSmall){
+	private bool AreBothPiecesTooSmall(GameObject piece1, GameObject piece2, int tooSmall){
 		bool a = false;
 		bool b = false;
-		if (g1.renderer.bounds.size.x < toSmall || g1.renderer.bounds.size.y < toSmall) {
+		if (piece1.renderer.bounds.size.x < tooSmall || piece1.renderer.bounds.size.y < tooSmall) {
 			a = true;
 		}
-		if (g2.renderer.bounds.size.x < toSmall || g2.renderer.bounds.size.y < toSmall) {
+		if (piece2.renderer.bounds.size.x < tooSmall || piece2.renderer.bounds.size.y < tooSmall) {
 			b = true;
 		}
 		if (a && b) {
@@ -418,18 +417,18 @@ public class CutMain : MonoBehaviour {
 		return false;
 	}
 	/// <summary>
-	/// When both pieces are too small, g2 is returned; the caller only uses this when exactly one
+	/// When both pieces are too small, piece2 is returned; the caller only uses this when exactly one
 	/// is.
 	/// </summary>
-	private GameObject TooSmallPiece(GameObject g1, GameObject g2, int tooSmall){
-		GameObject toSmall = null;
-		if (g1.renderer.bounds.size.x < tooSmall || g1.renderer.bounds.size.y < tooSmall) {
-			toSmall = g1;
+	private GameObject TooSmallPiece(GameObject piece1, GameObject piece2, int tooSmall){
+		GameObject smallPiece = null;
+		if (piece1.renderer.bounds.size.x < tooSmall || piece1.renderer.bounds.size.y < tooSmall) {
+			smallPiece = piece1;
 		}
-		if (g2.renderer.bounds.size.x < tooSmall || g2.renderer.bounds.size.y < tooSmall) {
-			toSmall = g2;
+		if (piece2.renderer.bounds.size.x < tooSmall || piece2.renderer.bounds.size.y < tooSmall) {
+			smallPiece = piece2;
 		}
-		return toSmall;
+		return smallPiece;
 	}
 	private void SendPiecesToEachSideOfScreenAndGiveLogic(GameObject result1GO, GameObject result2GO){
 		
