@@ -274,7 +274,7 @@ public class CutMain : MonoBehaviour {
 		// so points and drawPoints differ only in x.
 		currentPoint.x -=Camera.main.transform.position.x;
 		// A stroke that touches itself is thrown away and the cut starts over.
-		if (MeshCutTools.CheckIfPointIsOnItsOwnEdge ((Vector2)currentPoint, points)) {
+		if (MeshCutTools.CheckIfPointIsOnItsOwnEdge (currentPoint, points)) {
 			ClearLines();
 			crossedEdgeOnce = false;
 			return;

@@ -99,23 +99,23 @@ public class MeshCutTools {
 		builder.AddNewPolygon();
 		builder.AddNewContour();
 		
-		int biggestPolygonCount = 0;
-		int thePolygonWithMostPoints = 0;
+		int biggestPolygonIndex = 0;
+		int mostPoints = 0;
 		if(region.Polygons.Count > 1)
 		{
 			for(int i = 0; i < region.Polygons.Count; i++)
 			{
-				if(thePolygonWithMostPoints < region.Polygons[i][0].Count)
+				if(mostPoints < region.Polygons[i][0].Count)
 				{
-					thePolygonWithMostPoints = region.Polygons[i][0].Count;
-					biggestPolygonCount = i;
+					mostPoints = region.Polygons[i][0].Count;
+					biggestPolygonIndex = i;
 				}
 			}
 		}
 		// Only contour 0 of the chosen polygon is copied, so its holes are dropped.
-		for(int i = 0; i < region.Polygons[biggestPolygonCount][0].Count; i++)
+		for(int i = 0; i < region.Polygons[biggestPolygonIndex][0].Count; i++)
 		{
-			builder.AddVertex(new MyVertex(region.Polygons[biggestPolygonCount][0][i].x,region.Polygons[biggestPolygonCount][0][i].y));
+			builder.AddVertex(new MyVertex(region.Polygons[biggestPolygonIndex][0][i].x,region.Polygons[biggestPolygonIndex][0][i].y));
 		}
 		
 		//this is to counter the error of only the first contour beeing added as an
@@ -367,27 +367,27 @@ public class MeshCutTools {
 		builder.AddNewPolygon();
 		builder.AddNewContour();
 
-		int biggestPolygonCount = 0;
-		int thePolygonWithMostPoints = 0;
+		int biggestPolygonIndex = 0;
+		int mostPoints = 0;
 		if(piece.GetRegion().Polygons.Count > 1)
 		{
 			for(int i = 0; i < piece.GetRegion().Polygons.Count; i++)
 			{
-				if(thePolygonWithMostPoints < piece.GetRegion().Polygons[i][0].Count)
+				if(mostPoints < piece.GetRegion().Polygons[i][0].Count)
 				{
-					thePolygonWithMostPoints = piece.GetRegion().Polygons[i][0].Count;
-					biggestPolygonCount = i;
+					mostPoints = piece.GetRegion().Polygons[i][0].Count;
+					biggestPolygonIndex = i;
 				}
 			}
 		}
 		
 		
 		
-		for(int i = 0; i < piece.GetRegion().Polygons[biggestPolygonCount][0].Count; i++)
+		for(int i = 0; i < piece.GetRegion().Polygons[biggestPolygonIndex][0].Count; i++)
 		{//we should be using the first contour !!!!
 			builder.AddVertex(new MyVertex(
-				piece.GetRegion().Polygons[biggestPolygonCount][0][i].x + (decimal)xOffset,
-				piece.GetRegion().Polygons[biggestPolygonCount][0][i].y + (decimal)yOffset));
+				piece.GetRegion().Polygons[biggestPolygonIndex][0][i].x + (decimal)xOffset,
+				piece.GetRegion().Polygons[biggestPolygonIndex][0][i].y + (decimal)yOffset));
 		}
 		
 		// The UNION with itself is what gives a drawable region. Hand-built regions leave
@@ -409,29 +409,29 @@ public class MeshCutTools {
 		builder.AddNewPolygon();
 		builder.AddNewContour();
 
-		int biggestPolygonCount = 0;
-		int thePolygonWithMostPoints = 0;
+		int biggestPolygonIndex = 0;
+		int mostPoints = 0;
 		if(composite.GetRegion().Polygons.Count > 1)
 		{
 			for(int i = 0; i < composite.GetRegion().Polygons.Count; i++)
 			{
-				if(thePolygonWithMostPoints < composite.GetRegion().Polygons[i][0].Count)
+				if(mostPoints < composite.GetRegion().Polygons[i][0].Count)
 				{
-					thePolygonWithMostPoints = composite.GetRegion().Polygons[i][0].Count;
-					biggestPolygonCount = i;
+					mostPoints = composite.GetRegion().Polygons[i][0].Count;
+					biggestPolygonIndex = i;
 				}
 			}
 
-			Debug.Log(biggestPolygonCount + ": was biggest, it had count of: " + thePolygonWithMostPoints);
+			Debug.Log(biggestPolygonIndex + ": was biggest, it had count of: " + mostPoints);
 		}
 		
 		
 		
-		for(int i = 0; i < composite.GetRegion().Polygons[biggestPolygonCount][0].Count; i++)
+		for(int i = 0; i < composite.GetRegion().Polygons[biggestPolygonIndex][0].Count; i++)
 		{//we should be using the first contour !!!!
 			builder.AddVertex(new MyVertex(
-				composite.GetRegion().Polygons[biggestPolygonCount][0][i].x + (decimal)xOffset,
-				composite.GetRegion().Polygons[biggestPolygonCount][0][i].y + (decimal)yOffset));
+				composite.GetRegion().Polygons[biggestPolygonIndex][0][i].x + (decimal)xOffset,
+				composite.GetRegion().Polygons[biggestPolygonIndex][0][i].y + (decimal)yOffset));
 		}
 		
 		MyRegion newRegion = CutMesh(ConvertVertexToVector3List(builder.Region.Polygons[0][0]).ToArray(), builder.Region, Operation.UNION);
@@ -468,8 +468,8 @@ public class MeshCutTools {
 				{
 					if(vertexIndex == currentContour.Count - 1)
 					{
-						if(IsValueBetweenValuesWithTolerance((float)point.x, (float)currentContour[vertexIndex].x, (float)currentContour[0].x, TOLERANCE) && 
-						   IsValueBetweenValuesWithTolerance((float)point.y, (float)currentContour[vertexIndex].y, (float)currentContour[0].y, TOLERANCE) &&
+						if(IsValueBetweenValuesWithTolerance(point.x, (float)currentContour[vertexIndex].x, (float)currentContour[0].x, TOLERANCE) && 
+						   IsValueBetweenValuesWithTolerance(point.y, (float)currentContour[vertexIndex].y, (float)currentContour[0].y, TOLERANCE) &&
 						   IsPointNearLine(point, currentContour[vertexIndex], currentContour[0]))
 						{
 							return new Vector3(polyIndex, contourIndex, vertexIndex);
@@ -477,8 +477,8 @@ public class MeshCutTools {
 					}
 					else
 					{
-						if(IsValueBetweenValuesWithTolerance((float)point.x, (float)currentContour[vertexIndex].x, (float)currentContour[vertexIndex + 1].x, TOLERANCE) && 
-						   IsValueBetweenValuesWithTolerance((float)point.y, (float)currentContour[vertexIndex].y, (float)currentContour[vertexIndex + 1].y, TOLERANCE) &&
+						if(IsValueBetweenValuesWithTolerance(point.x, (float)currentContour[vertexIndex].x, (float)currentContour[vertexIndex + 1].x, TOLERANCE) && 
+						   IsValueBetweenValuesWithTolerance(point.y, (float)currentContour[vertexIndex].y, (float)currentContour[vertexIndex + 1].y, TOLERANCE) &&
 						   IsPointNearLine(point, currentContour[vertexIndex], currentContour[vertexIndex + 1]))
 						{
 							return new Vector3(polyIndex, contourIndex, vertexIndex);
@@ -559,7 +559,7 @@ public class MeshCutTools {
 		for(int i = points.Count - 1; i > 1; i--)
 		{
 			p1 = lastPoint;
-			Vector3 p2 = (Vector3)points[i];
+			Vector3 p2 = points[i];
 			//we need to check if the x values are in the right order. 
 			//the math formula requires the left most x value to be of point p1
 			if(p1.x > p2.x)
