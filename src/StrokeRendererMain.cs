@@ -47,7 +47,7 @@ public class StrokeRendererMain : MonoBehaviour {
     private Vector2 lastMpV2;
 
     private List<float> deltaDistances;
-    private int psyCount = 0;
+    private int moveCount = 0;
 
     private GameObject currentDot;
 
@@ -200,7 +200,7 @@ public class StrokeRendererMain : MonoBehaviour {
             }
             deltaDistances.Add(Vector2.Distance(lastMpV2, Input.mousePosition)); 
             
-            psyCount += 1;
+            moveCount += 1;
         }
         lastMpV2 = Input.mousePosition;
     }
@@ -208,7 +208,7 @@ public class StrokeRendererMain : MonoBehaviour {
     /// <summary>
     /// Returns the sum, not an average: distances 10, 20 and 35 give 65.
     /// </summary>
-    private float GetCurrentDeltaAritm()
+    private float GetCurrentDeltaSum()
     {
         if (deltaDistances == null)
         {
@@ -225,7 +225,7 @@ public class StrokeRendererMain : MonoBehaviour {
     private void ResetDeltaDistances()
     {
         deltaDistances = new List<float>();
-        psyCount = 0;
+        moveCount = 0;
     }
 
     /// <summary>
@@ -277,7 +277,7 @@ public class StrokeRendererMain : MonoBehaviour {
                     {
                         // The dot becomes its own finished stroke, so the drag that follows goes
                         // into a fresh one.
-                        CreateIntialTouchDot();
+                        CreateInitialTouchDot();
                     }
                     initialTouch = false;
                 }
@@ -293,11 +293,11 @@ public class StrokeRendererMain : MonoBehaviour {
 
             // Moving more than 60 pixels within the first few moves means a drag, so the tap dot
             // is removed. For example, 3 moves of 25 pixels give 75.
-            if (GetCurrentDeltaAritm() > 60)
+            if (GetCurrentDeltaSum() > 60)
             {
                 if (currentDot != null)
                 {
-                    if (psyCount < 5)
+                    if (moveCount < 5)
                     {
                         Destroy(currentDot);
                     }
@@ -345,7 +345,7 @@ public class StrokeRendererMain : MonoBehaviour {
 
     }
 
-    private void CreateIntialTouchDot()
+    private void CreateInitialTouchDot()
     {
         CreateDot();
         CreateLineRenderer();
@@ -446,23 +446,23 @@ public class StrokeRendererMain : MonoBehaviour {
     private Vector2[] EraserUvs(StrokeRenderer stroke, Vector3[] vertices)
     {
         Bounds offsetBounds = stroke.offsetBounds;
-        float x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
-        float x2 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f)).y;
-        float x3 = Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height, 0f)).x;
-        float x4 = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f)).y;
-        Vector2[] array = new Vector2[vertices.Length];
+        float screenWidth = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
+        float screenHeight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f)).y;
+        float screenWidth0 = Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height, 0f)).x;
+        float screenHeight0 = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f)).y;
+        Vector2[] eraserUvs = new Vector2[vertices.Length];
         for (int i = 0; i < vertices.Length; i++)
         {
-            Vector3 vector = vertices[i];
-            vector.x += x3 - offsetBounds.min.x + stroke.transform.position.x;
-            vector.y += x4 - offsetBounds.max.y + stroke.transform.position.y;
-            float x5 = 0f;
-            float y = 0f;
-            x5 = Camera.mainCamera.WorldToViewportPoint(vector).x * (x / offsetBounds.extents.x);
-            y = Camera.mainCamera.WorldToViewportPoint(vector).y * (x2 / offsetBounds.extents.y) * 0.992f;
-            array[i] = new Vector2(x5, y);
+            Vector3 vert = vertices[i];
+            vert.x += screenWidth0 - offsetBounds.min.x + stroke.transform.position.x;
+            vert.y += screenHeight0 - offsetBounds.max.y + stroke.transform.position.y;
+            float distanceX = 0f;
+            float distanceY = 0f;
+            distanceX = Camera.mainCamera.WorldToViewportPoint(vert).x * (screenWidth / offsetBounds.extents.x);
+            distanceY = Camera.mainCamera.WorldToViewportPoint(vert).y * (screenHeight / offsetBounds.extents.y) * 0.992f;
+            eraserUvs[i] = new Vector2(distanceX, distanceY);
         }
-        return array;
+        return eraserUvs;
     }
 
     /// <summary>
