@@ -137,10 +137,9 @@ public class EditingTools : MonoBehaviour {
         }
 
         // Position Update
-        Vector3 _pos = stickerTransform.position;
         // The editor follows the sticker's position every frame but keeps its own rotation and
         // scale.
-        _transform.position = _pos;
+        _transform.position = stickerTransform.position;
 
         // While no tool is held, rotation and scale ease back to the values recorded at Start.
         if (componentClicklean == false)

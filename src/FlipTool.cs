@@ -73,7 +73,7 @@ public class FlipTool : MonoBehaviour {
 
     private void FlippLogic()
     {
-        ((Transform)et.stickerTransform).gameObject.GetComponent<MeshFilter>().mesh = FlippMesh();
+        et.stickerTransform.gameObject.GetComponent<MeshFilter>().mesh = FlippMesh();
 
     }
 
@@ -86,7 +86,7 @@ public class FlipTool : MonoBehaviour {
     {
         // MeshFilter.mesh returns the instance owned by this sticker, so the edit does not touch
         // other stickers sharing the asset.
-        Mesh mesh = ((Transform)et.stickerTransform).gameObject.GetComponent<MeshFilter>().mesh;
+        Mesh mesh = et.stickerTransform.gameObject.GetComponent<MeshFilter>().mesh;
 
         Vector2[] uv = mesh.uv;
 

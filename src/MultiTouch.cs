@@ -523,7 +523,6 @@ public class MultiTouch : MonoBehaviour
     }
     float GetDiffMagnitude(Vector2 t1, Vector2 t2)
     {
-        float mag = Vector2.Distance(t1, t2);
-        return mag;
+        return Vector2.Distance(t1, t2);
     }
 }

@@ -24,7 +24,7 @@ public class PilePiece : MonoBehaviour {
         originalPosition = myTransform.position;
 
         // Special case with renderqueue.
-        ((GameObject)myTransform.GetChild(0).gameObject).renderer.material.renderQueue = myGameObject.renderer.material.renderQueue - 1;
+        myTransform.GetChild(0).gameObject.renderer.material.renderQueue = myGameObject.renderer.material.renderQueue - 1;
         // Starts the piece ten times farther from the pile centre so it slides back in and the
         // pile appears to fan out.
         myTransform.position = GetStartPosition();
