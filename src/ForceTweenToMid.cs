@@ -36,38 +36,38 @@ public class ForceTweenToMid : MonoBehaviour
 		
 		//instantiate hand indicator, set material and so on
 		handIndicator=Instantiate(Resources.Load("CutterGui/HandIndicator")) as GameObject;
-		Vector3 bottomOfSky=this.transform.position;
-		bottomOfSky.z=this.gameObject.renderer.bounds.max.z;
+		Vector3 centre=this.transform.position;
+		centre.z=this.gameObject.renderer.bounds.max.z;
 		
-		Vector3 topRight=bottomOfSky;
+		Vector3 rightStart=centre;
 		// Lowers the start point by 0.36 of the hand's height. A hand 2 units tall sits 0.72 below
 		// the piece's centre.
-		topRight.y-=((handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y)*0.36f);
+		rightStart.y-=((handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y)*0.36f);
 		HandIndicator hi=handIndicator.AddComponent<HandIndicator>();
 		// The start point is one hand width past this piece's right edge. The end point below is
 		// one hand width past its left edge.
-		topRight.x=this.gameObject.renderer.bounds.max.x+(handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x);
-		hi.startPosition1=topRight;
-		handIndicator.transform.position=topRight;
+		rightStart.x=this.gameObject.renderer.bounds.max.x+(handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x);
+		hi.startPosition1=rightStart;
+		handIndicator.transform.position=rightStart;
 		// This high render queue draws the hand above the piece.
 		handIndicator.renderer.material.renderQueue=31020;
 
-		Vector3 rightOfSky=bottomOfSky;
-		rightOfSky.x=this.gameObject.renderer.bounds.min.x-(handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x);
-		rightOfSky.y-=((handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y)*0.36f);
-		hi.endPosition1=rightOfSky;
+		Vector3 leftEnd=centre;
+		leftEnd.x=this.gameObject.renderer.bounds.min.x-(handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x);
+		leftEnd.y-=((handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y)*0.36f);
+		hi.endPosition1=leftEnd;
 		
-		Vector3 iphoneOutOfScreen=bottomOfSky;
-		iphoneOutOfScreen.y=this.gameObject.renderer.bounds.min.y-(handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y);
-		iphoneOutOfScreen.x=iphoneOutOfScreen.x+((handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x)*0.26f);
-		hi.endPosition2=iphoneOutOfScreen;
+		Vector3 bottomOutOfScreen=centre;
+		bottomOutOfScreen.y=this.gameObject.renderer.bounds.min.y-(handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y);
+		bottomOutOfScreen.x=bottomOutOfScreen.x+((handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x)*0.26f);
+		hi.endPosition2=bottomOutOfScreen;
 		
-		Vector3 topOutOfScreen=bottomOfSky;
+		Vector3 topOutOfScreen=centre;
 		topOutOfScreen.y=this.gameObject.renderer.bounds.max.y+((handIndicator.renderer.bounds.max.y-handIndicator.renderer.bounds.min.y)*0.5f);
 		topOutOfScreen.x=topOutOfScreen.x+((handIndicator.renderer.bounds.max.x-handIndicator.renderer.bounds.min.x)*0.26f);
 		hi.startPosition2=topOutOfScreen;
 
-		hi.centerPosition=bottomOfSky;
+		hi.centerPosition=centre;
 	}
 	
 	void WhenInMid()
