@@ -73,8 +73,8 @@ public class CutModeSliderStickerScript : MonoBehaviour
 		return clicked;
 	}
 
-	private float last;
-	private Vector3 lastv3;
+	private float lastY;
+	private Vector3 lastPosition;
 	bool notInSliderPhase;
 	private Vector3 positionOffset;
 
@@ -97,8 +97,8 @@ public class CutModeSliderStickerScript : MonoBehaviour
 					setPositionBool = false;
 				}
 
-				last = Camera.main.ScreenToWorldPoint(Input.mousePosition).y;
-				lastv3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				lastY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y;
+				lastPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
 				clicked = true;
 			}
