@@ -587,15 +587,15 @@ public class MeshCutTools {
 					p3 = p4;
 					p4 = p;
 				}
-				//prepare the devisor and dividend for equation:
-				float divisor = ( (p1.x*p2.y - p1.y*p2.x)*(p3.x - p4.x) - (p1.x - p2.x)*(p3.x*p4.y - p3.y*p4.x) );
-				float divident = ( (p1.x - p2.x)*(p3.y - p4.y) - (p1.y - p2.y)*(p3.x - p4.x) );
+				//prepare the numerator and denominator for equation:
+				float numerator = ( (p1.x*p2.y - p1.y*p2.x)*(p3.x - p4.x) - (p1.x - p2.x)*(p3.x*p4.y - p3.y*p4.x) );
+				float denominator = ( (p1.x - p2.x)*(p3.y - p4.y) - (p1.y - p2.y)*(p3.x - p4.x) );
 				float xIntersect;
 				
 				//check for asymptotes... maybe unneccecary, but what the heck...
-				if(divident != 0)
+				if(denominator != 0)
 				{
-					xIntersect = divisor / divident;
+					xIntersect = numerator / denominator;
 				}
 				else
 				{
@@ -603,15 +603,15 @@ public class MeshCutTools {
 				}
 				
 				
-				//prepare the second divisor and dividend for the second equation:
-				float divisorY = ( (p1.x*p2.y - p1.y*p2.x)*(p3.y - p4.y) - (p1.y - p2.y)*(p3.x*p4.y - p3.y*p4.x) );
-				float dividentY = ( (p1.x - p2.x)*(p3.y - p4.y) - (p1.y - p2.y)*(p3.x - p4.x) );
+				//prepare the second numerator and denominator for the second equation:
+				float numeratorY = ( (p1.x*p2.y - p1.y*p2.x)*(p3.y - p4.y) - (p1.y - p2.y)*(p3.x*p4.y - p3.y*p4.x) );
+				float denominatorY = ( (p1.x - p2.x)*(p3.y - p4.y) - (p1.y - p2.y)*(p3.x - p4.x) );
 				float yIntersect;
 				
 				//check for asymptotes... maybe unneccecary, but what the heck...
-				if(dividentY != 0)
+				if(denominatorY != 0)
 				{
-					yIntersect = divisorY / dividentY;
+					yIntersect = numeratorY / denominatorY;
 				}
 				else
 				{
@@ -772,8 +772,8 @@ public class MeshCutTools {
 			//of the checking point, we can for sure throw out the check. 
 			if(Mathf.Sign(valuep2) != Mathf.Sign(valuep3))
 			{
-				float valuelastPoint = ( p1.x*p2.y + p1.y*p3.x + p2.x*p3.y ) - (p2.y*p3.x + p1.y*p2.x + p1.x*p3.y);
-				float valuep1 = ( lastp.x*p2.y + lastp.y*p3.x + p2.x*p3.y ) - (p2.y*p3.x + lastp.y*p2.x + lastp.x*p3.y);
+				float valuep1 = ( p1.x*p2.y + p1.y*p3.x + p2.x*p3.y ) - (p2.y*p3.x + p1.y*p2.x + p1.x*p3.y);
+				float valuelastPoint = ( lastp.x*p2.y + lastp.y*p3.x + p2.x*p3.y ) - (p2.y*p3.x + lastp.y*p2.x + lastp.x*p3.y);
 				
 				if(Mathf.Sign(valuelastPoint) != Mathf.Sign(valuep1))
 				{
