@@ -10,7 +10,7 @@ public class ColorBlender : MonoBehaviour {
 	private Color c4 = Color.white;
 	
 	private Color[]	colorMixer;
-	private int		colorItterator;
+	private int		colorIterator;
 	
 	public bool clicked;
 	
@@ -49,12 +49,12 @@ public class ColorBlender : MonoBehaviour {
 		colorMemory = c;
 		
 		// Overwrites the oldest slot, wrapping back to 0 after slot 3.
-		colorMixer[colorItterator] = c;
+		colorMixer[colorIterator] = c;
 		
-		colorItterator++;
+		colorIterator++;
 		
-		if (colorItterator == colorMixer.Length) {
-			colorItterator = 0;
+		if (colorIterator == colorMixer.Length) {
+			colorIterator = 0;
 		}
 		
 		gameObject.renderer.material.color = GetMixedColor ();

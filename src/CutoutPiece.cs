@@ -46,9 +46,9 @@ public class CutoutPiece : MonoBehaviour {
 		outlineGO.renderer.material.renderQueue = gameObject.renderer.material.renderQueue - 1;
 	}
 	
-	private List<Vector3> OffsetListWithOriginalOffset(List<Vector3> v3s){
+	private List<Vector3> OffsetListWithOriginalOffset(List<Vector3> points){
 		List<Vector3> vertices = new List<Vector3>();
-		for (int x = 0; x < v3s.Count; x++ )	{
+		for (int x = 0; x < points.Count; x++ )	{
 		}
 		return vertices;
 	}

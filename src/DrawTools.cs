@@ -77,9 +77,9 @@ public class DrawTools : MonoBehaviour
 		mouse.GetComponent<MeshFilter>().mesh = CreatePlaneMesh(minX,maxX,minY,maxY);
 	}
 	
-	public void SetEnableInteraction(bool boolean)
+	public void SetEnableInteraction(bool enable)
 	{
-		interactive = boolean;
+		interactive = enable;
 	}
 	
 	private void FixedUpdate ()
