@@ -596,10 +596,10 @@ public class Main : MonoBehaviour
 	void ReleaseTheMonster()
 	{
 		
-		StrokeRendererMain d = myGameObject.AddComponent<StrokeRendererMain>();
+		StrokeRendererMain drawings = myGameObject.AddComponent<StrokeRendererMain>();
 		
-		d.currentBrush = toolPencil;
-		d.currentColor=new Color(40/255f,40/255f,40/255f,255/255f);
+		drawings.currentBrush = toolPencil;
+		drawings.currentColor=new Color(40/255f,40/255f,40/255f,255/255f);
 		sh = myGameObject.AddComponent<StickerHandler>();
 		
 		
@@ -1271,20 +1271,20 @@ public class Main : MonoBehaviour
 						return;
 					}
 					
-					StrokeRendererMain d =  Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>();
+					StrokeRendererMain drawings =  Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>();
 					
-					if (d.currentBrush!=null)
+					if (drawings.currentBrush!=null)
 					{
-						d.currentBrush=lastBrushTool;
-						d.eraserType=false;
+						drawings.currentBrush=lastBrushTool;
+						drawings.eraserType=false;
 					}
 					else if (lastBrushTool==toolPencil)
 					{
 						ActivateInitialPencilBrush();
-						d.currentBrush=toolPencil;
-						lastBrushTool=d.currentBrush;
-						d.eraserType=false;
-						d.currentRenderQueue=2;
+						drawings.currentBrush=toolPencil;
+						lastBrushTool=drawings.currentBrush;
+						drawings.eraserType=false;
+						drawings.currentRenderQueue=2;
 						
 						
 					}
@@ -1317,18 +1317,18 @@ public class Main : MonoBehaviour
 					else if (lastBrushTool==null)
 					{
 						ActivateInitialPencilBrush();
-						d.currentBrush=toolPencil;
-						lastBrushTool=d.currentBrush;
-						d.eraserType=false;
-						d.currentRenderQueue=2;
+						drawings.currentBrush=toolPencil;
+						lastBrushTool=drawings.currentBrush;
+						drawings.eraserType=false;
+						drawings.currentRenderQueue=2;
 					}
 					else
 					{
 						ActivateInitialPencilBrush();
-						d.currentBrush=toolPencil;
-						lastBrushTool=d.currentBrush;
-						d.eraserType=false;
-						d.currentRenderQueue=2;
+						drawings.currentBrush=toolPencil;
+						lastBrushTool=drawings.currentBrush;
+						drawings.eraserType=false;
+						drawings.currentRenderQueue=2;
 						
 					}
 					
@@ -1338,7 +1338,7 @@ public class Main : MonoBehaviour
 					
 					triggeringObject.GetComponent<ColorBlender>().Click();
 					
-					d.currentColor = triggeringObject.renderer.material.color;
+					drawings.currentColor = triggeringObject.renderer.material.color;
 					
 					
 					
