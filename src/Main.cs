@@ -343,16 +343,16 @@ public class Main : MonoBehaviour
 			showPreloader = false;
 			preloader = (GameObject)Instantiate(preloaderPrefab);
 			
-			GameObject g = preloader.transform.FindChild("BG").gameObject;
+			GameObject background = preloader.transform.FindChild("BG").gameObject;
 			
 			// Queues 31400/31401 put the preloader background and flower above the paint GUI
 			// (10000+) and the buttons (30007).
-			g.renderer.material.renderQueue=31400;
+			background.renderer.material.renderQueue=31400;
 			
 			
-			GameObject g2 = preloader.transform.FindChild("Flower").gameObject;
+			GameObject flower = preloader.transform.FindChild("Flower").gameObject;
 			
-			g2.renderer.material.renderQueue=31401;
+			flower.renderer.material.renderQueue=31401;
 			
 			
 			
@@ -374,14 +374,14 @@ public class Main : MonoBehaviour
 		showPreloader = false;
 		preloader = (GameObject)Instantiate(preloaderPrefab);
 		
-		GameObject g = preloader.transform.FindChild("BG").gameObject;
+		GameObject background = preloader.transform.FindChild("BG").gameObject;
 		
-		g.renderer.material.renderQueue=31400;
+		background.renderer.material.renderQueue=31400;
 		
 		
-		GameObject g2 = preloader.transform.FindChild("Flower").gameObject;
+		GameObject flower = preloader.transform.FindChild("Flower").gameObject;
 		
-		g2.renderer.material.renderQueue=31401;
+		flower.renderer.material.renderQueue=31401;
 		
 		
 		preloader.name="PRELOADER";
