@@ -431,8 +431,7 @@ public class MultiTouch : MonoBehaviour
             Vector3 touchPos = new Vector3(fingerPos.x, fingerPos.y, Camera.mainCamera.near);
             // Keeps the grip point under the finger, so the sticker moves with it rather than
             // centring on it.
-            Vector3 vel = Camera.mainCamera.ScreenToWorldPoint(touchPos) + positionOffset;
-            myTransform.position = vel;
+            myTransform.position = Camera.mainCamera.ScreenToWorldPoint(touchPos) + positionOffset;
         }
         else if (c == 2)
         {
@@ -456,8 +455,7 @@ public class MultiTouch : MonoBehaviour
         {
             Vector2 fingerPos = Input.touches[0].position;
             Vector3 touchPos = new Vector3(fingerPos.x, fingerPos.y, Camera.mainCamera.near);
-            Vector3 vel = Camera.mainCamera.ScreenToWorldPoint(touchPos) + positionOffset;
-            myTransform.position = vel;
+            myTransform.position = Camera.mainCamera.ScreenToWorldPoint(touchPos) + positionOffset;
         }
         else if (c == 2)
         {
@@ -493,10 +491,10 @@ public class MultiTouch : MonoBehaviour
         }
         Vector3 touchPos = new Vector3(fingerPos.x, fingerPos.y, Camera.mainCamera.near);
 
-        Vector3 vel = Camera.mainCamera.ScreenToWorldPoint(touchPos) + positionOffset;
+        Vector3 target = Camera.mainCamera.ScreenToWorldPoint(touchPos) + positionOffset;
         // Eases toward the target at 9 times the smoothed frame time each frame, to smooth out
         // jitter.
-        myTransform.position = Vector3.Lerp(myTransform.position, vel, (Time.smoothDeltaTime * 9));
+        myTransform.position = Vector3.Lerp(myTransform.position, target, (Time.smoothDeltaTime * 9));
     }
     void RotateAroundFingers(Vector2 t1, Vector2 t2)
     {
