@@ -17,7 +17,7 @@ public class Main : MonoBehaviour
 	StickerHandler sh;
 	MainMenue mainMenue;
 	CanvasChooser canvasChooser;
-	RendererManager rendererMananger;
+	RendererManager rendererManager;
 	public GameObject backButtonPrefab;
 	public GameObject backButtonPrefabIphone;
 	
@@ -343,16 +343,16 @@ public class Main : MonoBehaviour
 			showPreloader = false;
 			preloader = (GameObject)Instantiate(preloaderPrefab);
 			
-			GameObject g = preloader.transform.FindChild("BG").gameObject;
+			GameObject background = preloader.transform.FindChild("BG").gameObject;
 			
 			// Queues 31400/31401 put the preloader background and flower above the paint GUI
 			// (10000+) and the buttons (30007).
-			g.renderer.material.renderQueue=31400;
+			background.renderer.material.renderQueue=31400;
 			
 			
-			GameObject g2 = preloader.transform.FindChild("Flower").gameObject;
+			GameObject flower = preloader.transform.FindChild("Flower").gameObject;
 			
-			g2.renderer.material.renderQueue=31401;
+			flower.renderer.material.renderQueue=31401;
 			
 			
 			
@@ -374,14 +374,14 @@ public class Main : MonoBehaviour
 		showPreloader = false;
 		preloader = (GameObject)Instantiate(preloaderPrefab);
 		
-		GameObject g = preloader.transform.FindChild("BG").gameObject;
+		GameObject background = preloader.transform.FindChild("BG").gameObject;
 		
-		g.renderer.material.renderQueue=31400;
+		background.renderer.material.renderQueue=31400;
 		
 		
-		GameObject g2 = preloader.transform.FindChild("Flower").gameObject;
+		GameObject flower = preloader.transform.FindChild("Flower").gameObject;
 		
-		g2.renderer.material.renderQueue=31401;
+		flower.renderer.material.renderQueue=31401;
 		
 		
 		preloader.name="PRELOADER";
@@ -406,7 +406,7 @@ public class Main : MonoBehaviour
 		
 		canvasChooser = myGameObject.GetComponent<CanvasChooser>();
 		LoadFromPlayerPrefs();
-		rendererMananger = myGameObject.AddComponent<RendererManager>();
+		rendererManager = myGameObject.AddComponent<RendererManager>();
 		SetupColors();
 		
 	}
@@ -512,11 +512,7 @@ public class Main : MonoBehaviour
 	
 	GameObject SetBackButtonDependingOnIphoneGeneration()
 	{
-		GameObject newGo=null;
-		
-		newGo=backButtonPrefab;
-		
-		return newGo;
+		return backButtonPrefab;
 	}
 	
 	public void StartPainterState(GameObject pickedCanvas)
@@ -560,7 +556,7 @@ public class Main : MonoBehaviour
 	
 	public void StartCutterState()
 	{
-		rendererMananger.CompresRenderQueue();
+		rendererManager.CompresRenderQueue();
 		
 		FlushAndSetState(CUT,currentPickedCanvas);
 		if (backButton==null)
@@ -574,27 +570,23 @@ public class Main : MonoBehaviour
 		}
 		
 		GameObject paintButton = paintGui.transform.FindChild("PainterButton").gameObject;
-		GameObject cuttButton = paintGui.transform.FindChild("CutterButton").gameObject;
+		GameObject cutButton = paintGui.transform.FindChild("CutterButton").gameObject;
 		
-		Vector3 temp = cuttButton.transform.localPosition;
+		Vector3 temp = cutButton.transform.localPosition;
 		temp.z=-814.6843f;
-		cuttButton.transform.localPosition = temp;
+		cutButton.transform.localPosition = temp;
 		
-		paintButton.transform.localPosition = cuttButton.transform.localPosition;
+		paintButton.transform.localPosition = cutButton.transform.localPosition;
 		
 		
 		
 		paintButton.active = true;
-		cuttButton.active = false;
+		cutButton.active = false;
 	}
 	
 	GameObject SetPaintGuiDependingOnIphoneGeneration()
 	{
-		GameObject newGo=null;
-		
-		newGo = paintGuiPrefab;
-		
-		return newGo;
+		return paintGuiPrefab;
 	}
 	
 	/// <summary>
@@ -604,10 +596,10 @@ public class Main : MonoBehaviour
 	void ReleaseTheMonster()
 	{
 		
-		StrokeRendererMain d = myGameObject.AddComponent<StrokeRendererMain>();
+		StrokeRendererMain drawings = myGameObject.AddComponent<StrokeRendererMain>();
 		
-		d.currentBrush = toolPencil;
-		d.currentColor=new Color(40/255f,40/255f,40/255f,255/255f);
+		drawings.currentBrush = toolPencil;
+		drawings.currentColor=new Color(40/255f,40/255f,40/255f,255/255f);
 		sh = myGameObject.AddComponent<StickerHandler>();
 		
 		
@@ -624,42 +616,42 @@ public class Main : MonoBehaviour
 			
 			// Overlay instances frame the canvas at queue 10000, below the GUI. Only the first one
 			// keeps its child (queue 11001).
-			GameObject g = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
-			g.renderer.material.renderQueue=10000;
-			g.transform.GetChild(0).gameObject.renderer.material.renderQueue=11001;
+			GameObject overlay = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
+			overlay.renderer.material.renderQueue=10000;
+			overlay.transform.GetChild(0).gameObject.renderer.material.renderQueue=11001;
 			
-			GameObject g2 = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
-			g2.renderer.material.renderQueue=10000;
-			Destroy(g2.transform.GetChild(0).gameObject);
+			GameObject leftOverlay = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
+			leftOverlay.renderer.material.renderQueue=10000;
+			Destroy(leftOverlay.transform.GetChild(0).gameObject);
 			
-			Vector3 temp2= g2.transform.position;
-			temp2.x= -529.8781f;
-			g2.transform.position=temp2;
+			Vector3 leftPosition= leftOverlay.transform.position;
+			leftPosition.x= -529.8781f;
+			leftOverlay.transform.position=leftPosition;
 			
-			Vector3 temp4;
+			Vector3 vector;
 			
-			temp4 = g.transform.localScale;
-			temp4.y = 66.64f;
-			g.transform.localScale=temp4;
-			
-			
-			GameObject g5 = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
-			g5.renderer.material.renderQueue=10000;
-			Destroy(g5.transform.GetChild(0).gameObject);
-			
-			temp4 = g5.transform.position;
-			temp4.x= 264.229f;
-			g5.transform.position=temp4;
+			vector = overlay.transform.localScale;
+			vector.y = 66.64f;
+			overlay.transform.localScale=vector;
 			
 			
+			GameObject rightOverlay = (GameObject)Instantiate(Camera.main.GetComponent<Main>().bgOverLayPrefab);
+			rightOverlay.renderer.material.renderQueue=10000;
+			Destroy(rightOverlay.transform.GetChild(0).gameObject);
+			
+			vector = rightOverlay.transform.position;
+			vector.x= 264.229f;
+			rightOverlay.transform.position=vector;
 			
 			
 			
-			temp4 = g.transform.localScale;
-			temp4.y = 66.64f;
-			g.transform.localScale=temp4;
 			
-			Destroy(g5.transform.FindChild("ShadowOverlay").gameObject);
+			
+			vector = overlay.transform.localScale;
+			vector.y = 66.64f;
+			overlay.transform.localScale=vector;
+			
+			Destroy(rightOverlay.transform.FindChild("ShadowOverlay").gameObject);
 			
 			
 			SetRenderQueueOnGui();
@@ -670,18 +662,18 @@ public class Main : MonoBehaviour
 		GameObject paintButton = paintGui.transform.FindChild("PainterButton").gameObject;
 		paintButton.renderer.material.renderQueue=30007;
 		
-		GameObject cuttButton = paintGui.transform.FindChild("CutterButton").gameObject;
-		cuttButton.renderer.material.renderQueue=30007;
-		Vector3 temp = cuttButton.transform.localPosition;
+		GameObject cutButton = paintGui.transform.FindChild("CutterButton").gameObject;
+		cutButton.renderer.material.renderQueue=30007;
+		Vector3 temp = cutButton.transform.localPosition;
 		temp.z=-814.6843f;
-		cuttButton.transform.localPosition = temp;
+		cutButton.transform.localPosition = temp;
 		
-		paintButton.transform.localPosition = cuttButton.transform.localPosition;
+		paintButton.transform.localPosition = cutButton.transform.localPosition;
 		
 		
 		
 		paintButton.active = false;
-		cuttButton.active = true;
+		cutButton.active = true;
 		
 		// Tools with a child image switch to that child for streetart, showing the alternate tool
 		// art.
@@ -1141,8 +1133,8 @@ public class Main : MonoBehaviour
 						
 					}
 					
-					GameObject currentColor = triggeringObject.transform.parent.FindChild("MixerColor").gameObject;
-					currentColor.GetComponent<ColorBlender>().MixColor(triggeringObject.renderer.material.color);
+					GameObject mixer = triggeringObject.transform.parent.FindChild("MixerColor").gameObject;
+					mixer.GetComponent<ColorBlender>().MixColor(triggeringObject.renderer.material.color);
 					
 					drawings.currentColor = triggeringObject.renderer.material.color;
 					
@@ -1152,7 +1144,7 @@ public class Main : MonoBehaviour
 					toolClickerManager.Clicked(triggeringObject);
 					triggeringObject.GetComponent<ToolClicker>().Click();
 					
-					rendererMananger.CompresRenderQueue();
+					rendererManager.CompresRenderQueue();
 					
 					sh.RemoveAllMultiTouchLogicFromStickers();
 					
@@ -1279,20 +1271,20 @@ public class Main : MonoBehaviour
 						return;
 					}
 					
-					StrokeRendererMain d =  Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>();
+					StrokeRendererMain drawings =  Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>();
 					
-					if (d.currentBrush!=null)
+					if (drawings.currentBrush!=null)
 					{
-						d.currentBrush=lastBrushTool;
-						d.eraserType=false;
+						drawings.currentBrush=lastBrushTool;
+						drawings.eraserType=false;
 					}
 					else if (lastBrushTool==toolPencil)
 					{
 						ActivateInitialPencilBrush();
-						d.currentBrush=toolPencil;
-						lastBrushTool=d.currentBrush;
-						d.eraserType=false;
-						d.currentRenderQueue=2;
+						drawings.currentBrush=toolPencil;
+						lastBrushTool=drawings.currentBrush;
+						drawings.eraserType=false;
+						drawings.currentRenderQueue=2;
 						
 						
 					}
@@ -1325,18 +1317,18 @@ public class Main : MonoBehaviour
 					else if (lastBrushTool==null)
 					{
 						ActivateInitialPencilBrush();
-						d.currentBrush=toolPencil;
-						lastBrushTool=d.currentBrush;
-						d.eraserType=false;
-						d.currentRenderQueue=2;
+						drawings.currentBrush=toolPencil;
+						lastBrushTool=drawings.currentBrush;
+						drawings.eraserType=false;
+						drawings.currentRenderQueue=2;
 					}
 					else
 					{
 						ActivateInitialPencilBrush();
-						d.currentBrush=toolPencil;
-						lastBrushTool=d.currentBrush;
-						d.eraserType=false;
-						d.currentRenderQueue=2;
+						drawings.currentBrush=toolPencil;
+						lastBrushTool=drawings.currentBrush;
+						drawings.eraserType=false;
+						drawings.currentRenderQueue=2;
 						
 					}
 					
@@ -1346,7 +1338,7 @@ public class Main : MonoBehaviour
 					
 					triggeringObject.GetComponent<ColorBlender>().Click();
 					
-					d.currentColor = triggeringObject.renderer.material.color;
+					drawings.currentColor = triggeringObject.renderer.material.color;
 					
 					
 					
@@ -1579,21 +1571,20 @@ public class Main : MonoBehaviour
 	/// The picture frame's community corner art is hidden when COMMUNITY is off. The window is
 	/// stored so the Painting handler can ignore the cutter button while it is open.
 	/// </summary>
-	public void textureLoaded(Texture2D t2d) {
+	public void textureLoaded(Texture2D texture) {
 		
-		Texture2D t = t2d; 
-		GameObject test = (GameObject)Instantiate(Camera.main.gameObject.GetComponent<Main>().pictureWindow);
+		GameObject window = (GameObject)Instantiate(Camera.main.gameObject.GetComponent<Main>().pictureWindow);
 		
 		
 		if (!Config.COMMUNITY)
 		{
-			test.transform.FindChild("PictureFrameFBlogo").gameObject.renderer.enabled=false;
-			test.transform.FindChild("PictureFrameCornerBG").gameObject.renderer.enabled=false;
+			window.transform.FindChild("PictureFrameFBlogo").gameObject.renderer.enabled=false;
+			window.transform.FindChild("PictureFrameCornerBG").gameObject.renderer.enabled=false;
 		}
 		
-		CameraCanvasWindow c = test.AddComponent<CameraCanvasWindow>();
+		CameraCanvasWindow c = window.AddComponent<CameraCanvasWindow>();
 		c.dontRemove=false;
-        c.SetPictureTexture(t);
+        c.SetPictureTexture(texture);
 		c.SendToFront();
 		
 		HidePreloader();
@@ -1687,8 +1678,8 @@ public class Main : MonoBehaviour
 					Destroy(Camera.main.gameObject.GetComponent<CustomStickerHandler>());					
 					// The stencil is handed back to the renderer manager before the queues are
 					// compressed, so it is included in the compaction.
-					rendererMananger.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
-					rendererMananger.CompresRenderQueue();
+					rendererManager.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
+					rendererManager.CompresRenderQueue();
 					isInTransitionFromCutterState=true;
 					GoToPainterAndStartStateWithCurrentCanvas();					
 					Camera.main.gameObject.GetComponent<CutMain>().DestroyBothResultsWithEase();
@@ -1732,10 +1723,10 @@ public class Main : MonoBehaviour
 			Destroy(Camera.main.gameObject.GetComponent<CustomStickerHandler>());	
 			
 			
-			rendererMananger.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
+			rendererManager.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
 			
 			
-			rendererMananger.CompresRenderQueue();
+			rendererManager.CompresRenderQueue();
 			isInTransitionFromCutterState=true;
 			GoToPainterAndStartStateWithCurrentCanvas();
 			
@@ -1756,9 +1747,7 @@ public class Main : MonoBehaviour
 	
 	float SetCutterDistanceTravleDependingOnIphoneGeneration()
 	{
-		float retValue=275.98f;
-		
-		return retValue;
+		return 275.98f;
 	}
 	
 	void GoToCutterAndStartState()
@@ -1849,7 +1838,7 @@ public class Main : MonoBehaviour
 		
 		Destroy(forceHold);
 		
-		rendererMananger.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
+		rendererManager.Add(currentPickedCanvas.transform.FindChild("stencil").gameObject);
 		
 		Camera.mainCamera.gameObject.GetComponent<StrokeRendererMain>().currentBrush=null;
 		
